@@ -1,0 +1,215 @@
+using System;
+using System.Runtime.InteropServices;
+using Autodesk.AutoCAD.Runtime;
+
+namespace Autodesk.Civil.DatabaseServices;
+
+public abstract partial class ChannelDesignCrossSection : DisposableWrapper
+{
+	public unsafe CrossSectionType CrossSectionType
+	{
+		get
+		{
+			CrossSectionType result = (CrossSectionType)global::Module1.mr(GetImpObj());
+			// Keeps this wrapper reachable until the native call returns, so finalization cannot
+			// free the native object while its pointer is still in use.
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	/// <summary>
+	/// Exposes the native pointer as the base data type; subclasses cast it to their shape-specific
+	/// struct, which is valid only because the factory picked the subclass from the same type code.
+	/// </summary>
+	public unsafe BelretecChannelDesignCrossSectionData* GetImpObj()
+	{
+		IntPtr unmanagedObject = base.UnmanagedObject;
+		void* value = unmanagedObject.ToPointer();
+		// The pointer value has been read; without this, the wrapper could be collected between
+		// reading UnmanagedObject and converting it.
+		GC.KeepAlive(this);
+		return (BelretecChannelDesignCrossSectionData*)value;
+	}
+}
+/// <summary>
+/// Wraps a native trapezoidal section; reads bottom width, side slope and depth.
+/// </summary>
+public sealed class ChannelDesignCrossSectionTrapezoidal : ChannelDesignCrossSection
+{
+	public unsafe double BottomWidth
+	{
+		get
+		{
+			// The cast assumes the native object really is trapezoidal, which holds only for
+			// instances built by the factory.
+			double result = global::Module1.mq((BelretecChannelDesignCrossSectionDataTrapezoidal*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	public unsafe double SideSlope
+	{
+		get
+		{
+			double result = global::Module1.mp((BelretecChannelDesignCrossSectionDataTrapezoidal*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	public unsafe double Depth
+	{
+		get
+		{
+			double result = global::Module1.mo((BelretecChannelDesignCrossSectionDataTrapezoidal*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	internal unsafe ChannelDesignCrossSectionTrapezoidal(BelretecChannelDesignCrossSectionDataTrapezoidal* unmanagedPointer, [MarshalAs(UnmanagedType.U1)] bool autoDelete)
+		: base((BelretecChannelDesignCrossSectionData*)unmanagedPointer, autoDelete)
+	{
+	}
+}
+public sealed class ChannelDesignCrossSectionRectangular : ChannelDesignCrossSection
+{
+	public unsafe double Width
+	{
+		get
+		{
+			double result = global::Module1.mn((BelretecChannelDesignCrossSectionDataRectangular*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	public unsafe double Height
+	{
+		get
+		{
+			double result = global::Module1.mm((BelretecChannelDesignCrossSectionDataRectangular*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	internal unsafe ChannelDesignCrossSectionRectangular(BelretecChannelDesignCrossSectionDataRectangular* unmanagedPointer, [MarshalAs(UnmanagedType.U1)] bool autoDelete)
+		: base((BelretecChannelDesignCrossSectionData*)unmanagedPointer, autoDelete)
+	{
+	}
+}
+/// <summary>
+/// Wraps a native circular section, which reports a single diameter.
+/// </summary>
+public sealed class ChannelDesignCrossSectionCircular : ChannelDesignCrossSection
+{
+	public unsafe double Diameter
+	{
+		get
+		{
+			double result = global::Module1.ml((BelretecChannelDesignCrossSectionDataCircular*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	internal unsafe ChannelDesignCrossSectionCircular(BelretecChannelDesignCrossSectionDataCircular* unmanagedPointer, [MarshalAs(UnmanagedType.U1)] bool autoDelete)
+		: base((BelretecChannelDesignCrossSectionData*)unmanagedPointer, autoDelete)
+	{
+	}
+}
+/// <summary>
+/// Wraps a native triangular section, with one sloped side given by Side.
+/// </summary>
+public sealed class ChannelDesignCrossSectionTriangular : ChannelDesignCrossSection
+{
+	public unsafe double Height
+	{
+		get
+		{
+			double result = global::Module1.mj((BelretecChannelDesignCrossSectionDataTriangular*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	public unsafe double SideSlope
+	{
+		get
+		{
+			double result = global::Module1.mi((BelretecChannelDesignCrossSectionDataTriangular*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	public unsafe CrossSectionTriangularSide Side
+	{
+		get
+		{
+			CrossSectionTriangularSide result = (CrossSectionTriangularSide)global::Module1.mh((BelretecChannelDesignCrossSectionDataTriangular*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
+	internal unsafe ChannelDesignCrossSectionTriangular(BelretecChannelDesignCrossSectionDataTriangular* unmanagedPointer, [MarshalAs(UnmanagedType.U1)] bool autoDelete)
+		: base((BelretecChannelDesignCrossSectionData*)unmanagedPointer, autoDelete)
+	{
+	}
+}
+/// <summary>
+/// Custom sections expose no dimensions here, only the type inherited from the base.
+/// </summary>
+public sealed class ChannelDesignCrossSectionCustomed : ChannelDesignCrossSection
+{
+	internal unsafe ChannelDesignCrossSectionCustomed(BelretecChannelDesignCrossSectionDataCustomed* unmanagedPointer, [MarshalAs(UnmanagedType.U1)] bool autoDelete)
+		: base((BelretecChannelDesignCrossSectionData*)unmanagedPointer, autoDelete)
+	{
+	}
+}
+public sealed class ChannelDesignCrossSectionFactory
+{
+	/// <summary>
+	/// Returns null for a null pointer or an unrecognised type code, so callers must check for
+	/// null. Every wrapper made here owns the native object and deletes it on disposal.
+	/// </summary>
+	internal unsafe static ChannelDesignCrossSection CreateCrossSectionData(BelretecChannelDesignCrossSectionData* unmanagedPointer)
+	{
+		if (unmanagedPointer == null)
+		{
+			return null;
+		}
+		// The type code is read before wrapping, because it decides which struct the pointer is
+		// reinterpreted as.
+		CrossSectionType crossSectionType = (CrossSectionType)global::Module1.mr(unmanagedPointer);
+		CrossSectionType crossSectionType2 = crossSectionType;
+		CrossSectionType crossSectionType3 = crossSectionType2;
+		if (crossSectionType3 != CrossSectionType.Trapezoidal)
+		{
+			if (crossSectionType3 != CrossSectionType.Circular)
+			{
+				if (crossSectionType3 != CrossSectionType.Triangular)
+				{
+					if (crossSectionType3 != CrossSectionType.Rectangular)
+					{
+						if (crossSectionType3 != CrossSectionType.Customed)
+						{
+							// Undefined and any other code land here, and the pointer stays
+							// unwrapped and unowned.
+							return null;
+						}
+						return new ChannelDesignCrossSectionCustomed((BelretecChannelDesignCrossSectionDataCustomed*)unmanagedPointer, autoDelete: true);
+					}
+					return new ChannelDesignCrossSectionRectangular((BelretecChannelDesignCrossSectionDataRectangular*)unmanagedPointer, autoDelete: true);
+				}
+				return new ChannelDesignCrossSectionTriangular((BelretecChannelDesignCrossSectionDataTriangular*)unmanagedPointer, autoDelete: true);
+			}
+			return new ChannelDesignCrossSectionCircular((BelretecChannelDesignCrossSectionDataCircular*)unmanagedPointer, autoDelete: true);
+		}
+		return new ChannelDesignCrossSectionTrapezoidal((BelretecChannelDesignCrossSectionDataTrapezoidal*)unmanagedPointer, autoDelete: true);
+	}
+}

@@ -1,0 +1,87 @@
+using Autodesk.Windows;
+using System.Linq;
+using Orientation = System.Windows.Controls.Orientation;
+
+namespace Autodesk.Civil.BelretecDrainageDesignUI
+{
+    /// <summary>
+    /// Fills a given panel source with three data-reference buttons stacked in one row panel.
+    /// </summary>
+    public static class RibbonDRefHelper
+    {
+        public static void AddDrefButtonsToPanel(RibbonPanelSource ribPanelsrc)
+        {
+            // A row panel with this id is reused when present; otherwise a new one is created.
+            RibbonRowPanel rowPnl = ribPanelsrc.Items.FirstOrDefault(i => i.Id == "ID_DRefSubPanel") 
+                                                   as RibbonRowPanel;
+            if (rowPnl == null)
+            {
+                rowPnl = new RibbonRowPanel() { Id = "ID_DRefSubPanel" };
+            }
+            // Makes the slide-out area visible, which is where items placed after a panel break
+            // appear.
+            ribPanelsrc.IsSlideOutPanelVisible = true;
+            // Button ids come from DrainageDesignContextualTabHandler constants, so a change there
+            // changes the ids of these buttons.
+            var synchronizeReferencesOpenSquareCapButton = RibbonHelper.CreateRibbonBtn(
+                                                            DrainageDesignContextualTabHandler.ID_DD_SynchronizeReferences,
+                                                            Resources.Resources.DD_PANEL_BTN_SYNCHRONIZEREFERENCES_DISPLAYTEXT,
+                                                            "Images[DD_SYNCHRONIZE_REFERENCE_16]",
+                                                            "Images[DD_SYNCHRONIZE_REFERENCE_32]",
+                                                            Resources.Resources.DD_PANEL_BTN_SYNCHRONIZEREFERENCES_DISPLAYTEXT,
+                                                            Resources.Resources.DD_PANEL_BTN_SYNCHRONIZEREFERENCES_TOOLTIP,
+                                                            "_BelretecSynchronizeReferences",
+                                                            Resources.Resources.DD_PANEL_BTN_SYNCHRONIZEREFERENCES_CMDPARAM,
+                                                            "SYNCHRONIZEREFERENCES",
+                                                            Orientation.Horizontal,
+                                                            RibbonItemSize.Standard,
+                                                            false, 
+                                                            Resources.Resources.DD_PANEL_BTN_SYNCHRONIZEREFERENCES_TOOLTIP_EXPANDED);
+
+            var openSourceDrawingOpenSquareCapButton = RibbonHelper.CreateRibbonBtn(
+                                                            DrainageDesignContextualTabHandler.ID_DD_OpenSourceDrawing,
+                                                            Resources.Resources.DD_PANEL_BTN_OPENSOURCEDRAWING_DISPLAYTEXT,
+                                                            "Images[DD_OPEN_SOURCE_DRAWING_16]",
+                                                            "Images[DD_OPEN_SOURCE_DRAWING_32]",
+                                                            Resources.Resources.DD_PANEL_BTN_OPENSOURCEDRAWING_DISPLAYTEXT,
+                                                            Resources.Resources.DD_PANEL_BTN_OPENSOURCEDRAWING_TOOLTIP,
+                                                            "_BelretecOpenSourceDrawing",
+                                                            Resources.Resources.DD_PANEL_BTN_OPENSOURCEDRAWING_CMDPARAM,
+                                                            "OPENSOURCEDRAWING",
+                                                            Orientation.Horizontal,
+                                                            RibbonItemSize.Standard,
+                                                            false, 
+                                                            Resources.Resources.DD_PANEL_BTN_OPENSOURCEDRAWING_TOOLTIP_EXPANDED);
+
+            var promoteReferenceOpenSquareCapButton = RibbonHelper.CreateRibbonBtn(
+                                                            DrainageDesignContextualTabHandler.ID_DD_PromoteReference,
+                                                            Resources.Resources.DD_PANEL_BTN_PROMOTEREFERENCE_DISPLAYTEXT,
+                                                            "Images[DD_PROMOTE_REFERENCE_16]",
+                                                            "Images[DD_PROMOTE_REFERENCE_32]",
+                                                            Resources.Resources.DD_PANEL_BTN_PROMOTEREFERENCE_DISPLAYTEXT,
+                                                            Resources.Resources.DD_PANEL_BTN_PROMOTEREFERENCE_TOOLTIP,
+                                                            "_BelretecPromoteReference",
+                                                            Resources.Resources.DD_PANEL_BTN_PROMOTEREFERENCE_CMDPARAM,
+                                                            "PROMOTEREFERENCE",
+                                                            Orientation.Horizontal,
+                                                            RibbonItemSize.Standard,
+                                                            false, 
+                                                            Resources.Resources.DD_PANEL_BTN_PROMOTEREFERENCE_TOOLTIP_EXPANDED);
+
+            // Row breaks separate the three buttons so they stack vertically. No break follows the
+            // last one.
+            rowPnl.Items.Add(synchronizeReferencesOpenSquareCapButton);
+            rowPnl.Items.Add(new RibbonRowBreak());
+            rowPnl.Items.Add(openSourceDrawingOpenSquareCapButton);
+            rowPnl.Items.Add(new RibbonRowBreak());
+            rowPnl.Items.Add(promoteReferenceOpenSquareCapButton);
+
+            // The row panel and a panel break are added on every call, whether or not the row
+            // panel was found above.
+            ribPanelsrc.Items.Add(rowPnl);
+            // The panel break goes after the row panel, so items added to this source later fall
+            // into the slide-out area.
+            ribPanelsrc.Items.Add(new RibbonPanelBreak());
+        }
+    }
+}

@@ -1,0 +1,67 @@
+using Autodesk.Civil.IDDA.Client;
+using Autodesk.Civil.IDDA.Client.DrainageWaypoints;
+using Autodesk.Civil.IDDA.Data;
+using Autodesk.Civil.IDDA.Data.AnalysisModel;
+using System.Linq;
+namespace Autodesk.Civil.IDDA.Service
+{
+    /// <summary>
+    /// Gathers counts of the network objects and rainfall data in a site and reports them through
+    /// AnalysisCommand.
+    /// </summary>
+    public static class AdpTracking
+    {
+        public static void TrackAnalysisObjects(DrainageSite site)
+        {
+            AnalysisCommand.AnalysisObjectCounts counts = new AnalysisCommand.AnalysisObjectCounts();
+
+            foreach (var network in site.drainageNetworks)
+            {
+                counts.connectionCount += network.connections.Count;
+                counts.structureCount += network.structures.Count;
+                counts.inflowCount += network.inflows.Count;
+                counts.swcCount += network.stormWaterControls.Count;
+
+                // Inflows whose runoff type is none of these four are counted only in inflowCount.
+                counts.scsCount += network.inflows.Where(inflow => inflow.runOffDetails is SCSRunoffDetails).Count();
+                counts.tocCount += network.inflows.Where(inflow => inflow.runOffDetails is TOCRunoffDetails).Count();
+                counts.sbuhCount += network.inflows.Where(inflow => inflow.runOffDetails is SBUHRunoffDetails).Count();
+                counts.swmmCount += network.inflows.Where(inflow => inflow.runOffDetails is SWMMRunoffDetails).Count();
+            }
+
+            // Rainfall counts come from the converted APS payload and are keyed by its Typeid
+            // strings.
+            var siteInfra = Autodesk.Civil.IDDA.Data.DrainageSiteMapping.ConvertToAPSJsonPayload(site);
+            foreach (var info in siteInfra.Value.AnalysisCriteria.WaterAnalysisCriteria.Rainfalls)
+            {
+                switch (info.Typeid)
+                {
+                    // Both type ids are counted as known rainfall.
+                    case "autodesk.aec.water:rainfall.knownRainfall-1.0.0":
+                    case "autodesk.aec.water:rainfall.knownRainfall.rainfall-1.0.0":
+                        counts.knownRainfallCount++;
+                        var kR = ((Autodesk_aec_water_rainfall_knownRainfall_1_0_0_infoObj)(object)info).Value;
+                        counts.knownRainfallStormsCount += kR.StormDetails.Count;
+                        counts.knownRainfallTimeDepthsCount += kR.StormDetails.Sum(storm => storm.TimeDepths.Count);
+                        break;
+
+                    case "autodesk.aec.water:distributionBasedRainfall-1.0.0":
+                        counts.dbrCount++;
+                        var DBR = ((Autodesk_aec_water_distributionBasedRainfall_1_0_0_infoObj)(object)info).Value;
+                        counts.dbrSCSCount += DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null && storm.TemporalPatternRef.Value.TemporalPatternTypeEnum == AdpProp.Value.TemporalPatternTypeEnum.SCSTemporalPatternProps);
+                        // Every storm with any temporal pattern is counted here, so SCS storms are
+                        // also included in dbrSCSCount.
+                        counts.dbrCustomCount += DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null);
+                        break;
+
+                    default:
+                        // Rainfall types not listed above add nothing to the counts.
+                        continue;
+                }
+            }
+
+            AnalysisCommand analysisCommand = new AnalysisCommand(counts);
+            analysisCommand.Reached();
+        }
+    }
+}
