@@ -26,7 +26,7 @@ using Autodesk.Civil.IDDA.Data;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using Autodesk.Civil.IDDA.Data.DataApi;
 using Autodesk.Civil.IDDA.Data.Result;
-using Autodesk.Civil.IDDA.Data.Result.AnalysisStatus;
+using static Autodesk.Civil.IDDA.Data.Result.AnalysisStatus;
 using Autodesk.Civil.IDDA.Data.Utils;
 using Autodesk.Civil.IDDA.Resources;
 using Autodesk.Civil.IDDA.UI;
@@ -310,7 +310,7 @@ namespace Autodesk.Civil.IDDA
         /// <summary>
         /// Produces {"retCode":code,"retValue":value}; a null value becomes "".
         /// </summary>
-        public static string ReturnIPCResponse(IPCCode code, object retValue)
+        public static string ReturnIPCResponse(IPCCode code, object retValue = null)
         {
             return JsonConvert.SerializeObject(new Dictionary<string, object>
             {
@@ -319,7 +319,7 @@ namespace Autodesk.Civil.IDDA
             });
         }
 
-        public static string ReturnIPCError(IPCCode code, object retErrorString)
+        public static string ReturnIPCError(IPCCode code, object retErrorString = null)
         {
             return JsonConvert.SerializeObject(new Dictionary<string, object>
             {

@@ -5,7 +5,8 @@ using Autodesk.Civil.IDDA.Mgd;
 using System.Diagnostics;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.Civil.IDDA.Client;
-using Autodesk.Civil.IDDA.Client.DrainageWaypoints;
+using AnalysisStatus = Autodesk.Civil.IDDA.Client.DrainageWaypoints.AnalysisStatus;
+using ValidationResult = Autodesk.Civil.IDDA.Client.DrainageWaypoints.ValidationResult;
 using Autodesk.Civil.IDDA.Data;
 using Autodesk.Civil.IDDA.Data.DataApi;
 using Autodesk.Civil.IDDA.Data.Result;
@@ -34,6 +35,8 @@ using MessageBox = System.Windows.MessageBox;
 using Application = Autodesk.AutoCAD.ApplicationServices.Application;
 using Exception = System.Exception;
 using DataUtils = Autodesk.Civil.IDDA.Data.Utils.Utils;
+using Pond = Autodesk.Civil.DatabaseServices.Pond;
+using Microsoft.Win32;
 
 namespace Autodesk.Civil.IDDA.Command
 {

@@ -1,6 +1,5 @@
 using System;
 using Autodesk.Civil.IDDA.Client;
-using Autodesk.Civil.IDDA.Client.DrainageWaypoints;
 
 namespace Autodesk.Civil.IDDA.Service
 {

@@ -1,5 +1,5 @@
 using Autodesk.Civil.IDDA.Client;
-using Autodesk.Civil.IDDA.Client.DrainageWaypoints;
+using static Autodesk.Civil.IDDA.Client.DrainageWaypoints;
 using Autodesk.Civil.IDDA.Data;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using System.Linq;

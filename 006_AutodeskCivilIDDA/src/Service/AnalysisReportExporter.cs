@@ -1,7 +1,7 @@
 using ClosedXML.Excel;
 using Autodesk.Civil.IDDA.Client;
 using Autodesk.Civil.IDDA.Data.Reporting;
-using Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
+using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
 using Autodesk.Civil.IDDA.Resources;
 using Autodesk.Civil.IDDA.Data.Result.Exporters;
 using Autodesk.Civil.IDDA.Data.AnalysisCriteria;
@@ -110,8 +110,8 @@ namespace Autodesk.Civil.IDDA.Service
                 string sourceFileName = Path.GetFileNameWithoutExtension(Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.CurrentDocument.Name);
                 // The unique path keeps an earlier export folder of the same name from being
                 // overwritten; the name actually used is returned to the caller.
-                string folderLocation = Utils.GetUniqueDirectoryPath(exportData.exportPaths.folderPath +
-                                                        "\\" + exportData.exportPaths.folderName);
+                string folderLocation = Utils.GetUniqueDirectoryPath(Path.Combine(exportData.exportPaths.folderPath,
+                                                        exportData.exportPaths.folderName));
                 Directory.CreateDirectory(folderLocation);
                 
                 var doneFolderName = Path.GetFileName(folderLocation);
@@ -131,7 +131,7 @@ namespace Autodesk.Civil.IDDA.Service
                     if (exportData.exportOptionsSelection.analysisCriteria)
                     {
                         AnalysisCriteriaExport.Export(wb, ds.AnalysisCriteria, rainfallInfo,
-                            InputTargetDimensionMap.GetAvailableDimensionMap(InputTargetDimensionMap.ObjectCategory.SITE));
+                            InputTargetDimensionMap.GetAvailableDimensionMap(InputTargetDimensionMap.ObjectCategory.AnalysisCriteria));
                     }
 
                     if (exportData.exportOptionsSelection.inputData)
@@ -165,7 +165,7 @@ namespace Autodesk.Civil.IDDA.Service
         /// </summary>
         private static void ExportXlsxFile(XLWorkbook workbook, string folderLocation, string fileName)
         {
-            workbook.SaveAs(folderLocation + "\\" + fileName);
+            workbook.SaveAs(Path.Combine(folderLocation, fileName));
             workbook.Dispose();
         }
     }

@@ -29,6 +29,8 @@ namespace Autodesk.Civil.IDDA.Service
             }
 
             started = true;
+            // The loop watches the caller's token and the class's own source, so StopMonitoring ends it too.
+            token = CancellationTokenSource.CreateLinkedTokenSource(token, cts.Token).Token;
             while (!token.IsCancellationRequested)
             {
                 try
@@ -53,8 +55,6 @@ namespace Autodesk.Civil.IDDA.Service
 
         public static void StopMonitoring()
         {
-            // This cancels the class's own source, which the loop does not watch; the loop stops
-            // only through the token passed to StartMonitoring.
             cts.Cancel();
         }
     }

@@ -10,7 +10,6 @@ using Autodesk.Civil.IDDA.Mgd;
 using Autodesk.Civil.IDDA.Resources;
 
 using Autodesk.Civil.IDDA.Client;
-using Autodesk.Civil.IDDA.Client.DrainageWaypoints;
 
 using Ac = Autodesk.AutoCAD.ApplicationServices;
 

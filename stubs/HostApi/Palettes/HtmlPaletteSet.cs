@@ -1,0 +1,22 @@
+// Stand-in for the host's web-page palette set: it keeps the page address and its visibility; no browser is shown.
+using System;
+
+namespace Autodesk.Civil.IDDA.Mgd
+{
+    public partial class HtmlPaletteSet : IDisposable
+    {
+        public HtmlPaletteSet(string title, Uri uri, int x, int y, int width, int height)
+        {
+            Uri = uri;
+        }
+
+        public Uri Uri { get; }
+
+        public bool Visible { get; set; }
+
+        public void Dispose()
+        {
+            Visible = false;
+        }
+    }
+}
