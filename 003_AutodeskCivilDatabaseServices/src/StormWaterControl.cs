@@ -31,5 +31,170 @@ namespace Autodesk.Civil.DatabaseServices
             }
         }
         #endregion
+
+        #region Properties
+        /// <summary>
+        /// Gets the location of the control.
+        /// </summary>
+        public Autodesk.AutoCAD.Geometry.Point3d Location
+        {
+            get
+            {
+                unsafe
+                {
+                    Autodesk.AutoCAD.Geometry.Point3d result = global::Module1.SwcLocation(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the exceedance level.
+        /// </summary>
+        public double ExceedanceLevel
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.SwcExceedanceLevel(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the base level.
+        /// </summary>
+        public double BaseLevel
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.SwcBaseLevel(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the depth above the base level.
+        /// </summary>
+        public double DepthAboveBase
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.SwcDepthAboveBase(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the side infiltration rate.
+        /// </summary>
+        public double SideInfiltrationRate
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.SwcSideInfiltrationRate(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the infiltration safety factor.
+        /// </summary>
+        public double SafetyFactor
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.SwcSafetyFactor(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Gets the inlet details of the control.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<InletDetail> GetInletDetails()
+        {
+            unsafe
+            {
+                System.Collections.Generic.IEnumerable<InletDetail> result = global::Module1.SwcInletDetails(GetImpObj());
+                System.GC.KeepAlive(this);
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// Gets the outlet details of the control.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<OutletDetail> GetOutletDetails()
+        {
+            unsafe
+            {
+                System.Collections.Generic.IEnumerable<OutletDetail> result = global::Module1.SwcOutletDetails(GetImpObj());
+                System.GC.KeepAlive(this);
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// Gets the outfall detail of the control, or null when it has none.
+        /// </summary>
+        public OutfallDetail GetOutfallDetail()
+        {
+            unsafe
+            {
+                OutfallDetail result = global::Module1.SwcOutfallDetail(GetImpObj());
+                System.GC.KeepAlive(this);
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// Gets the pipes flowing into the control.
+        /// </summary>
+        public Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection GetInflowPipes()
+        {
+            unsafe
+            {
+                Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection result = global::Module1.SwcInflowPipes(GetImpObj());
+                System.GC.KeepAlive(this);
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// Gets the pipes flowing out of the control.
+        /// </summary>
+        public Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection GetOutflowPipes()
+        {
+            unsafe
+            {
+                Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection result = global::Module1.SwcOutflowPipes(GetImpObj());
+                System.GC.KeepAlive(this);
+                return result;
+            }
+        }
+        #endregion
     }
 }

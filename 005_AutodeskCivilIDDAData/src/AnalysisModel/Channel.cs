@@ -113,7 +113,7 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
                     csTri.SideSlope);
                     
                     break;
-                case CrossSectionType.Custom:
+                case CrossSectionType.Customed:
                     ChannelDesignCrossSectionCustomed? csCust =
                         channelObject.CrossSectionData as  ChannelDesignCrossSectionCustomed;
                     // Custom sections are always stored as open, with points in millimetres. For

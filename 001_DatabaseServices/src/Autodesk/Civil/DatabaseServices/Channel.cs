@@ -4,7 +4,7 @@ namespace Autodesk.Civil.DatabaseServices
 {
 #line 35 "DispatcherObjects.pkg"
   [global::Autodesk.AutoCAD.Runtime.Wrapper("BelretecDbChannel")]
-  public sealed class Channel : global::Autodesk.Civil.DatabaseServices.Entity
+  public sealed partial class Channel : global::Autodesk.Civil.DatabaseServices.Entity
   {
     #line 42
     internal Channel

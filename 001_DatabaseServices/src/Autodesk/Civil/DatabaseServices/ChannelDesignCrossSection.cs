@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 
 namespace Autodesk.Civil.DatabaseServices;
@@ -162,10 +163,20 @@ public sealed class ChannelDesignCrossSectionTriangular : ChannelDesignCrossSect
 	}
 }
 /// <summary>
-/// Custom sections expose no dimensions here, only the type inherited from the base.
+/// Custom sections expose their section points rather than dimensions.
 /// </summary>
 public sealed class ChannelDesignCrossSectionCustomed : ChannelDesignCrossSection
 {
+	public unsafe Point3dCollection SectionPoints
+	{
+		get
+		{
+			Point3dCollection result = global::Module1.SectionPoints((BelretecChannelDesignCrossSectionDataCustomed*)GetImpObj());
+			GC.KeepAlive(this);
+			return result;
+		}
+	}
+
 	internal unsafe ChannelDesignCrossSectionCustomed(BelretecChannelDesignCrossSectionDataCustomed* unmanagedPointer, [MarshalAs(UnmanagedType.U1)] bool autoDelete)
 		: base((BelretecChannelDesignCrossSectionData*)unmanagedPointer, autoDelete)
 	{

@@ -1,0 +1,62 @@
+// Stand-in for the CAD host's geometry namespace: points and point collections.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Autodesk.AutoCAD.Geometry
+{
+    public readonly partial struct Point2d : IEquatable<Point2d>
+    {
+        public Point2d(double x, double y) { X = x; Y = y; }
+        public double X { get; }
+        public double Y { get; }
+        public bool Equals(Point2d other) => X == other.X && Y == other.Y;
+        public override bool Equals(object obj) => obj is Point2d p && Equals(p);
+        public override int GetHashCode() => HashCode.Combine(X, Y);
+        public override string ToString() => "(" + X + "," + Y + ")";
+    }
+
+    public readonly partial struct Point3d : IEquatable<Point3d>
+    {
+        public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
+        public double X { get; }
+        public double Y { get; }
+        public double Z { get; }
+        public static Point3d Origin => new Point3d(0, 0, 0);
+        public double DistanceTo(Point3d p) => Math.Sqrt((X - p.X) * (X - p.X) + (Y - p.Y) * (Y - p.Y) + (Z - p.Z) * (Z - p.Z));
+        public bool Equals(Point3d other) => X == other.X && Y == other.Y && Z == other.Z;
+        public override bool Equals(object obj) => obj is Point3d p && Equals(p);
+        public override int GetHashCode() => HashCode.Combine(X, Y, Z);
+        public static bool operator ==(Point3d a, Point3d b) => a.Equals(b);
+        public static bool operator !=(Point3d a, Point3d b) => !a.Equals(b);
+        public override string ToString() => "(" + X + "," + Y + "," + Z + ")";
+    }
+
+    public partial class Point3dCollection : IList, IEnumerable<Point3d>
+    {
+        private readonly List<Point3d> _points = new List<Point3d>();
+
+        public Point3dCollection() { }
+        public Point3dCollection(Point3d[] points) { _points.AddRange(points); }
+
+        public int Add(Point3d point) { _points.Add(point); return _points.Count - 1; }
+        public int Count => _points.Count;
+        public Point3d this[int index] { get => _points[index]; set => _points[index] = value; }
+        public IEnumerator<Point3d> GetEnumerator() => _points.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => _points.GetEnumerator();
+
+        int IList.Add(object value) => Add((Point3d)value);
+        void IList.Clear() => _points.Clear();
+        bool IList.Contains(object value) => value is Point3d p && _points.Contains(p);
+        int IList.IndexOf(object value) => value is Point3d p ? _points.IndexOf(p) : -1;
+        void IList.Insert(int index, object value) => _points.Insert(index, (Point3d)value);
+        void IList.Remove(object value) { if (value is Point3d p) _points.Remove(p); }
+        void IList.RemoveAt(int index) => _points.RemoveAt(index);
+        object IList.this[int index] { get => _points[index]; set => _points[index] = (Point3d)value; }
+        bool IList.IsFixedSize => false;
+        bool IList.IsReadOnly => false;
+        void ICollection.CopyTo(Array array, int index) => ((ICollection)_points).CopyTo(array, index);
+        bool ICollection.IsSynchronized => false;
+        object ICollection.SyncRoot => this;
+    }
+}
