@@ -25,9 +25,6 @@ namespace HostStandIn
 
         private static readonly Queue<string> s_pending = new Queue<string>();
 
-        /// <summary>Runs a queued command line; set by the host program's command loop.</summary>
-        public static Action<Document, string> ExecuteString;
-
         /// <summary>Next input line: text queued by SendStringToExecute first, then the input. Null at end of input.</summary>
         public static string ReadLine()
         {
