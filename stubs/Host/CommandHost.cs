@@ -118,6 +118,7 @@ namespace HostProgram
             var name = line.Trim();
             if (name.Length == 0) return;
             var lookup = name.TrimStart('_', '.');
+            if (BuiltIn(lookup)) return;
             if (!_commands.TryGetValue(lookup, out var command))
             {
                 HostSession.Output.WriteLine("Unknown command \"" + name.ToUpperInvariant() + "\".  Press F1 for help.");
@@ -144,6 +145,41 @@ namespace HostProgram
                 return;
             }
             document?.OnCommandEnded(command.GlobalName);
+        }
+
+        /// <summary>
+        /// The host's own selection commands: SELECT makes the objects whose handles are typed on the
+        /// next line the pickfirst set; ERASE erases them.
+        /// </summary>
+        private static bool BuiltIn(string name)
+        {
+            bool select = name.Equals("SELECT", StringComparison.OrdinalIgnoreCase);
+            if (!select && !name.Equals("ERASE", StringComparison.OrdinalIgnoreCase)) return false;
+            var document = Application.DocumentManager.MdiActiveDocument;
+            if (document == null) return false;
+            var handles = HostSession.Prompt("\nSelect objects (handles): ") ?? string.Empty;
+            var ids = handles.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Select(h => long.TryParse(h, System.Globalization.NumberStyles.HexNumber, null, out var v)
+                    ? document.Database.GetObjectId(false, new Autodesk.AutoCAD.DatabaseServices.Handle(v), 0)
+                    : Autodesk.AutoCAD.DatabaseServices.ObjectId.Null)
+                .Where(id => !id.IsNull && !id.IsErased)
+                .ToArray();
+            HostSession.Output.WriteLine(ids.Length + " found");
+            document.OnCommandWillStart(name.ToUpperInvariant());
+            if (select)
+            {
+                document.Editor.SetImpliedSelection(ids);
+            }
+            else
+            {
+                using (var transaction = document.Database.TransactionManager.StartTransaction())
+                {
+                    foreach (var id in ids) transaction.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite).Erase();
+                    transaction.Commit();
+                }
+            }
+            document.OnCommandEnded(name.ToUpperInvariant());
+            return true;
         }
 
         /// <summary>Ends the extension applications, as the host does on exit.</summary>

@@ -237,7 +237,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             _manager.End(this);
             foreach (var obj in _written)
             {
-                if (obj.Record.IsModified && !_added.Contains(obj)) _database.RaiseModified(obj);
+                if (obj.Record.IsModified && !obj.Record.IsErased && !_added.Contains(obj)) _database.RaiseModified(obj);
                 obj.Record.IsModified = false;
             }
         }
@@ -296,6 +296,17 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public bool IsModified => _record == null || _record.IsModified;
         public bool IsErased => _record != null && _record.IsErased;
         public bool IsNewObject => _record == null;
+
+        /// <summary>Erases (or, with false, restores) the object; the database reports it through ObjectErased.</summary>
+        public void Erase(bool erasing)
+        {
+            if (_record == null) throw new InvalidOperationException("eNotInDatabase");
+            if (_record.IsErased == erasing) return;
+            _record.IsErased = erasing;
+            _record.Database.RaiseErased(this, erasing);
+        }
+
+        public void Erase() => Erase(true);
 
         /// <summary>What Abort restores; objects without undo data return null.</summary>
         internal virtual object Snapshot() => null;

@@ -24,6 +24,7 @@ namespace HostStandIn
         public static TextWriter Output = Console.Out;
 
         private static readonly Queue<string> s_pending = new Queue<string>();
+        private static readonly System.Text.StringBuilder s_partial = new System.Text.StringBuilder();
 
         /// <summary>Next input line: text queued by SendStringToExecute first, then the input. Null at end of input.</summary>
         public static string ReadLine()
@@ -31,6 +32,12 @@ namespace HostStandIn
             lock (s_pending)
             {
                 if (s_pending.Count > 0) return s_pending.Dequeue();
+                if (s_partial.Length > 0)
+                {
+                    var line = s_partial.ToString();
+                    s_partial.Clear();
+                    return line;
+                }
             }
             return Input.ReadLine();
         }
@@ -38,31 +45,33 @@ namespace HostStandIn
         /// <summary>True when text queued by SendStringToExecute waits to be read.</summary>
         public static bool HasPendingInput
         {
-            get { lock (s_pending) return s_pending.Count > 0; }
+            get { lock (s_pending) return s_pending.Count > 0 || s_partial.Length > 0; }
         }
 
-        /// <summary>Queues text as command-line input; each line end (\r or \n) ends one line.</summary>
+        /// <summary>Queues text as command-line input; a line end (\r or \n) ends the line, text after it waits for the next call's line end.</summary>
         public static void QueueInput(string text)
         {
             lock (s_pending)
             {
-                var line = new System.Text.StringBuilder();
                 foreach (char c in text)
                 {
                     if (c == '\r' || c == '\n')
                     {
-                        s_pending.Enqueue(line.ToString());
-                        line.Clear();
+                        s_pending.Enqueue(s_partial.ToString());
+                        s_partial.Clear();
                     }
-                    else line.Append(c);
+                    else s_partial.Append(c);
                 }
-                if (line.Length > 0) s_pending.Enqueue(line.ToString());
             }
         }
 
         public static void ClearPendingInput()
         {
-            lock (s_pending) s_pending.Clear();
+            lock (s_pending)
+            {
+                s_pending.Clear();
+                s_partial.Clear();
+            }
         }
 
         /// <summary>Opens a drawing file and makes it the active document.</summary>
