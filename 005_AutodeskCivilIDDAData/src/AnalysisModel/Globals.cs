@@ -70,8 +70,12 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
             global_typeid2ClassType_dict.Add("autodesk.aec.water:outlet.siphon-1.0.0", typeof(Autodesk_aec_water_outlet_siphon_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:outlet.vNotchWeir-1.0.0", typeof(Autodesk_aec_water_outlet_vNotchWeir_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:outlet.weir-1.0.0", typeof(Autodesk_aec_water_outlet_weir_1_0_0_infoObj));
-            global_typeid2ClassType_dict.Add("autodesk.aec.water:rainfall.knownRainfall.rainfall-1.0.0", typeof(Autodesk_aec_water_rainfall_knownRainfall_rainfall_1_0_0_infoObj));
+            // Both known-rainfall ids read into the one known-rainfall class.
+            global_typeid2ClassType_dict.Add("autodesk.aec.water:rainfall.knownRainfall.rainfall-1.0.0", typeof(Autodesk_aec_water_rainfall_knownRainfall_1_0_0_infoObj));
+            global_typeid2ClassType_dict.Add("autodesk.aec.water:rainfall.knownRainfall-1.0.0", typeof(Autodesk_aec_water_rainfall_knownRainfall_1_0_0_infoObj));
+            global_typeid2ClassType_dict.Add("autodesk.aec.water:distributionBasedRainfall-1.0.0", typeof(Autodesk_aec_water_distributionBasedRainfall_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:rainfall.scsRainfall.rainfall-1.0.0", typeof(Autodesk_aec_water_rainfall_scsRainfall_rainfall_1_0_0_infoObj));
+            global_typeid2ClassType_dict.Add("autodesk.aec.water:runoffDetails.sbuh-1.0.0", typeof(Autodesk_aec_water_runoffDetails_sbuh_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:runoffDetails.scs-1.0.0", typeof(Autodesk_aec_water_runoffDetails_scs_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:runoffDetails.swmm-1.0.0", typeof(Autodesk_aec_water_runoffDetails_swmm_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:runoffDetails.swmm.greenAmpt-1.0.0", typeof(Autodesk_aec_water_runoffDetails_swmm_greenAmpt_1_0_0_infoObj));

@@ -1,0 +1,16 @@
+namespace Autodesk.Civil.IDDA.Data.AnalysisModel
+{
+    #pragma warning disable // Disable all warnings
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "11.0.1.0 (Newtonsoft.Json v13.0.0.0)")]
+    public partial class Autodesk_aec_water_component_node_1_0_0
+    {
+        [Newtonsoft.Json.JsonProperty("name", Required = Newtonsoft.Json.Required.Always)]
+        [System.ComponentModel.DataAnnotations.Required]
+        public string Name { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("location", Required = Newtonsoft.Json.Required.DisallowNull, NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
+        public Autodesk_math_point3d_2_0_0 Location { get; set; }
+    }
+}
+#pragma warning restore  // Enable all warnings

@@ -1,0 +1,11 @@
+namespace Autodesk.Civil.IDDA.Data.AnalysisModel
+{
+    #pragma warning disable // Disable all warnings
+
+    /// <summary>A plain structure: a node with inlets, outlets and an optional outfall.</summary>
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "11.0.1.0 (Newtonsoft.Json v13.0.0.0)")]
+    public partial class Autodesk_aec_water_component_structure_1_0_0 : Autodesk_aec_water_component_baseStructure_1_0_0
+    {
+    }
+}
+#pragma warning restore  // Enable all warnings

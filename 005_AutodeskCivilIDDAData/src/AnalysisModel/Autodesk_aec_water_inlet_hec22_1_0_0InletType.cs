@@ -1,0 +1,17 @@
+namespace Autodesk.Civil.IDDA.Data.AnalysisModel
+{
+    #pragma warning disable // Disable all warnings
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "11.0.1.0 (Newtonsoft.Json v13.0.0.0)")]
+    public enum Autodesk_aec_water_inlet_hec22_1_0_0InletType
+    {
+        COMBINATION = 0,
+
+        CURB = 1,
+
+        GRATE = 2,
+
+        SLOTTED = 3,
+    }
+}
+#pragma warning restore  // Enable all warnings

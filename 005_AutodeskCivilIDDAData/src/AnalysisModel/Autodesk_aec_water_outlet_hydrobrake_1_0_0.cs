@@ -1,0 +1,13 @@
+namespace Autodesk.Civil.IDDA.Data.AnalysisModel
+{
+    #pragma warning disable // Disable all warnings
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "11.0.1.0 (Newtonsoft.Json v13.0.0.0)")]
+    public partial class Autodesk_aec_water_outlet_hydrobrake_1_0_0
+    {
+        [StorageUnit("meters")]
+        [Newtonsoft.Json.JsonProperty("invertLevel", Required = Newtonsoft.Json.Required.Always)]
+        public double InvertLevel { get; set; }
+    }
+}
+#pragma warning restore  // Enable all warnings

@@ -1,0 +1,21 @@
+namespace Autodesk.Civil.IDDA.Data.AnalysisModel
+{
+    #pragma warning disable // Disable all warnings
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "11.0.1.0 (Newtonsoft.Json v13.0.0.0)")]
+    public partial class Autodesk_aec_water_rainfall_baseRainfall_1_0_0
+    {
+        [Newtonsoft.Json.JsonProperty("guid", Required = Newtonsoft.Json.Required.Always)]
+        [System.ComponentModel.DataAnnotations.Required]
+        public string Guid { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("versionGUID", Required = Newtonsoft.Json.Required.Always)]
+        [System.ComponentModel.DataAnnotations.Required]
+        public string VersionGUID { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("label", Required = Newtonsoft.Json.Required.Always)]
+        [System.ComponentModel.DataAnnotations.Required]
+        public string Label { get; set; }
+    }
+}
+#pragma warning restore  // Enable all warnings

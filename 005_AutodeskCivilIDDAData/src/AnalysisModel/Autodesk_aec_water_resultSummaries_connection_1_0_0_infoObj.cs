@@ -1,0 +1,17 @@
+namespace Autodesk.Civil.IDDA.Data.AnalysisModel
+{
+    #pragma warning disable // Disable all warnings
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "11.0.1.0 (Newtonsoft.Json v13.0.0.0)")]
+    public partial class Autodesk_aec_water_resultSummaries_connection_1_0_0_infoObj
+    {
+        [Newtonsoft.Json.JsonProperty("$typeid", Required = Newtonsoft.Json.Required.Always)]
+        [System.ComponentModel.DataAnnotations.Required(AllowEmptyStrings = true)]
+        public string Typeid { get; } = "autodesk.aec.water:resultSummaries.connection-1.0.0";
+
+        [Newtonsoft.Json.JsonProperty("$value", Required = Newtonsoft.Json.Required.Always)]
+        [System.ComponentModel.DataAnnotations.Required]
+        public Autodesk_aec_water_resultSummaries_connection_1_0_0 Value { get; set; } = new Autodesk_aec_water_resultSummaries_connection_1_0_0();
+    }
+}
+#pragma warning restore  // Enable all warnings

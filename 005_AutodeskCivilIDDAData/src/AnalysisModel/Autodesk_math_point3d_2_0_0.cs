@@ -1,0 +1,18 @@
+namespace Autodesk.Civil.IDDA.Data.AnalysisModel
+{
+    #pragma warning disable // Disable all warnings
+
+    [System.CodeDom.Compiler.GeneratedCode("NJsonSchema", "11.0.1.0 (Newtonsoft.Json v13.0.0.0)")]
+    public partial class Autodesk_math_point3d_2_0_0
+    {
+        [Newtonsoft.Json.JsonProperty("x", Required = Newtonsoft.Json.Required.Always)]
+        public double X { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("y", Required = Newtonsoft.Json.Required.Always)]
+        public double Y { get; set; }
+
+        [Newtonsoft.Json.JsonProperty("z", Required = Newtonsoft.Json.Required.Always)]
+        public double Z { get; set; }
+    }
+}
+#pragma warning restore  // Enable all warnings

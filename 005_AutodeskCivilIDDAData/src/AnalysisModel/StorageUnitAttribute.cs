@@ -1,0 +1,18 @@
+using System;
+
+namespace Autodesk.Civil.IDDA.Data.AnalysisModel
+{
+    /// <summary>
+    /// Names the unit a schema property is stored in ("meters", "millimeters", "percentage", ...).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property)]
+    public class StorageUnitAttribute : Attribute
+    {
+        public string Unit { get; }
+
+        public StorageUnitAttribute(string unit)
+        {
+            Unit = unit;
+        }
+    }
+}
