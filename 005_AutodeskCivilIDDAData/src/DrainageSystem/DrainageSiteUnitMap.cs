@@ -1,7 +1,7 @@
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using Autodesk.Civil.IDDA.Data.Utils;
-using Autodesk.Civil.IDDA.Data.Utils.CivilUnits;
-using Autodesk.Civil.IDDA.Data.Utils.UnitConversionMatrices;
+using static Autodesk.Civil.IDDA.Data.Utils.CivilUnits;
+using static Autodesk.Civil.IDDA.Data.Utils.UnitConversionMatrices;
 using System;
 using System.Collections.Frozen;
 using System.Collections.Generic;

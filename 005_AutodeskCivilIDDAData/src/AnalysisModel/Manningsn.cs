@@ -1,0 +1,11 @@
+namespace Autodesk.Civil.IDDA.Data.AnalysisModel
+{
+    /// <summary>
+    /// Manning's roughness coefficient of a connection.
+    /// </summary>
+    public class Manningsn
+    {
+        public string type { get; set; } = "Manningsn";
+        public double coefficient { get; set; }
+    }
+}

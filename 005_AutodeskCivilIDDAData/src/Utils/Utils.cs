@@ -1,0 +1,26 @@
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.AutoCAD.Runtime;
+using Autodesk.Civil.IDDA.Data.AnalysisModel;
+
+namespace Autodesk.Civil.IDDA.Data.Utils
+{
+    public static partial class Utils
+    {
+        /// <summary>
+        /// The model of the storm water control id: a Pond or an UndergroundStorage by the
+        /// object's class, null for any other kind.
+        /// </summary>
+        public static StormWaterControl? CreateStormWaterControl(ObjectId id)
+        {
+            if (id.ObjectClass == RXObject.GetClass(typeof(Autodesk.Civil.DatabaseServices.Pond)))
+            {
+                return new Pond(id);
+            }
+            if (id.ObjectClass == RXObject.GetClass(typeof(Autodesk.Civil.DatabaseServices.UndergroundStorage)))
+            {
+                return new UndergroundStorage(id);
+            }
+            return null;
+        }
+    }
+}
