@@ -44,7 +44,7 @@ namespace Autodesk.Civil.IDDA.Data.Utils
 
         public static readonly IReadOnlyDictionary<string, PropertyNameMapping> inflowPropertyNames = Maps(
             ("name", "Name", "name"),
-            ("area", "Area2d", "area"),
+            ("area", "Area", "area"),
             ("destinationGUID", "ReferencePipeNetworkStructureId", "destinationGUID"),
             ("cv", "RunoffCoefficient", "cv"),
             ("timeOfConcentration", "TimeOfConcentration", "timeOfConcentration"));
