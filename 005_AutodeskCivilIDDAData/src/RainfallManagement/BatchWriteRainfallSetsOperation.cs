@@ -1,11 +1,8 @@
-using Autodesk.Civil.DataHandling;
 using Autodesk.Civil.IDDA.Data.DataApi;
 using Autodesk.Civil.IDDA.Data.RainfallManagement.Repository;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Autodesk.Civil.IDDA.Data.ApiConstants.Errors.MessageStrings;
-using Errors = Autodesk.Civil.IDDA.Data.ApiConstants.Errors;
 namespace Autodesk.Civil.IDDA.Data.RainfallManagement
 {
     /// <summary>

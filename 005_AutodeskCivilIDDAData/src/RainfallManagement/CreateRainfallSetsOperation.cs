@@ -19,6 +19,6 @@ internal class CreateRainfallSetsOperation : ApiOperationHandler<List<RainfallSe
     public override ApiResponse HandleRequest(List<RainfallSetInput> payload)
     {
         _rainfallRepository.CreateRainfallSets(payload);
-        return new ApiResponse(IPCErrorCodes.IDDA_DAPI_SUCCESS);
+        return new ApiResponse(IPCCode.Success);
     }
 }

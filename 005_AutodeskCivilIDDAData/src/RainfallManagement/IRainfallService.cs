@@ -1,4 +1,5 @@
 using Autodesk.Civil.IDDA.Data.DataApi;
+using Autodesk.Civil.IDDA.Data.RainfallManagement.Service;
 using Newtonsoft.Json.Linq;
 
 namespace Autodesk.Civil.IDDA.Data.RainfallManagement

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Autodesk.Civil.IDDA.Data.AnalysisCriteria;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
 
 namespace Autodesk.Civil.IDDA.Data.RainfallManagement;

@@ -91,12 +91,12 @@ public class RainfallMigration : IRainfallMigration
 
     public string MigrateRainfallData(string rainfallData)
     {
-        // Only the base metadata is read here, to get the version before the full format is
-        // parsed.
-        var metadata = JsonConvert.DeserializeObject<RainfallExportMetadataBase>(rainfallData) ??
+        // Only the base format is read here, to get the version from its metadata before the
+        // full format is parsed.
+        var exportFormat = JsonConvert.DeserializeObject<RainfallExportFormatBase>(rainfallData) ??
                        throw new RainfallMigrationException("Metadata deserialization error");
 
-        var dataVersion = metadata.nodVersion;
+        var dataVersion = exportFormat.metadata.nodVersion;
         if (dataVersion < LatestDataVersion)
         {
             var result = MigrateRainfallDataInternal(rainfallData, dataVersion);

@@ -1,4 +1,3 @@
-using Autodesk.Civil.IDDA.Data.FlowsManagement;
 using Autodesk.Civil.IDDA.Data.RainfallManagement.Repository;
 using Autodesk.Civil.IDDA.Data.Utils;
 

@@ -1,10 +1,7 @@
 using Autodesk.Civil.IDDA.Data.DataApi;
 using Autodesk.Civil.IDDA.Data.AnalysisCriteria;
-using Autodesk.Civil.IDDA.Data.Configuration.Repository;
 using Autodesk.Civil.IDDA.Data.RainfallManagement.Repository;
 using Newtonsoft.Json.Linq;
-using Autodesk.Civil.IDDA.Data.RainfallManagement.Operations;
-using Autodesk.Civil.IDDA.Data.Survey.Repository;
 
 namespace Autodesk.Civil.IDDA.Data.RainfallManagement
 {

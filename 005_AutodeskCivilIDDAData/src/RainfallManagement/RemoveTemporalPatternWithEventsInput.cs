@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using Autodesk.Civil.IDDA.Data.Definition;
 using Newtonsoft.Json;
 
 namespace Autodesk.Civil.IDDA.Data.RainfallManagement;

@@ -19,10 +19,10 @@ internal class UpdateRainfallSetsOperation : ApiOperationHandler<List<RainfallSe
         // Rejects empty payloads and any entry without an id, since updates are matched by id.
         if (payload.Count == 0 || payload.Any(x => x is null || string.IsNullOrWhiteSpace(x.id)))
         {
-            return new ApiResponse(IPCErrorCodes.IDDA_DAPI_INVALID_INPUT, "Invalid request payload");
+            return new ApiResponse(IPCCode.InvalidParameter, "Invalid request payload");
         }
 
         _rainfallRepository.UpdateRainfallSets(payload);
-        return new ApiResponse(IPCErrorCodes.IDDA_DAPI_SUCCESS);
+        return new ApiResponse(IPCCode.Success);
     }
 }

@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using Autodesk.Civil.IDDA.Data.AnalysisCriteria;
-using Autodesk.Civil.IDDA.Data.Definition;
 using Newtonsoft.Json;
 
 namespace Autodesk.Civil.IDDA.Data.RainfallManagement;

@@ -1,5 +1,4 @@
 using Autodesk.Civil.IDDA.Data.DataApi;
-using Autodesk.Civil.IDDA.Data.Json;
 using Autodesk.Civil.IDDA.Data.RainfallManagement.Repository;
 using System.Collections.Generic;
 

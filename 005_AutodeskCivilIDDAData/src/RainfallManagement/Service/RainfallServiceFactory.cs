@@ -1,5 +1,4 @@
 using Autodesk.Civil.IDDA.Data.RainfallManagement.Repository;
-using Autodesk.Civil.IDDA.Data.Configuration.Service;
 using Newtonsoft.Json.Linq;
 
 namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Service

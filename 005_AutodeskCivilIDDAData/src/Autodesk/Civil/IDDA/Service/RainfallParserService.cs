@@ -1,4 +1,4 @@
-using Autodesk.Civil.IDDA.Data.AnalysisCriteria;
+using Autodesk.Civil.IDDA.Data.RainfallManagement;
 using Autodesk.Civil.IDDA.Data.Resources;
 
 using System.Collections.Generic;
