@@ -3,7 +3,7 @@ using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using ClosedXML.Excel;
 using Autodesk.Civil.IDDA.Data.DrainageSystem;
 using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
-using Autodesk.Civil.IDDA.Data.AnalysisResult.ResultExportData;
+using Autodesk.Civil.IDDA.Data.Result.Exporters;
 using Autodesk.Civil.IDDA.Data.Resources;
 using Autodesk.Civil.IDDA.Data.Result.Exporters.Formatters;
 using Autodesk.Civil.IDDA.Data.Utils;

@@ -1,13 +1,10 @@
 using System.Collections.Frozen;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
-using Autodesk.Civil.IDDA.Data.AnalysisModel.Exporters;
 using Autodesk.Civil.IDDA.Data.DrainageSystem;
 using Autodesk.Civil.IDDA.Data.Resources;
 using Autodesk.Civil.IDDA.Data.Result.Exporters.Formatters;
-using Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectMappers;
 using ClosedXML.Excel;
-using DrainageSystem.CivilObjectExtensions;
 using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
 
 namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
@@ -139,7 +136,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 ConvertToTargetUnit(connection.UpstreamInvertLevel, dimensionsMap["startInvertElevation"]),
                 // End Invert Level
                 ConvertToTargetUnit(connection.DownstreamInvertLevel, dimensionsMap["endInvertElevation"]),
-                manningsRoughness!.Value.Coefficient,
+                manningsRoughness!.Coefficient,
                 connection.EntryLoss,
                 connection.ExitLoss,
                 connection.AverageLoss

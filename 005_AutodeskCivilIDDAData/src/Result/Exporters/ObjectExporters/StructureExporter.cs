@@ -2,7 +2,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using Autodesk.Civil.IDDA.Data.DrainageSystem;
-using Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
+using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
 using Autodesk.Civil.IDDA.Data.Resources;
 using Autodesk.Civil.IDDA.Data.Result.Exporters.Formatters;
 using Autodesk.Civil.IDDA.Data.Utils;

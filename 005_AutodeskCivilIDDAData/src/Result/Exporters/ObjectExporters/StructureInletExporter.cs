@@ -1,5 +1,5 @@
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
-using Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
+using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
 using Autodesk.Civil.IDDA.Data.Result.Exporters.Formatters;
 using ClosedXML.Excel;
 using System.Collections.Frozen;
@@ -72,19 +72,19 @@ internal class StructureInletExporter
             Resources.EXPORT_STRUCTURE_STRUCTURE_TYPE,
             Resources.EXPORT_STRUCTURE_INLET_LOCATION,
             Resources.EXPORT_STRUCTURE_INLET_BYPASS_TARGET,
-            $"{Resources.EXPORT_STRUCTURE_INLET_ROAD_SX} ({UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["roadCrossSlope"])})",
-            $"{Resources.EXPORT_STRUCTURE_INLET_GUTTER_SW} ({UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["gutterCrossSlope"])})",
-            $"{Resources.EXPORT_STRUCTURE_INLET_GUTTER_WIDTH} ({UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["gutterWidth"])})",
-            $"{Resources.EXPORT_STRUCTURE_INLET_LONGITUDINAL_SLOPE} ({UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["longSlope"])})",
+            $"{Resources.EXPORT_STRUCTURE_INLET_ROAD_SX} ({GetUnitSymbol(dimensionsMap["roadCrossSlope"])})",
+            $"{Resources.EXPORT_STRUCTURE_INLET_GUTTER_SW} ({GetUnitSymbol(dimensionsMap["gutterCrossSlope"])})",
+            $"{Resources.EXPORT_STRUCTURE_INLET_GUTTER_WIDTH} ({GetUnitSymbol(dimensionsMap["gutterWidth"])})",
+            $"{Resources.EXPORT_STRUCTURE_INLET_LONGITUDINAL_SLOPE} ({GetUnitSymbol(dimensionsMap["longSlope"])})",
             Resources.EXPORT_STRUCTURE_INLET_GUTTER_N_VALUE,
-            $"{Resources.EXPORT_STRUCTURE_INLET_LOCAL_DEPRESSION} ({UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["depression"])})",
+            $"{Resources.EXPORT_STRUCTURE_INLET_LOCAL_DEPRESSION} ({GetUnitSymbol(dimensionsMap["depression"])})",
             Resources.EXPORT_STRUCTURE_INLET_GRATE_TYPE,
             $"{Resources.EXPORT_STRUCTURE_INLET_CLOGGING} (%)",
-            $"{Resources.EXPORT_STRUCTURE_INLET_GRATE_WIDTH} ({UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["grateWidth"])})",
-            $"{Resources.EXPORT_STRUCTURE_INLET_GRATE_LENGTH} ({UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["grateLength"])})",
+            $"{Resources.EXPORT_STRUCTURE_INLET_GRATE_WIDTH} ({GetUnitSymbol(dimensionsMap["grateWidth"])})",
+            $"{Resources.EXPORT_STRUCTURE_INLET_GRATE_LENGTH} ({GetUnitSymbol(dimensionsMap["grateLength"])})",
             Resources.EXPORT_STRUCTURE_INLET_THROAT_ANGLE,
-            $"{Resources.EXPORT_STRUCTURE_INLET_CURB_OPENING_HEIGHT} ({UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["curbHeight"])})",
-            $"{Resources.EXPORT_STRUCTURE_INLET_CURB_OPENING_LENGHT} ({UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["curbLength"])})",
+            $"{Resources.EXPORT_STRUCTURE_INLET_CURB_OPENING_HEIGHT} ({GetUnitSymbol(dimensionsMap["curbHeight"])})",
+            $"{Resources.EXPORT_STRUCTURE_INLET_CURB_OPENING_LENGHT} ({GetUnitSymbol(dimensionsMap["curbLength"])})",
         ];
         wsInlet.Cell(1, 1).InsertData(inletColumnNames, true);
         // Widths are adjusted while only the header row is filled, so they are sized from the
@@ -146,7 +146,7 @@ internal class StructureInletExporter
         // Longitudinal slope applies only to on-grade inlets, so in-sag inlets and a zero slope
         // leave the cell empty.
         object longSlopeValue = (theHec22.LocationType == Autodesk_aec_water_inlet_hec22_1_0_0LocationType.ON_GRADE && theHec22.LongSlope != 0.0) ?
-            UnitMapWithPrecision.ConvertToTargetUnit(theHec22.LongSlope, dimensionsMap["longSlope"]) : string.Empty;
+            ConvertToTargetUnit(theHec22.LongSlope, dimensionsMap["longSlope"]) : string.Empty;
 
         int capacity = 15;
         List<object> inletContents = new (capacity);
@@ -163,12 +163,12 @@ internal class StructureInletExporter
         // Zero cross slopes are written as 0.0 directly, without conversion, so they show as a
         // number and not blank.
         inletContentsSpan[index] = (theHec22.RoadCrossSlope != 0.0) ?
-            UnitMapWithPrecision.ConvertToTargetUnit(theHec22.RoadCrossSlope, dimensionsMap["roadCrossSlope"]) : 0.0;
+            ConvertToTargetUnit(theHec22.RoadCrossSlope, dimensionsMap["roadCrossSlope"]) : 0.0;
         index++;
         inletContentsSpan[index] = (theHec22.GutterCrossSlope != 0.0) ?
-            UnitMapWithPrecision.ConvertToTargetUnit(theHec22.GutterCrossSlope, dimensionsMap["gutterCrossSlope"]) : 0.0;
+            ConvertToTargetUnit(theHec22.GutterCrossSlope, dimensionsMap["gutterCrossSlope"]) : 0.0;
         index++;
-        inletContentsSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(theHec22.GutterWidth, dimensionsMap["gutterWidth"]);
+        inletContentsSpan[index] = ConvertToTargetUnit(theHec22.GutterWidth, dimensionsMap["gutterWidth"]);
         index++;
         inletContentsSpan[index] = longSlopeValue;
         index++;
@@ -178,7 +178,7 @@ internal class StructureInletExporter
         index++;
 
 
-        inletContentsSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(theHec22.Depression, dimensionsMap["depression"]);
+        inletContentsSpan[index] = ConvertToTargetUnit(theHec22.Depression, dimensionsMap["depression"]);
         index++;
         inletContentsSpan[index] = GetGrateType(theHec22.GrateType);
         index++;
@@ -186,18 +186,18 @@ internal class StructureInletExporter
         index++;
         // Grate and curb dimensions are optional; a missing value leaves the cell empty, not zero.
         inletContentsSpan[index] = theHec22.GrateWidth.HasValue ?
-            UnitMapWithPrecision.ConvertToTargetUnit(theHec22.GrateWidth.Value, dimensionsMap["grateWidth"]) : string.Empty;
+            ConvertToTargetUnit(theHec22.GrateWidth.Value, dimensionsMap["grateWidth"]) : string.Empty;
         index++;
         inletContentsSpan[index] = theHec22.GrateLength.HasValue ?
-            UnitMapWithPrecision.ConvertToTargetUnit(theHec22.GrateLength.Value, dimensionsMap["grateLength"]) : string.Empty;
+            ConvertToTargetUnit(theHec22.GrateLength.Value, dimensionsMap["grateLength"]) : string.Empty;
         index++;
         inletContentsSpan[index] = GetThroatAngle(theHec22.ThroatAngle);
         index++;
         inletContentsSpan[index] = theHec22.CurbHeight.HasValue ?
-            UnitMapWithPrecision.ConvertToTargetUnit(theHec22.CurbHeight.Value, dimensionsMap["curbHeight"]) : string.Empty;
+            ConvertToTargetUnit(theHec22.CurbHeight.Value, dimensionsMap["curbHeight"]) : string.Empty;
         index++;
         inletContentsSpan[index] = theHec22.CurbLength.HasValue ?
-            UnitMapWithPrecision.ConvertToTargetUnit(theHec22.CurbLength.Value, dimensionsMap["curbLength"]) : string.Empty;
+            ConvertToTargetUnit(theHec22.CurbLength.Value, dimensionsMap["curbLength"]) : string.Empty;
         index++;
         return inletContents;
     }

@@ -1,5 +1,5 @@
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
-using Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
+using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
 using Autodesk.Civil.IDDA.Data.Result.Exporters.Formatters;
 using Autodesk.Civil.IDDA.Data.Utils;
 using ClosedXML.Excel;
@@ -39,10 +39,10 @@ public static class SwcExporter
         [
             Resources.NAME,
             Resources.EXPORT_SWC_TYPE,
-            Resources.EXPORT_SWC_TOP_ELEVATION + " (" + UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["exceedanceLevel"]) + ")",
-            Resources.EXPORT_SWC_BOTTOM_ELEVATION + " (" + UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["baseLevel"]) + ")",
-            Resources.EXPORT_SWC_FREEBOARD + " (" + UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["freeboard"]) + ")",
-            Resources.EXPORT_SWC_TOTAL_VOLUME + " (" + UnitMapWithPrecision.GetUnitSymbol(dimensionsMap["volume"]) + ")",
+            Resources.EXPORT_SWC_TOP_ELEVATION + " (" + GetUnitSymbol(dimensionsMap["exceedanceLevel"]) + ")",
+            Resources.EXPORT_SWC_BOTTOM_ELEVATION + " (" + GetUnitSymbol(dimensionsMap["baseLevel"]) + ")",
+            Resources.EXPORT_SWC_FREEBOARD + " (" + GetUnitSymbol(dimensionsMap["freeboard"]) + ")",
+            Resources.EXPORT_SWC_TOTAL_VOLUME + " (" + GetUnitSymbol(dimensionsMap["volume"]) + ")",
             Resources.EXPORT_SWC_INFILTRATION_SIDE_RATE + " (" + speedUnit + ")",
             Resources.EXPORT_SWC_INFILTRATION_BOTTOM_RATE + " (" + speedUnit + ")",
             Resources.EXPORT_SWC_SAFETY_FACTOR,
@@ -89,15 +89,15 @@ public static class SwcExporter
         index++;
         retSpan[index] = GetType(swc);
         index++;
-        retSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(swc.ExceedanceLevel, dimensionsMap["exceedanceLevel"]);
+        retSpan[index] = ConvertToTargetUnit(swc.ExceedanceLevel, dimensionsMap["exceedanceLevel"]);
         index++;
-        retSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(swc.BaseLevel, dimensionsMap["baseLevel"]);
+        retSpan[index] = ConvertToTargetUnit(swc.BaseLevel, dimensionsMap["baseLevel"]);
         index++;
-        retSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(swc.Freeboard, dimensionsMap["freeboard"]);
+        retSpan[index] = ConvertToTargetUnit(swc.Freeboard, dimensionsMap["freeboard"]);
         index++;
         // Total volume is taken from the last depth-area-volume entry; an empty list makes Last()
         // throw InvalidOperationException.
-        retSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(
+        retSpan[index] = ConvertToTargetUnit(
             swc.DepthAreaVolumes.Last().Volume, dimensionsMap["volume"]);
         index++;
         // A missing infiltration rate leaves the cell empty, not zero.
@@ -123,13 +123,13 @@ public static class SwcExporter
         index++;
         retSpan[index] = GetType(swc);
         index++;
-        retSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(swc.ExceedanceLevel, dimensionsMap["exceedanceLevel"]);
+        retSpan[index] = ConvertToTargetUnit(swc.ExceedanceLevel, dimensionsMap["exceedanceLevel"]);
         index++;
-        retSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(swc.BaseLevel, dimensionsMap["baseLevel"]);
+        retSpan[index] = ConvertToTargetUnit(swc.BaseLevel, dimensionsMap["baseLevel"]);
         index++;
-        retSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(swc.Freeboard, dimensionsMap["freeboard"]);
+        retSpan[index] = ConvertToTargetUnit(swc.Freeboard, dimensionsMap["freeboard"]);
         index++;
-        retSpan[index] = UnitMapWithPrecision.ConvertToTargetUnit(
+        retSpan[index] = ConvertToTargetUnit(
              swc.DepthAreaVolumes.Last().Volume, dimensionsMap["volume"]);
         index++;
         retSpan[index] = swc.SideInfiltrationRate.HasValue ? (double)swc.SideInfiltrationRate.Value : string.Empty; ;

@@ -1,7 +1,7 @@
 using ClosedXML.Excel;
 using System.Collections.Frozen;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
-using Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
+using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
 using Autodesk.Civil.IDDA.Data.Result.Exporters.Formatters;
 using Autodesk.Civil.IDDA.Data.Resources;
 
@@ -33,8 +33,8 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 Resources.Resources.EXPORT_SWC_OUTLET_NAME,
                 Resources.Resources.EXPORT_SWC_OUTLET_OUTGOING_CONNECTION,
                 Resources.Resources.EXPORT_SWC_OUTLET_TYPE,
-                Resources.Resources.EXPORT_SWC_OUTLET_DIAMETER_WIDTH + " (" + (InputTargetDimensionMap.GetUnitSymbol(dimensionsMap["diameter"]) ?? InputTargetDimensionMap.GetUnitSymbol(dimensionsMap["width"])) + ")",
-                Resources.Resources.EXPORT_SWC_OUTLET_ELEVATION + " (" + InputTargetDimensionMap.GetUnitSymbol(dimensionsMap["invertLevel"]) + ")",
+                Resources.Resources.EXPORT_SWC_OUTLET_DIAMETER_WIDTH + " (" + (GetUnitSymbol(dimensionsMap["diameter"]) ?? GetUnitSymbol(dimensionsMap["width"])) + ")",
+                Resources.Resources.EXPORT_SWC_OUTLET_ELEVATION + " (" + GetUnitSymbol(dimensionsMap["invertLevel"]) + ")",
                 Resources.Resources.EXPORT_SWC_OUTLET_DISCHARGE_COEFF
             };
             // Passing true for transpose lays the headers across row 1 instead of down column A.
@@ -78,8 +78,8 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 // there is no diameter, so the ?? below falls back to width, which is an empty
                 // string when also absent. For example, an orifice shows its converted diameter, a
                 // weir its width, and a pump an empty cell.
-                object? head = !double.IsNaN(outletData.Diameter) ? InputTargetDimensionMap.ConvertToTargetUnit(outletData.Diameter, dimensionsMap["diameter"]) : null;
-                object width = !double.IsNaN(outletData.Width) ? InputTargetDimensionMap.ConvertToTargetUnit(outletData.Width, dimensionsMap["width"]) : string.Empty;
+                object? head = !double.IsNaN(outletData.Diameter) ? ConvertToTargetUnit(outletData.Diameter, dimensionsMap["diameter"]) : null;
+                object width = !double.IsNaN(outletData.Width) ? ConvertToTargetUnit(outletData.Width, dimensionsMap["width"]) : string.Empty;
                 // Cell order must match the seven headers. The discharge coefficient is written as
                 // stored, with no unit conversion. A connected item id not found in connections
                 // leaves the connection cell empty.
@@ -90,7 +90,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                         connections.TryGetValue(outlet.ConnectedItemReference.ObjectId.Id, out var connection) ? GetConnectionName(connection.WaterConnection) : string.Empty,
                         outletData.Type ?? string.Empty,
                         head ?? width,
-                        !double.IsNaN(outletData.InvertLevel) ? InputTargetDimensionMap.ConvertToTargetUnit(outletData.InvertLevel, dimensionsMap["invertLevel"]) : string.Empty,
+                        !double.IsNaN(outletData.InvertLevel) ? ConvertToTargetUnit(outletData.InvertLevel, dimensionsMap["invertLevel"]) : string.Empty,
                         !double.IsNaN(outletData.CoefficientOfDischarge) ? outletData.CoefficientOfDischarge : string.Empty
                     ]
                     );

@@ -1,5 +1,5 @@
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
-using Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
+using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
 using Autodesk.Civil.IDDA.Data.Result.Exporters.Formatters;
 
 using ClosedXML.Excel;
@@ -42,9 +42,9 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             List<string> header = new()
             {
                 Resources.NAME ?? "",
-                Resources.EXPORT_SWC_STORAGE_DEPTH + " (" + InputTargetDimensionMap.GetUnitSymbol( dimensionsMap["depth"] ) + ")",
-                Resources.EXPORT_SWC_STORAGE_AREA + " (" + InputTargetDimensionMap.GetUnitSymbol( dimensionsMap["area"] ) + ")",
-                Resources.EXPORT_SWC_STORAGE_VOLUME + " (" + InputTargetDimensionMap.GetUnitSymbol( dimensionsMap["volume"] ) + ")"
+                Resources.EXPORT_SWC_STORAGE_DEPTH + " (" + GetUnitSymbol( dimensionsMap["depth"] ) + ")",
+                Resources.EXPORT_SWC_STORAGE_AREA + " (" + GetUnitSymbol( dimensionsMap["area"] ) + ")",
+                Resources.EXPORT_SWC_STORAGE_VOLUME + " (" + GetUnitSymbol( dimensionsMap["volume"] ) + ")"
             };
 
             worksheet.Cell(1, 1).InsertData(header, true);
@@ -80,9 +80,9 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             return davs.Select( dav => 
                 Tuple.Create( 
                     name,
-                    InputTargetDimensionMap.ConvertToTargetUnit( dav.Depth, dimensionsMap["depth"]),
-                    InputTargetDimensionMap.ConvertToTargetUnit( dav.Area, dimensionsMap["area"]),
-                    InputTargetDimensionMap.ConvertToTargetUnit( dav.Volume, dimensionsMap["volume"])
+                    ConvertToTargetUnit( dav.Depth, dimensionsMap["depth"]),
+                    ConvertToTargetUnit( dav.Area, dimensionsMap["area"]),
+                    ConvertToTargetUnit( dav.Volume, dimensionsMap["volume"])
                  )
             )
             .ToList();
