@@ -27,7 +27,7 @@ namespace Autodesk.Civil.IDDA.Data.DataApi
     {
         internal static readonly JsonSerializerSettings PayloadSettings = new()
         {
-            Converters = { new RainfallManagement.StormDetailPayloadConverter() }
+            Converters = { new RainfallManagement.RainfallPayloadConverter() }
         };
 
         public abstract ApiResponse HandleRequest(TPayload payload);

@@ -5,17 +5,18 @@ using Newtonsoft.Json.Linq;
 namespace Autodesk.Civil.IDDA.Data.RainfallManagement
 {
     /// <summary>
-    /// Reads a storm detail sent by the page, which carries no type name, as the storm detail
-    /// kind its fields belong to: time-depth rows make a known storm, a duration makes a
-    /// distribution-based one.
+    /// Reads the storm details and increase rainfalls the page sends, which carry no type name, as
+    /// the kind their fields belong to: time-depth rows make a known storm, a duration makes a
+    /// distribution-based one; an increase rainfall is the one increase kind there is.
     /// </summary>
-    internal class StormDetailPayloadConverter : JsonConverter
+    internal class RainfallPayloadConverter : JsonConverter
     {
         public override bool CanWrite => false;
 
         public override bool CanConvert(Type objectType)
         {
-            return objectType == typeof(Autodesk_aec_water_rainfall_baseStormDetail_1_0_0);
+            return objectType == typeof(Autodesk_aec_water_rainfall_baseStormDetail_1_0_0)
+                || objectType == typeof(Autodesk_aec_water_rainfall_baseIncreaseRainfall_1_0_0);
         }
 
         public override object? ReadJson(JsonReader reader, Type objectType, object? existingValue, JsonSerializer serializer)
@@ -26,6 +27,10 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement
             }
 
             var stormDetail = JObject.Load(reader);
+            if (objectType == typeof(Autodesk_aec_water_rainfall_baseIncreaseRainfall_1_0_0))
+            {
+                return stormDetail.ToObject<Autodesk_aec_water_rainfall_increaseRainfall_1_0_0>(serializer);
+            }
             if (stormDetail.ContainsKey("timeDepths"))
             {
                 return stormDetail.ToObject<Autodesk_aec_water_rainfall_knownRainfall_knownStormDetail_1_0_0>(serializer);
