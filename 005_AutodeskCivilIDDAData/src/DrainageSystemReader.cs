@@ -8,7 +8,6 @@ using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using Autodesk.Civil.IDDA.Data.Utils;
-using DrainageSite = Autodesk.Civil.IDDA.Data.AnalysisModel.DrainageSite;
 using Channel = Autodesk.Civil.IDDA.Data.AnalysisModel.Channel;
 using CivilChannel = Autodesk.Civil.DatabaseServices.Channel;
 using StormWaterControl = Autodesk.Civil.DatabaseServices.StormWaterControl;

@@ -45,6 +45,12 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
 
         public abstract void readFromDatabase();
 
-        public abstract ObjectIdCollection GetConnectedElements();
+        /// <summary>
+        /// The drawing objects this element connects to; none unless a kind says otherwise.
+        /// </summary>
+        public virtual ObjectIdCollection GetConnectedElements()
+        {
+            return new ObjectIdCollection();
+        }
     }
 }
