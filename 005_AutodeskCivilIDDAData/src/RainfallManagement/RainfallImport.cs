@@ -177,7 +177,7 @@ public class RainfallImport : IRainfallImport
             label = metadata.customDistributions[id].label,
             profileType = temporalPattern.ProfileType,
             timeRains = temporalPattern.TimeRains,
-            rainfall = metadata.customDistributions[id].rainfall
+            rainfall = metadata.customDistributions[id].rainfall.Value
         };
     }
 
