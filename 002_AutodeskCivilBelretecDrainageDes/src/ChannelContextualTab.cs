@@ -94,6 +94,8 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
             channelPropertiesButton.Items.Add(channelStyleButton);
 
             pannelSrc.Items.Add(channelPropertiesButton);
+            // The data-reference buttons the tab handler shows or hides for reference objects.
+            RibbonDRefHelper.AddDrefButtonsToPanel(pannelSrc);
         }
     }
 }

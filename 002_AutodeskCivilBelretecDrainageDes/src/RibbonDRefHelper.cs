@@ -5,7 +5,9 @@ using Orientation = System.Windows.Controls.Orientation;
 namespace Autodesk.Civil.BelretecDrainageDesignUI
 {
     /// <summary>
-    /// Fills a given panel source with three data-reference buttons stacked in one row panel.
+    /// Fills a given panel source with three data-reference buttons and the data-shortcut button
+    /// stacked in one row panel; the contextual tab handler shows either the three (reference
+    /// objects) or the data-shortcut button (other objects).
     /// </summary>
     public static class RibbonDRefHelper
     {
@@ -68,13 +70,30 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                                                             false, 
                                                             Resources.Resources.DD_PANEL_BTN_PROMOTEREFERENCE_TOOLTIP_EXPANDED);
 
-            // Row breaks separate the three buttons so they stack vertically. No break follows the
+            var dataShortcutButton = RibbonHelper.CreateRibbonBtn(
+                                                            DrainageDesignContextualTabHandler.ID_DD_DataShortcut,
+                                                            Resources.Resources.DD_PANEL_BTN_DATASHORTCUT_DISPLAYTEXT,
+                                                            "Images[DD_DATA_SHORTCUT_16]",
+                                                            "Images[DD_DATA_SHORTCUT_32]",
+                                                            Resources.Resources.DD_PANEL_BTN_DATASHORTCUT_NAME,
+                                                            Resources.Resources.DD_PANEL_BTN_DATASHORTCUT_TOOLTIP,
+                                                            "DataShortcutsCmd",
+                                                            Resources.Resources.DD_PANEL_BTN_DATASHORTCUT_CMDPARAM,
+                                                            "DATASHORTCUTS",
+                                                            Orientation.Horizontal,
+                                                            RibbonItemSize.Standard,
+                                                            false,
+                                                            Resources.Resources.DD_PANEL_BTN_DATASHORTCUT_TOOLTIP_EXPANDED);
+
+            // Row breaks separate the buttons so they stack vertically. No break follows the
             // last one.
             rowPnl.Items.Add(synchronizeReferencesOpenSquareCapButton);
             rowPnl.Items.Add(new RibbonRowBreak());
             rowPnl.Items.Add(openSourceDrawingOpenSquareCapButton);
             rowPnl.Items.Add(new RibbonRowBreak());
             rowPnl.Items.Add(promoteReferenceOpenSquareCapButton);
+            rowPnl.Items.Add(new RibbonRowBreak());
+            rowPnl.Items.Add(dataShortcutButton);
 
             // The row panel and a panel break are added on every call, whether or not the row
             // panel was found above.

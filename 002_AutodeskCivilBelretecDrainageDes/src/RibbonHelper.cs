@@ -202,10 +202,18 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
         /// <returns></returns>
         public static RibbonButton CreateRibbonBtn(string createID, string displayText, string smallImage, string largeImage, string btnDisplayText, string btnToolTip, string btnGlobalCommandParam, string btnCommandParam, string helpTopic, System.Windows.Controls.Orientation btnOrientation, RibbonItemSize size, string btnToolTipExpanded = null)
         {
-            // Overload that always passes true for enableClearCMD to RibbonCommandHandler. Every
-            // call in this file passes an explicit false after size, so it binds to the other
-            // overload and does not reach this one.
+            // Overload that always passes true for enableClearCMD to RibbonCommandHandler. Only
+            // the 9-argument overload below reaches it; every other call in this file passes an
+            // explicit false after size, so it binds to the other overload.
             return CreateRibbonBtn(createID, displayText, smallImage, largeImage, btnDisplayText, btnToolTip, btnGlobalCommandParam, btnCommandParam, helpTopic, btnOrientation, size, true, btnToolTipExpanded);
+        }
+        /// <summary>
+        /// Creates a standard-size horizontal Ribbon Button, as the split buttons of the Create Design
+        /// row hold them; AddCmdHandler is set to true
+        /// </summary>
+        public static RibbonButton CreateRibbonBtn(string createID, string displayText, string smallImage, string largeImage, string btnDisplayText, string btnToolTip, string btnGlobalCommandParam, string btnCommandParam, string helpTopic)
+        {
+            return CreateRibbonBtn(createID, displayText, smallImage, largeImage, btnDisplayText, btnToolTip, btnGlobalCommandParam, btnCommandParam, helpTopic, System.Windows.Controls.Orientation.Horizontal, RibbonItemSize.Standard);
         }
         /// <summary>
         /// Create Analyze Panel

@@ -110,6 +110,8 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
             ugsPropertiesSplitButton.CommandParameter = ribBtn_EditUgsProperties.CommandParameter;
             ugsPropertiesSplitButton.Items.Add(ribBtn_Style);
             ribPanelSource.Items.Add(ugsPropertiesSplitButton);
+            // The data-reference buttons the tab handler shows or hides for reference objects.
+            RibbonDRefHelper.AddDrefButtonsToPanel(ribPanelSource);
         }
     }
 }
