@@ -48,7 +48,12 @@ namespace Autodesk.Civil.IDDA.Service
                     case "autodesk.aec.water:distributionBasedRainfall-1.0.0":
                         counts.dbrCount++;
                         var DBR = ((Autodesk_aec_water_distributionBasedRainfall_1_0_0_infoObj)(object)info).Value;
-                        counts.dbrSCSCount += DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null && storm.TemporalPatternRef.Value.TemporalPatternTypeEnum == AdpProp.Value.TemporalPatternTypeEnum.SCSTemporalPatternProps);
+                        // A storm uses an SCS pattern when the temporal pattern it refers to has one of the SCS
+                        // profile types, that is any profile type but the custom one.
+                        var temporalPatterns = siteInfra.Value.AnalysisCriteria.WaterAnalysisCriteria.TemporalPatterns;
+                        counts.dbrSCSCount += DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null && temporalPatterns != null
+                            && temporalPatterns.TryGetValue(storm.TemporalPatternRef.ObjectId.Id, out var temporalPattern)
+                            && temporalPattern.ProfileType != Autodesk_aec_water_distributionBasedRainfallTemporalPattern_1_0_0ProfileType._4);
                         // Every storm with any temporal pattern is counted here, so SCS storms are
                         // also included in dbrSCSCount.
                         counts.dbrCustomCount += DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null);
