@@ -27,7 +27,7 @@ namespace Autodesk.Civil.IDDA.Client
             }
         }
 
-        public IPCException(IDDA_Data.IPCCode errorCode, string message, string debugInfo) : base(message)
+        public IPCException(IDDA_Data.IPCCode errorCode, string message = null, string debugInfo = null) : base(message)
         {
             ErrorCode = errorCode;
             DebugInfo = debugInfo;

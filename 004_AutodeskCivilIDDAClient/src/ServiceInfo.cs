@@ -55,6 +55,14 @@ namespace Autodesk.Civil.IDDA.Client
                     Logger.LogError($"Invalid Environment Type: {environmentType}");
                     break;
             }
+
+            // When IDDA_SERVICE_LOCALHOST_PORT is set, the service on this machine is used in place
+            // of the host chosen above.
+            var port = Environment.GetEnvironmentVariable("IDDA_SERVICE_LOCALHOST_PORT");
+            if (!string.IsNullOrEmpty(port))
+            {
+                host = "http://127.0.0.1:" + port;
+            }
         }
 
         public static String GetBaseEndpoint()

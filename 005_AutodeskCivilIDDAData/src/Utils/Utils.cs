@@ -1,6 +1,7 @@
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
+using Microsoft.Win32;
 
 namespace Autodesk.Civil.IDDA.Data.Utils
 {
@@ -21,6 +22,16 @@ namespace Autodesk.Civil.IDDA.Data.Utils
                 return new UndergroundStorage(id);
             }
             return null;
+        }
+
+        /// <summary>
+        /// Reads the service region that the SaveIDDAServiceRegion callback writes under the current
+        /// user's product profile. Null when the registry, the key or the value is missing.
+        /// </summary>
+        public static string? ReadServiceRegionFromRegistry()
+        {
+            string userRegistryKeyPath = HostApplicationServices.Current.UserRegistryProductRootKey + "\\FixedProfile\\General";
+            return Registry.CurrentUser?.OpenSubKey(userRegistryKeyPath)?.GetValue("IDDAServiceRegion")?.ToString();
         }
     }
 }
