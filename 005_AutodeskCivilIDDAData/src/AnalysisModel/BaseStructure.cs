@@ -59,13 +59,13 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
                 ObjectId pipeId = structure.get_ConnectedPipe(pipeIndex);
                 if (structure.IsConnectedPipeFlowingOut(pipeIndex))
                 {
-                    var outlet = new OutletDetail(pipeId);
+                    var outlet = new OutletDetail(pipeId) { attachmentPoint = node.coordinate };
                     outlet.readFromDatabase();
                     node.outletDetails.Add(outlet);
                 }
                 else
                 {
-                    var inlet = new InletDetail(pipeId);
+                    var inlet = new InletDetail(pipeId) { attachmentPoint = node.coordinate };
                     inlet.readFromDatabase();
                     node.inletDetails.Add(inlet);
                 }
@@ -73,7 +73,7 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
 
             foreach (ObjectId catchmentId in CatchmentsDrainingTo(node.oid))
             {
-                var inlet = new InletDetail(catchmentId);
+                var inlet = new InletDetail(catchmentId) { attachmentPoint = node.coordinate };
                 inlet.readFromDatabase();
                 node.inletDetails.Add(inlet);
             }

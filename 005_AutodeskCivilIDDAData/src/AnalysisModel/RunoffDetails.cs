@@ -2,7 +2,7 @@ using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.IDDA.Data.Utils;
 
 // Units: percentages 0-100, times in minutes (time of concentration of the time-area method in
-// seconds), depths in millimetres, widths in metres, infiltration rates in millimetres per hour
+// seconds), depths in millimetres, widths in metres, infiltration rates in metres per hour
 namespace Autodesk.Civil.IDDA.Data.AnalysisModel
 {
     /// <summary>
@@ -14,6 +14,12 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
         /// <summary>Impervious percentage.</summary>
         public double pimp { get; set; }
         public double urbanCreep { get; set; }
+
+        /// <summary>A depth in drawing units in millimetres.</summary>
+        protected static double Millimetres(double value)
+        {
+            return UnitConversion.ConvertValueToMetres(value) * 1000.0;
+        }
 
         /// <summary>The catchment's time of concentration (hours) in minutes.</summary>
         protected static double TocMinutes(Catchment catchment)
@@ -42,7 +48,7 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
             shapeFactor = System.Convert.ToInt32(catchment.ShapeFactor);
             toc = TocMinutes(catchment);
             initAbstractionType = catchment.InitialAbstractionType ?? initAbstractionType;
-            initAbstractionDepth = catchment.InitialAbstractionDepth;
+            initAbstractionDepth = Millimetres(catchment.InitialAbstractionDepth);
             initAbstractionFraction = catchment.InitialAbstractionFraction;
             pCurveNumber = catchment.CurveNumber;
             shapeType = catchment.HydrographShape ?? shapeType;
@@ -120,18 +126,18 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
             equivalentWidth = UnitConversion.ConvertValueToMetres(catchment.EquivalentWidth);
             routingPercentage = catchment.RoutingPercentage;
             imperviousManningsRoughness = catchment.ImperviousManningsRoughness;
-            imperviousDepressionDepth = catchment.ImperviousDepressionDepth;
+            imperviousDepressionDepth = Millimetres(catchment.ImperviousDepressionDepth);
             imperviousNoDepression = catchment.ImperviousNoDepression;
             perviousManningsRoughness = catchment.PerviousManningsRoughness;
-            perviousDepressionDepth = catchment.PerviousDepressionDepth;
-            maxInfiltrationRate = catchment.MaxInfiltrationRate;
-            minInfiltrationRate = catchment.MinInfiltrationRate;
-            maxInfiltrationVolume = catchment.MaxInfiltrationVolume;
+            perviousDepressionDepth = Millimetres(catchment.PerviousDepressionDepth);
+            maxInfiltrationRate = UnitConversion.ConvertValueToMetres(catchment.MaxInfiltrationRate);
+            minInfiltrationRate = UnitConversion.ConvertValueToMetres(catchment.MinInfiltrationRate);
+            maxInfiltrationVolume = Millimetres(catchment.MaxInfiltrationVolume);
             hortonDryingTime = catchment.HortonDryingTime;
             decayConstant = catchment.DecayConstant;
-            conductivity = catchment.Conductivity;
+            conductivity = UnitConversion.ConvertValueToMetres(catchment.Conductivity);
             initDeficit = catchment.InitialDeficit;
-            suctionHead = catchment.SuctionHead;
+            suctionHead = Millimetres(catchment.SuctionHead);
             pCurveNumber = catchment.CurveNumber;
             scsDryingTime = catchment.ScsDryingTime;
             internalRouting = Enum.Parse<InternalRouting>(catchment.InternalRouting ?? nameof(InternalRouting.Direct), true);
