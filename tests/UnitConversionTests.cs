@@ -1,0 +1,105 @@
+using System.Linq;
+using Autodesk.AutoCAD.DatabaseServices;
+using Autodesk.Civil.ApplicationServices;
+using Autodesk.Civil.IDDA.Data;
+using Autodesk.Civil.IDDA.Data.AnalysisModel;
+using Autodesk.Civil.IDDA.Data.DrainageSystem;
+using Autodesk.Civil.IDDA.Data.Utils;
+using Autodesk.Civil.Settings;
+using HostStandIn;
+using Xunit;
+using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
+
+/// <summary>Drawing units to the service's units, and service units to the units values are shown in.</summary>
+public class UnitConversionTests
+{
+    private static void WithDrawing(DrawingUnitType units, ImperialToMetricConversionType foot, System.Action action)
+    {
+        HostSession.NewDrawing();
+        try
+        {
+            var unitZone = CivilApplication.ActiveDocument.Settings.DrawingSettings.UnitZoneSettings;
+            unitZone.DrawingUnits = units;
+            unitZone.ImperialToMetricConversion = foot;
+            action();
+        }
+        finally
+        {
+            HostSession.CloseAll();
+        }
+    }
+
+    [Theory]
+    [InlineData(DrawingUnitType.Meters, ImperialToMetricConversionType.InternationalFoot, 10.0, 12000.0)]
+    [InlineData(DrawingUnitType.Feet, ImperialToMetricConversionType.InternationalFoot, 3.048, 1114.8364800)]
+    [InlineData(DrawingUnitType.Feet, ImperialToMetricConversionType.UsSurveyFoot, 3.0480061, 1114.8409390)]
+    public void DrawingValuesBecomeMetres(DrawingUnitType units, ImperialToMetricConversionType foot, double tenInMetres, double areaInSqm)
+    {
+        WithDrawing(units, foot, () =>
+        {
+            Assert.Equal(tenInMetres, 10.0.ConvertValueToMetres(), 6);
+            Assert.Equal(areaInSqm, UnitConversion.ConvertValueToSqm(12000.0), 6);
+            Assert.Equal(areaInSqm / 1.0e6, UnitConversion.ConvertValueToKm2(12000.0), 12);
+        });
+    }
+
+    [Fact]
+    public void AnImperialDrawingIsShownInFeetAndInches()
+    {
+        WithDrawing(DrawingUnitType.Feet, ImperialToMetricConversionType.InternationalFoot, () =>
+        {
+            Assert.Equal(2.0, UnitConversion.ConvertValueToInches(50.8), 9);
+            var (connection, _, inflow, _) = UnitConversion.GetCivilUnits();
+            Assert.Equal(("Inch", "Foot", "Acre"), (connection.Dimension.CurrentUnit, connection.Distance.CurrentUnit, inflow.Area.CurrentUnit));
+            Assert.Equal("Foot", InputTargetDimensionMap.GetAvailableDimensionMap(InputTargetDimensionMap.ObjectCategory.Connection)["length"]!.TargetUnit);
+        });
+    }
+
+    [Fact]
+    public void ReadingAnImperialDrawingGivesMetres()
+    {
+        var database = HostSession.OpenDrawing("sample.dwg.json").Database;
+        var reader = new DrainageSystemReader();
+        try
+        {
+            CivilApplication.ActiveDocument.Settings.DrawingSettings.UnitZoneSettings.DrawingUnits = DrawingUnitType.Feet;
+            reader.clearReader();
+            reader.readFromDatabase(database.GetObjectId(false, new Handle(0x1B0), 0));
+            var p1 = reader.DS.drainageNetworks[0].connections.Single(c => c.name == "P-1");
+            Assert.Equal(15.24, p1.length, 9);
+            Assert.Equal(91.44, ((CircularCrossSection)p1.crossSection).diameter, 9);
+        }
+        finally
+        {
+            reader.clearReader();
+            HostSession.CloseAll();
+        }
+    }
+
+    [Theory]
+    [InlineData(90.0, "Time", "Minute", "Hour", 4, 1.5)]
+    [InlineData(1.0, "Distance", "Meter", "Foot", 4, 3.2808)]
+    [InlineData(300.0, "Dimension", "Millimeter", "Meter", 3, 0.3)]
+    [InlineData(1.0, "Area", "Hectare", "SquareMeter", 0, 10000.0)]
+    [InlineData(1.0, "Volume", "CubicMeter", "CubicFoot", 2, 35.31)]
+    [InlineData(1.0, "Speed", "MeterPerSec", "FootPerSec", 3, 3.281)]
+    [InlineData(4.0, "Slope", "RiseRun", "Percent", 2, 25.0)]
+    [InlineData(0.02, "GradeSlope", "Decimal", "RiseRun", 2, 50.0)]
+    [InlineData(12.345, "", "Meter", "Foot", 0, 12.345)]
+    public void ServiceValuesAreShownInTheTargetUnitRounded(double value, string dimension, string original, string target, int precision, double expected)
+    {
+        var map = new UnitMapWithPrecision { UnitDimension = dimension, OriginalUnit = original, TargetUnit = target, Precision = precision };
+        Assert.Equal(expected, ConvertToTargetUnit(value, map), 9);
+        Assert.Equal(value, ConvertToTargetUnit(value, null));
+    }
+
+    [Theory]
+    [InlineData("Slope", "Percent", "%")]
+    [InlineData("Area", "SquareKilometer", "km²")]
+    [InlineData("Coordinate", "Foot", "ft")]
+    [InlineData("Unknown", "Meter", "")]
+    public void TheSymbolIsTheTargetUnits(string dimension, string target, string symbol)
+    {
+        Assert.Equal(symbol, GetUnitSymbol(new UnitMapWithPrecision { UnitDimension = dimension, TargetUnit = target }));
+    }
+}
