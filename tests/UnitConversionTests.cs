@@ -44,14 +44,18 @@ public class UnitConversionTests
     }
 
     [Fact]
-    public void AnImperialDrawingIsShownInFeetAndInches()
+    public void ValuesAreShownInTheDrawingsAmbientUnits()
     {
         WithDrawing(DrawingUnitType.Feet, ImperialToMetricConversionType.InternationalFoot, () =>
         {
             Assert.Equal(2.0, UnitConversion.ConvertValueToInches(50.8), 9);
-            var (connection, _, inflow, _) = UnitConversion.GetCivilUnits();
-            Assert.Equal(("Inch", "Foot", "Acre"), (connection.Dimension.CurrentUnit, connection.Distance.CurrentUnit, inflow.Area.CurrentUnit));
-            Assert.Equal("Foot", InputTargetDimensionMap.GetAvailableDimensionMap(InputTargetDimensionMap.ObjectCategory.Connection)["length"]!.TargetUnit);
+            var ambient = CivilApplication.ActiveDocument.Settings.DrawingSettings.AmbientSettings;
+            ambient.Distance = new Autodesk.Civil.Settings.UnitSetting("Foot", 2);
+            ambient.Dimension = new Autodesk.Civil.Settings.UnitSetting("Inch", 1);
+            var (connection, structure, _, _) = UnitConversion.GetCivilUnits();
+            Assert.Equal(("Inch", 1, "Foot"), (connection.Dimension.CurrentUnit, connection.Dimension.Precision, structure.Distance.CurrentUnit));
+            var length = InputTargetDimensionMap.GetAvailableDimensionMap(InputTargetDimensionMap.ObjectCategory.Connection)["length"];
+            Assert.Equal(164.04, ConvertToTargetUnit(50.0, length), 9);
         });
     }
 

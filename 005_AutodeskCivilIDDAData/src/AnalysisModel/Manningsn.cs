@@ -5,7 +5,6 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
     /// </summary>
     public class Manningsn
     {
-        public string type { get; set; } = "Manningsn";
         public double coefficient { get; set; }
     }
 }

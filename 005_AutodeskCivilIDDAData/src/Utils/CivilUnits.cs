@@ -77,53 +77,50 @@ namespace Autodesk.Civil.IDDA.Data.Utils
         public CivilUnits() { }
 
         /// <summary>
-        /// The units of a drawing in the given unit system: metres and millimetres for a metric
-        /// drawing, feet and inches for an imperial one.
+        /// The units and precisions of the drawing's ambient settings, each group taking the
+        /// settings of the kinds of value it shows.
         /// </summary>
-        public CivilUnits(DrawingUnitType drawingUnit)
+        public CivilUnits(SettingsAmbient ambient)
         {
-            bool metric = drawingUnit == DrawingUnitType.Meters;
-            string length = metric ? nameof(DistanceUnit.Meter) : nameof(DistanceUnit.Foot);
-            string dimension = metric ? nameof(DistanceUnit.Millimeter) : nameof(DistanceUnit.Inch);
-            string area = metric ? nameof(AreaUnit.SquareMeter) : nameof(AreaUnit.SquareFoot);
-            string catchmentArea = metric ? nameof(AreaUnit.Hectare) : nameof(AreaUnit.Acre);
-            string volume = metric ? nameof(VolumeUnit.CubicMeter) : nameof(VolumeUnit.CubicFoot);
-            string speed = metric ? nameof(SpeedUnit.MeterPerSec) : nameof(SpeedUnit.FootPerSec);
-
             Connection = new ConnectionUnits
             {
-                Distance = new UnitSetting(length, 3),
-                Dimension = new UnitSetting(dimension, metric ? 0 : 2),
-                Elevation = new UnitSetting(length, 3),
-                Slope = new UnitSetting(nameof(GradeSlopeUnit.RiseRun), 2),
+                Distance = From(ambient.Distance),
+                Dimension = From(ambient.Dimension),
+                Elevation = From(ambient.Elevation),
+                Slope = From(ambient.Slope),
             };
             Structure = new StructureUnits
             {
-                Elevation = new UnitSetting(length, 3),
-                Distance = new UnitSetting(length, 3),
-                Dimension = new UnitSetting(dimension, metric ? 0 : 2),
-                Coordinate = new UnitSetting(length, 3),
-                GradeSlope = new UnitSetting(nameof(GradeSlopeUnit.Percent), 2),
+                Elevation = From(ambient.Elevation),
+                Distance = From(ambient.Distance),
+                Dimension = From(ambient.Dimension),
+                Coordinate = From(ambient.Coordinate),
+                GradeSlope = From(ambient.GradeSlope),
             };
             Inflow = new InflowUnits
             {
-                Area = new UnitSetting(catchmentArea, 4),
-                Time = new UnitSetting(nameof(TimeUnit.Minute), 2),
-                Distance = new UnitSetting(length, 3),
-                Slope = new UnitSetting(nameof(GradeSlopeUnit.Percent), 2),
-                Dimension = new UnitSetting(dimension, 2),
-                Speed = new UnitSetting(speed, 3),
-                GradeSlope = new UnitSetting(nameof(GradeSlopeUnit.Percent), 2),
+                Area = From(ambient.Area),
+                Time = From(ambient.Time),
+                Distance = From(ambient.Distance),
+                Slope = From(ambient.Slope),
+                Dimension = From(ambient.Dimension),
+                Speed = From(ambient.Speed),
+                GradeSlope = From(ambient.GradeSlope),
             };
             Generic = new GenericUnits
             {
-                Time = new UnitSetting(nameof(TimeUnit.Minute), 2),
-                Elevation = new UnitSetting(length, 3),
-                Distance = new UnitSetting(length, 3),
-                Area = new UnitSetting(area, 2),
-                Volume = new UnitSetting(volume, 3),
-                Dimension = new UnitSetting(dimension, metric ? 0 : 2),
+                Time = From(ambient.Time),
+                Elevation = From(ambient.Elevation),
+                Distance = From(ambient.Distance),
+                Area = From(ambient.Area),
+                Volume = From(ambient.Volume),
+                Dimension = From(ambient.Dimension),
             };
+        }
+
+        private static UnitSetting From(Autodesk.Civil.Settings.UnitSetting setting)
+        {
+            return new UnitSetting(setting.Unit, setting.Precision);
         }
 
         public void Deconstruct(out ConnectionUnits connection, out StructureUnits structure, out InflowUnits inflow, out GenericUnits generic)

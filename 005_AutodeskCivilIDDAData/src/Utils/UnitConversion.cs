@@ -36,9 +36,10 @@ namespace Autodesk.Civil.IDDA.Data.Utils
             return IsInternationalFoot() ? kInternationalFoot : kUsSurveyFoot;
         }
 
+        /// <summary>The units and precisions values are shown in, read from the drawing's settings on every call.</summary>
         public static CivilUnits GetCivilUnits()
         {
-            return new CivilUnits(GetDrawingUnit());
+            return new CivilUnits(CivilApplication.ActiveDocument.Settings.DrawingSettings.AmbientSettings);
         }
 
         public static double ConvertValueToMetres(this double value)
