@@ -29,6 +29,8 @@ namespace Autodesk.Civil.IDDA.Command
 
             // Read netowkr
             DrainageSystemReader reader = new DrainageSystemReader();
+            // The id maps are shared by every reader: an earlier read is cleared, or its ids would be added twice.
+            reader.clearReader();
             // The network must be read before it is logged and its DS is used.
             reader.readFromDatabase(drainageObjectId);
             Utils.LogDrainageSystemInfo(reader);
@@ -75,6 +77,7 @@ namespace Autodesk.Civil.IDDA.Command
 
             // Read netowkr
             DrainageSystemReader reader = new DrainageSystemReader();
+            reader.clearReader();
             reader.readFromDatabase(drainageObjectId);
             Utils.LogDrainageSystemInfo(reader);
 
