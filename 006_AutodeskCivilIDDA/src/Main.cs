@@ -21,7 +21,8 @@ namespace Autodesk.Civil.IDDA
             if (Utils.CheckRequiredModules())
             {
                 Ribbon.Initialize();
-                Logger.LogInfo(Resources.Resources.DRAINAGE_INTEGRATION_LOADED);
+                Logger.LogInfo(string.Format(Resources.Resources.DRAINAGE_INTEGRATION_LOADED, typeof(Main).Assembly.GetName().Version,
+                    Autodesk.AutoCAD.DatabaseServices.HostApplicationServices.Current.releaseMarketVersion));
             }
         }
 
