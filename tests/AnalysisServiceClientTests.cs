@@ -6,8 +6,10 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using AnalysisServiceStandIn;
+using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.IDDA.Client;
 using Autodesk.Civil.IDDA.Data;
+using HostStandIn;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -103,19 +105,41 @@ namespace Tests
             return Assert.Throws<CommunicationException>(call);
         }
 
-        [Fact]
-        public void AnalysisRunsToSucceededAndItsSummaryHoldsThePayloadIds()
+        // The payload the plug-in sends for the sample drawing's network (picked by its pipe P-1).
+        private static string SamplePayload()
         {
-            string analysisId = (string)JObject.Parse(IDDAClient.StartAnalysis(Payload()))["analysisId"];
+            var reader = new DrainageSystemReader();
+            try
+            {
+                var database = HostSession.OpenDrawing("sample.dwg.json").Database;
+                reader.clearReader();
+                reader.readFromDatabase(database.GetObjectId(false, new Handle(0x1B0), 0));
+                reader.DS.analysisCriteria = DrainageSiteMapping.convertAnalysisCriteria(new Autodesk.Civil.IDDA.Data.AnalysisCriteria.AnalysisCriteria());
+                return DrainageSiteMapping.ToApsJsonText(reader.DS);
+            }
+            finally
+            {
+                reader.clearReader();
+                HostSession.CloseAll();
+            }
+        }
+
+        private static string[] Ids(JToken elements) => ((JObject)elements).Properties().Select(p => p.Name).OrderBy(n => n).ToArray();
+
+        [Fact]
+        public void AnalysisOfTheSampleNetworkRunsToSucceededAndItsSummaryHoldsThePayloadIds()
+        {
+            string payload = SamplePayload();
+            string analysisId = (string)JObject.Parse(IDDAClient.StartAnalysis(payload))["analysisId"];
             Assert.False(string.IsNullOrEmpty(analysisId));
 
-            var statuses = Enumerable.Range(0, 5).Select(_ => (string)JObject.Parse(IDDAClient.GetAnalysis(analysisId))["analysis"]["status"]).ToList();
-            Assert.Equal(new[] { "RUNNING", "SUCCEEDED" }, statuses.Take(2));
+            var statuses = Enumerable.Range(0, 3).Select(_ => (string)JObject.Parse(IDDAClient.GetAnalysis(analysisId))["analysis"]["status"]).ToList();
+            Assert.Equal(new[] { "RUNNING", "SUCCEEDED", "SUCCEEDED" }, statuses);
 
             var summary = JObject.Parse(IDDAClient.GetAnalysisResult(analysisId));
-            Assert.Equal(new[] { "c1" }, ((JObject)summary["connectionSummaryResults"]).Properties().Select(p => p.Name));
-            Assert.Equal(new[] { "s1", "s2" }, ((JObject)summary["structureSummaryResults"]).Properties().Select(p => p.Name));
-            Assert.Equal(12.0, (double)summary["structureSummaryResults"]["s1"]["waterResultSummariesStructure"]["$value"]["hydraulicGradeLine"]);
+            var system = ((JObject)JObject.Parse(payload)["input"]["$value"]["drainageSystems"]).Properties().Single().Value;
+            Assert.Equal(Ids(system["connections"]), Ids(summary["connectionSummaryResults"]));
+            Assert.Equal(Ids(system["structures"]), Ids(summary["structureSummaryResults"]));
         }
 
         [Theory]
