@@ -9,7 +9,9 @@ using AnalysisServiceStandIn;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.IDDA.Client;
 using Autodesk.Civil.IDDA.Data;
+using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using HostStandIn;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -136,7 +138,11 @@ namespace Tests
             var statuses = Enumerable.Range(0, 3).Select(_ => (string)JObject.Parse(IDDAClient.GetAnalysis(analysisId))["analysis"]["status"]).ToList();
             Assert.Equal(new[] { "RUNNING", "SUCCEEDED", "SUCCEEDED" }, statuses);
 
-            var summary = JObject.Parse(IDDAClient.GetAnalysisResult(analysisId));
+            string summaryText = IDDAClient.GetAnalysisResult(analysisId);
+            var summary = JObject.Parse(summaryText);
+            // The summary reads as the analysis run the page posts back to ApplyAnalysisResult.
+            var run = JsonConvert.DeserializeObject<Autodesk_aec_water_payload_idda_results_analysisRun_1_0_0>(summaryText);
+            Assert.Equal(summary["structureSummaryResults"].Count(), run.StructureSummaryResults.Count);
             var system = ((JObject)JObject.Parse(payload)["input"]["$value"]["drainageSystems"]).Properties().Single().Value;
             Assert.Equal(Ids(system["connections"]), Ids(summary["connectionSummaryResults"]));
             Assert.Equal(Ids(system["structures"]), Ids(summary["structureSummaryResults"]));
