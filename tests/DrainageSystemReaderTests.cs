@@ -106,14 +106,20 @@ public class DrainageSystemReaderTests : IDisposable
     [Fact]
     public void APickNotConnectedToTheReadNetworkIsRefused()
     {
-        Assert.False(_reader.isConnectedToNetwork(Id(0x1B0)));
         _reader.readFromDatabase(ObjectId.Null);
         Assert.Empty(_reader.DS.drainageNetworks);
 
-        var network = Read(0x1B0);
-        Assert.True(_reader.isConnectedToNetwork(Id(0x1C0)));
-        var pond = Named<Pond>(network, "PD-1");
-        Assert.Equal(pond.oid, DrainageSystemReader.getObjectFromGuid(pond.guid));
+        // The same network in a second drawing, which becomes the active one, is read.
+        var active = HostSession.OpenDrawing("sample.dwg.json").Database;
+        _reader.readFromDatabase(active.GetObjectId(false, new Handle(0x1B0), 0));
+        using (_database.TransactionManager.StartTransaction())
+        {
+            Assert.False(_reader.isConnectedToNetwork(Id(0x1B0)));
+        }
+        using (active.TransactionManager.StartTransaction())
+        {
+            Assert.True(_reader.isConnectedToNetwork(active.GetObjectId(false, new Handle(0x1C0), 0)));
+        }
         Assert.Equal(ObjectId.Null, DrainageSystemReader.getObjectFromGuid("unknown"));
     }
 
