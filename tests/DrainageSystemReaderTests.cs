@@ -138,6 +138,11 @@ public class DrainageSystemReaderTests : IDisposable
     {
         var network = Read(0x1B0);
         _reader.DS.analysisCriteria = DrainageSiteMapping.convertAnalysisCriteria(new Autodesk.Civil.IDDA.Data.AnalysisCriteria.AnalysisCriteria());
+        // Two rainfall sets in the drawing's library; only the selected one is sent.
+        Tests.RainfallLibraryTests.Rainfall("CreateRainfallSets", new[] {
+            Tests.RainfallLibraryTests.KnownSet("A", "Set A", Tests.RainfallLibraryTests.KnownEvent("e1", "Event 1")),
+            Tests.RainfallLibraryTests.KnownSet("B", "Set B") });
+        Autodesk.Civil.IDDA.Data.AnalysisCriteria.AnalysisCriteriaRepositoryFactory.Create().UpsertRainfallSelection(new[] { "A" });
 
         var input = JObject.Parse(DrainageSiteMapping.ToApsJsonText(_reader.DS))["input"]!;
         Assert.Equal("autodesk.aec.water:payload.idda.input-1.0.1", (string)input["$typeid"]!);
@@ -152,6 +157,9 @@ public class DrainageSystemReaderTests : IDisposable
         var criteria = input["$value"]!["analysisCriteria"]!;
         Assert.Equal(_reader.DS.analysisCriteria.Id, (string)criteria["id"]!);
         Assert.Equal(1.0, (double)criteria["waterAnalysisCriteria"]!["outputInterval"]!);
+        var rainfall = Assert.Single(criteria["waterAnalysisCriteria"]!["rainfalls"]!);
+        Assert.Equal("autodesk.aec.water:rainfall.knownRainfall-1.0.0", (string)rainfall["$typeid"]!);
+        Assert.Equal(("Set A", 5.5), ((string)rainfall["$value"]!["label"]!, (double)rainfall["$value"]!["stormDetails"]![0]!["timeDepths"]![1]!["depth"]!));
     }
 
 }
