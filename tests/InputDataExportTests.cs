@@ -70,13 +70,17 @@ public class InputDataExportTests : IDisposable
         Assert.Equal(5 + 3, storage.RowsUsed().Count() - 1);
     }
 
-    // Headers carry the symbol of the drawing's unit and values are shown in it, rounded to its precision.
+    // Headers carry the symbol of the unit a value is shown in (the drawing's ambient settings) and values are
+    // converted to it; the infiltration rates' unit follows the drawing unit.
     [Theory]
-    [InlineData(DrawingUnitType.Meters, "Length (m)", "Inner Diameter (mm)", "Side Infiltration Rate (m/h)", 300.0)]
-    [InlineData(DrawingUnitType.Feet, "Length (ft)", "Inner Diameter (in)", "Side Infiltration Rate (in/h)", 3.6)]
-    public void ColumnsShowTheDrawingUnits(DrawingUnitType units, string length, string diameter, string infiltration, double p1Diameter)
+    [InlineData(DrawingUnitType.Meters, "Meter", "Millimeter", "Length (m)", "Inner Diameter (mm)", "Side Infiltration Rate (m/h)", 300.0)]
+    [InlineData(DrawingUnitType.Feet, "Foot", "Inch", "Length (ft)", "Inner Diameter (in)", "Side Infiltration Rate (in/h)", 3.6)]
+    public void ColumnsShowTheDrawingUnits(DrawingUnitType units, string distanceUnit, string dimensionUnit, string length, string diameter, string infiltration, double p1Diameter)
     {
-        CivilApplication.ActiveDocument.Settings.DrawingSettings.UnitZoneSettings.DrawingUnits = units;
+        var settings = CivilApplication.ActiveDocument.Settings.DrawingSettings;
+        settings.UnitZoneSettings.DrawingUnits = units;
+        settings.AmbientSettings.Distance = new UnitSetting(distanceUnit, 3);
+        settings.AmbientSettings.Dimension = new UnitSetting(dimensionUnit, 2);
         using var wb = ExportSampleNetwork();
 
         var connections = wb.Worksheet("Input - Connections");
