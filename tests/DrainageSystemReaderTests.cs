@@ -50,6 +50,8 @@ public class DrainageSystemReaderTests : IDisposable
         Assert.Equal(Named<BaseModel>(network, "IN-1").guid, p1.startStructure);
         // P-3 has no end structure: it flows into the pond.
         Assert.Equal(Named<BaseModel>(network, "PD-1").guid, Named<Connection>(network, "P-3").endStructure);
+        var p5 = (RectangularCrossSection)Named<Connection>(network, "P-5").crossSection;
+        Assert.Equal((600.0, 400.0), (p5.width, p5.height));
         var channel = (RectangularCrossSection)Named<Channel>(network, "CH-1").crossSection;
         Assert.Equal((1000.0, 800.0, 3.0), (channel.width, channel.height, channel.sideSlope));
 
@@ -81,6 +83,16 @@ public class DrainageSystemReaderTests : IDisposable
     public void EachObjectKindBecomesItsModel(string name, Type model)
     {
         Assert.IsType(model, Named<BaseModel>(Read(0x1B0), name));
+    }
+
+    [Theory]
+    [InlineData("CA-1 (SCS)", typeof(SCSRunoffDetails))]
+    [InlineData("CA-2 (TOC)", typeof(TOCRunoffDetails))]
+    [InlineData("CA-3 (SWMM)", typeof(SWMMRunoffDetails))]
+    [InlineData("CA-4 (SBUH)", typeof(SBUHRunoffDetails))]
+    public void EachRunoffMethodBecomesItsDetails(string name, Type details)
+    {
+        Assert.IsType(details, Named<Inflow>(Read(0x1B0), name).runOffDetails);
     }
 
     [Theory]
