@@ -174,4 +174,21 @@ public class DrainageSystemReaderTests : IDisposable
         Assert.Equal(("Set A", 5.5), ((string)rainfall["$value"]!["label"]!, (double)rainfall["$value"]!["stormDetails"]![0]!["timeDepths"]![1]!["depth"]!));
     }
 
+    [Fact]
+    public void AnInletBypassIsSentToADummyNode()
+    {
+        using (var transaction = _database.TransactionManager.StartTransaction())
+        {
+            ((Autodesk.Civil.DatabaseServices.Structure)transaction.GetObject(Id(0x1A1), OpenMode.ForWrite)).BypassTarget = Id(0x1A2);
+            transaction.Commit();
+        }
+        var network = Read(0x1B0);
+
+        var system = JObject.Parse(DrainageSiteMapping.ToApsJsonText(_reader.DS))["input"]!["$value"]!["drainageSystems"]![network.guid]!;
+        Assert.NotNull(system["structures"]!["BypassDummyNode"]);
+        var bypass = (string)system["structures"]![Named<BaseModel>(network, "IN-1").guid]!["waterStructure"]!["$value"]!["hec22"]!["bypassConnectedItemReference"]!["objectId"]!["id"]!;
+        var connection = system["connections"]![bypass]!["waterConnection"]!;
+        Assert.Equal("autodesk.aec.water:component.connection-1.0.0", (string)connection["$typeid"]!);
+        Assert.Equal("BypassDummyNode", (string)connection["$value"]!["endStructureReference"]!["objectId"]!["id"]!);
+    }
 }
