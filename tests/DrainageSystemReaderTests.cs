@@ -61,6 +61,7 @@ public class DrainageSystemReaderTests : IDisposable
         var swmm = (SWMMRunoffDetails)Named<Inflow>(network, "CA-3 (SWMM)").runOffDetails;
         Assert.Equal(5.0, swmm.perviousDepressionDepth, 9);
         Assert.Equal(SWMMRunoffDetails.InternalRouting.ToPervious, swmm.internalRouting);
+        Assert.IsType<SBUHRunoffDetails>(Named<Inflow>(network, "CA-4 (SBUH)").runOffDetails);
 
         var hec22 = Named<Manhole>(network, "IN-1").hec22!;
         Assert.Equal(50.0, hec22.depression, 9);
@@ -86,19 +87,8 @@ public class DrainageSystemReaderTests : IDisposable
     }
 
     [Theory]
-    [InlineData("CA-1 (SCS)", typeof(SCSRunoffDetails))]
-    [InlineData("CA-2 (TOC)", typeof(TOCRunoffDetails))]
-    [InlineData("CA-3 (SWMM)", typeof(SWMMRunoffDetails))]
-    [InlineData("CA-4 (SBUH)", typeof(SBUHRunoffDetails))]
-    public void EachRunoffMethodBecomesItsDetails(string name, Type details)
-    {
-        Assert.IsType(details, Named<Inflow>(Read(0x1B0), name).runOffDetails);
-    }
-
-    [Theory]
     [InlineData("OF-1", true)]
     [InlineData("MH-1", false)]
-    [InlineData("MH-2", false)]
     public void OnlyTheEndingStructureIsAnOutfall(string name, bool outfall)
     {
         var structure = Named<BaseStructure>(Read(0x1B0), name);

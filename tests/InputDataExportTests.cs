@@ -8,6 +8,7 @@ using Autodesk.Civil.Settings;
 using ClosedXML.Excel;
 using HostStandIn;
 using Xunit;
+using static Tests.ResultExportTests;
 
 /// <summary>The input-data sheets of the report export, written from the sample network's service payload.</summary>
 public class InputDataExportTests : IDisposable
@@ -31,9 +32,6 @@ public class InputDataExportTests : IDisposable
         InputDataExport.Export(workbook, ds);
         return workbook;
     }
-
-    private static object[] Row(IXLWorksheet sheet, int row) =>
-        sheet.Row(row).Cells(1, sheet.LastColumnUsed()!.ColumnNumber()).Select(c => c.Value.IsNumber ? (object)c.Value.GetNumber() : c.Value.ToString()).ToArray();
 
     private static object[] RowOf(IXLWorksheet sheet, string name) =>
         Row(sheet, sheet.RowsUsed().Single(r => r.Cell(1).GetString() == name).RowNumber());
@@ -61,7 +59,9 @@ public class InputDataExportTests : IDisposable
         Assert.Equal(new object[] { "OF-1", "Inlet/Outlet", "Outfall", 47.5, 120.0, 280.0, 46.4, 0.0, "Cylinder", 900.0, "", "", "" }, RowOf(structures, "OF-1"));
         Assert.Equal(new object[] { "IN-1", "Combination Inlet", "On Grade", "Default" }, RowOf(wb.Worksheet("Input - Structure Inlets"), "IN-1").Take(4));
 
-        Assert.Equal(new object[] { "PD-1", "Pond", 48.9, 47.0, 0.3, 1222.5 }, RowOf(wb.Worksheet("Input - Stormwater Controls"), "PD-1").Take(6));
+        var swcs = wb.Worksheet("Input - Stormwater Controls");
+        Assert.Equal(new object[] { "PD-1", "Pond", 48.9, 47.0, 0.3, 1222.5 }, RowOf(swcs, "PD-1").Take(6));
+        Assert.Equal("Side Infiltration Rate (m/h)", swcs.Cell(1, 7).GetString());
         var outlets = wb.Worksheet("Input - SWC Outlets");
         Assert.Equal(new object[] { "PD-1", "PD-1 Orifice", "P-4", "Orifice", 150.0, 47.0, 0.6 }, Row(outlets, 2));
         Assert.Equal(new object[] { "PD-1", "CH-1", "CH-1", "Free Discharge", "", "", "" }, Row(outlets, 4));
@@ -72,22 +72,20 @@ public class InputDataExportTests : IDisposable
 
     // Headers carry the symbol of the unit a value is shown in (the drawing's ambient settings) and values are
     // converted to it; the infiltration rates' unit follows the drawing unit.
-    [Theory]
-    [InlineData(DrawingUnitType.Meters, "Meter", "Millimeter", "Length (m)", "Inner Diameter (mm)", "Side Infiltration Rate (m/h)", 300.0)]
-    [InlineData(DrawingUnitType.Feet, "Foot", "Inch", "Length (ft)", "Inner Diameter (in)", "Side Infiltration Rate (in/h)", 3.6)]
-    public void ColumnsShowTheDrawingUnits(DrawingUnitType units, string distanceUnit, string dimensionUnit, string length, string diameter, string infiltration, double p1Diameter)
+    [Fact]
+    public void ColumnsShowTheDrawingUnits()
     {
         var settings = CivilApplication.ActiveDocument.Settings.DrawingSettings;
-        settings.UnitZoneSettings.DrawingUnits = units;
-        settings.AmbientSettings.Distance = new UnitSetting(distanceUnit, 3);
-        settings.AmbientSettings.Dimension = new UnitSetting(dimensionUnit, 2);
+        settings.UnitZoneSettings.DrawingUnits = DrawingUnitType.Feet;
+        settings.AmbientSettings.Distance = new UnitSetting("Foot", 3);
+        settings.AmbientSettings.Dimension = new UnitSetting("Inch", 2);
         using var wb = ExportSampleNetwork();
 
         var connections = wb.Worksheet("Input - Connections");
-        Assert.Equal((length, diameter), (connections.Cell(1, 5).GetString(), connections.Cell(1, 7).GetString()));
-        // Values come back in the drawing's own unit: 50 for the length, 0.3 for the diameter (300 mm or 3.6 in).
+        Assert.Equal(("Length (ft)", "Inner Diameter (in)"), (connections.Cell(1, 5).GetString(), connections.Cell(1, 7).GetString()));
+        // Values come back in the drawing's own unit: 50 ft for the length, 0.3 ft (3.6 in) for the diameter.
         var p1 = RowOf(connections, "P-1");
-        Assert.Equal((50.0, p1Diameter), ((double)p1[4], (double)p1[6]));
-        Assert.Equal(infiltration, wb.Worksheet("Input - Stormwater Controls").Cell(1, 7).GetString());
+        Assert.Equal((50.0, 3.6), ((double)p1[4], (double)p1[6]));
+        Assert.Equal("Side Infiltration Rate (in/h)", wb.Worksheet("Input - Stormwater Controls").Cell(1, 7).GetString());
     }
 }

@@ -17,14 +17,22 @@ namespace Tests
             Assert.Equal(new[] { 0, 1.5, 4 }, rows.Select(r => r.depth));
         }
 
+        // 2 to 25 000 data rows are taken; the header line does not count.
         [Theory]
-        [InlineData(new[] { "time,depth", "0,0", "5,x" }, "Row 2 is not a valid time and depth entry: \"5,x\"")]
-        [InlineData(new[] { "time,depth", "0,0" }, "The file must contain at least 2 rows of time and depth data.")]
-        public void ABadFileGivesTheParsingMessage(string[] lines, string message)
+        [InlineData(1, null, "The file must contain at least 2 rows of time and depth data.")]
+        [InlineData(25000, null, null)]
+        [InlineData(25001, null, "The file has more than 25000 rows of time and depth data.")]
+        [InlineData(1, "5,x", "Row 2 is not a valid time and depth entry: \"5,x\"")]
+        public void AFileOutsideTheRowLimitsOrWithABadRowGivesTheParsingMessage(int rows, string? badRow, string? message)
         {
-            var e = Assert.Throws<ParsingException>(() => RainfallEventDataImporter.ImportTimeDepths(_ => lines, "rain.csv").ToList());
+            var lines = new[] { "time,depth" }.Concat(Enumerable.Range(0, rows).Select(i => $"{i},1"));
+            if (badRow != null) lines = lines.Append(badRow);
+            var file = lines.ToArray();
 
-            Assert.Equal(message, e.Message);
+            var e = Record.Exception(() => RainfallEventDataImporter.ImportTimeDepths(_ => file, "rain.csv").ToList());
+
+            Assert.Equal(message, e?.Message);
+            if (e != null) Assert.IsType<ParsingException>(e);
         }
     }
 }

@@ -103,7 +103,7 @@ namespace Tests
         [Theory]
         [InlineData("RemoveTemporalPatternWithEvents", "{\"temporalPatternId\":\"\"}", "Invalid request payload")]
         [InlineData("UpdateTemporalPatterns", "{}", "Invalid request payload")]
-        [InlineData("GetRainfallEvent", "{\"EventId\":\" \",\"RainfallId\":\"A\"}", "Invalid request payload")]
+        [InlineData("NoSuchOperation", "null", "Invalid request payload")]
         [InlineData("RemoveRainfallSets", "[]", "Invalid request payload")]
         [InlineData("BatchWriteRainfallSets", "{\"Remove\":[\"A\"],\"Upsert\":[{\"id\":\"A\",\"rainfallLabel\":\"A\",\"rainfallType\":\"t\",\"rainfallEvents\":[]}]}", "Cannot remove and update the same item")]
         public void AnInvalidPayloadIsRefused(string operation, string data, string message)

@@ -34,7 +34,7 @@ namespace Tests
           ""rainfallEventInfo"": { ""rainfallId"": ""R1"", ""rainfallLabel"": ""Set 1"", ""eventId"": ""E1"", ""eventLabel"": ""100 year"" }
         }";
 
-        static object[] Row(IXLWorksheet sheet, int row) =>
+        internal static object[] Row(IXLWorksheet sheet, int row) =>
             sheet.Row(row).Cells(1, sheet.LastColumnUsed()!.ColumnNumber()).Select(c => c.Value.IsNumber ? (object)c.Value.GetNumber() : c.Value.ToString()).ToArray();
 
         [Fact]

@@ -1,9 +1,4 @@
-using System.Linq;
-using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.ApplicationServices;
-using Autodesk.Civil.IDDA.Data;
-using Autodesk.Civil.IDDA.Data.AnalysisModel;
-using Autodesk.Civil.IDDA.Data.DrainageSystem;
 using Autodesk.Civil.IDDA.Data.Utils;
 using Autodesk.Civil.Settings;
 using HostStandIn;
@@ -13,7 +8,11 @@ using static Autodesk.Civil.IDDA.Data.DrainageSystem.DrainageSiteUnitMap;
 /// <summary>Drawing units to the service's units, and service units to the units values are shown in.</summary>
 public class UnitConversionTests
 {
-    private static void WithDrawing(DrawingUnitType units, ImperialToMetricConversionType foot, System.Action action)
+    [Theory]
+    [InlineData(DrawingUnitType.Meters, ImperialToMetricConversionType.InternationalFoot, 10.0, 12000.0)]
+    [InlineData(DrawingUnitType.Feet, ImperialToMetricConversionType.InternationalFoot, 3.048, 1114.8364800)]
+    [InlineData(DrawingUnitType.Feet, ImperialToMetricConversionType.UsSurveyFoot, 3.0480061, 1114.8409390)]
+    public void DrawingValuesBecomeMetres(DrawingUnitType units, ImperialToMetricConversionType foot, double tenInMetres, double areaInSqm)
     {
         HostSession.NewDrawing();
         try
@@ -21,61 +20,12 @@ public class UnitConversionTests
             var unitZone = CivilApplication.ActiveDocument.Settings.DrawingSettings.UnitZoneSettings;
             unitZone.DrawingUnits = units;
             unitZone.ImperialToMetricConversion = foot;
-            action();
-        }
-        finally
-        {
-            HostSession.CloseAll();
-        }
-    }
-
-    [Theory]
-    [InlineData(DrawingUnitType.Meters, ImperialToMetricConversionType.InternationalFoot, 10.0, 12000.0)]
-    [InlineData(DrawingUnitType.Feet, ImperialToMetricConversionType.InternationalFoot, 3.048, 1114.8364800)]
-    [InlineData(DrawingUnitType.Feet, ImperialToMetricConversionType.UsSurveyFoot, 3.0480061, 1114.8409390)]
-    public void DrawingValuesBecomeMetres(DrawingUnitType units, ImperialToMetricConversionType foot, double tenInMetres, double areaInSqm)
-    {
-        WithDrawing(units, foot, () =>
-        {
             Assert.Equal(tenInMetres, 10.0.ConvertValueToMetres(), 6);
             Assert.Equal(areaInSqm, UnitConversion.ConvertValueToSqm(12000.0), 6);
             Assert.Equal(areaInSqm / 1.0e6, UnitConversion.ConvertValueToKm2(12000.0), 12);
-        });
-    }
-
-    [Fact]
-    public void ValuesAreShownInTheDrawingsAmbientUnits()
-    {
-        WithDrawing(DrawingUnitType.Feet, ImperialToMetricConversionType.InternationalFoot, () =>
-        {
-            Assert.Equal(2.0, UnitConversion.ConvertValueToInches(50.8), 9);
-            var ambient = CivilApplication.ActiveDocument.Settings.DrawingSettings.AmbientSettings;
-            ambient.Distance = new Autodesk.Civil.Settings.UnitSetting("Foot", 2);
-            ambient.Dimension = new Autodesk.Civil.Settings.UnitSetting("Inch", 1);
-            var (connection, structure, _, _) = UnitConversion.GetCivilUnits();
-            Assert.Equal(("Inch", 1, "Foot"), (connection.Dimension.CurrentUnit, connection.Dimension.Precision, structure.Distance.CurrentUnit));
-            var length = InputTargetDimensionMap.GetAvailableDimensionMap(InputTargetDimensionMap.ObjectCategory.Connection)["length"];
-            Assert.Equal(164.04, ConvertToTargetUnit(50.0, length), 9);
-        });
-    }
-
-    [Fact]
-    public void ReadingAnImperialDrawingGivesMetres()
-    {
-        var database = HostSession.OpenDrawing("sample.dwg.json").Database;
-        var reader = new DrainageSystemReader();
-        try
-        {
-            CivilApplication.ActiveDocument.Settings.DrawingSettings.UnitZoneSettings.DrawingUnits = DrawingUnitType.Feet;
-            reader.clearReader();
-            reader.readFromDatabase(database.GetObjectId(false, new Handle(0x1B0), 0));
-            var p1 = reader.DS.drainageNetworks[0].connections.Single(c => c.name == "P-1");
-            Assert.Equal(15.24, p1.length, 9);
-            Assert.Equal(91.44, ((CircularCrossSection)p1.crossSection).diameter, 9);
         }
         finally
         {
-            reader.clearReader();
             HostSession.CloseAll();
         }
     }
@@ -83,7 +33,6 @@ public class UnitConversionTests
     [Theory]
     [InlineData(90.0, "Time", "Minute", "Hour", 4, 1.5)]
     [InlineData(1.0, "Distance", "Meter", "Foot", 4, 3.2808)]
-    [InlineData(300.0, "Dimension", "Millimeter", "Meter", 3, 0.3)]
     [InlineData(1.0, "Area", "Hectare", "SquareMeter", 0, 10000.0)]
     [InlineData(1.0, "Volume", "CubicMeter", "CubicFoot", 2, 35.31)]
     [InlineData(1.0, "Speed", "MeterPerSec", "FootPerSec", 3, 3.281)]

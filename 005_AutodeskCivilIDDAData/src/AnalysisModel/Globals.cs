@@ -75,7 +75,6 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
             global_typeid2ClassType_dict.Add("autodesk.aec.water:rainfall.knownRainfall-1.0.0", typeof(Autodesk_aec_water_rainfall_knownRainfall_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:distributionBasedRainfall-1.0.0", typeof(Autodesk_aec_water_distributionBasedRainfall_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:rainfall.scsRainfall.rainfall-1.0.0", typeof(Autodesk_aec_water_rainfall_scsRainfall_rainfall_1_0_0_infoObj));
-            global_typeid2ClassType_dict.Add("autodesk.aec.water:runoffDetails.sbuh-1.0.0", typeof(Autodesk_aec_water_runoffDetails_sbuh_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:runoffDetails.scs-1.0.0", typeof(Autodesk_aec_water_runoffDetails_scs_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:runoffDetails.swmm-1.0.0", typeof(Autodesk_aec_water_runoffDetails_swmm_1_0_0_infoObj));
             global_typeid2ClassType_dict.Add("autodesk.aec.water:runoffDetails.swmm.greenAmpt-1.0.0", typeof(Autodesk_aec_water_runoffDetails_swmm_greenAmpt_1_0_0_infoObj));

@@ -8,11 +8,8 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
     [AttributeUsage(AttributeTargets.Property)]
     public class StorageUnitAttribute : Attribute
     {
-        public string Unit { get; }
-
         public StorageUnitAttribute(string unit)
         {
-            Unit = unit;
         }
     }
 }

@@ -1,3 +1,4 @@
+using Autodesk.Civil.IDDA.Data.AnalysisCriteria;
 using Autodesk.Civil.IDDA.Data.RainfallManagement;
 using Autodesk.Civil.IDDA.Data.Resources;
 
