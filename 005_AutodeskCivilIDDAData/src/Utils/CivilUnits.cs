@@ -4,18 +4,19 @@ namespace Autodesk.Civil.IDDA.Data.Utils
 {
     /// <summary>
     /// The units and precisions the values of each object kind are shown in. Each entry names a
-    /// member of one of the unit enums below, which are also the keys of UnitConversionMatrices.
+    /// unit by its key in UnitConversionMatrices; the enums below name the units values are stored
+    /// in.
     /// </summary>
     public class CivilUnits
     {
         public enum TimeUnit { Second, Minute, Hour }
-        public enum DistanceUnit { Millimeter, Centimeter, Meter, Inch, Foot }
-        public enum ElevationUnit { Meter, Foot }
-        public enum CoordinateUnit { Meter, Foot }
-        public enum AreaUnit { SquareMeter, SquareKilometer, Hectare, SquareFoot, Acre }
-        public enum VolumeUnit { CubicMeter, CubicFoot }
-        public enum SpeedUnit { MeterPerSec, FootPerSec }
-        public enum GradeSlopeUnit { RiseRun, Decimal, Percent }
+        public enum DistanceUnit { Millimeter, Centimeter, Meter }
+        public enum ElevationUnit { Meter }
+        public enum CoordinateUnit { Meter }
+        public enum AreaUnit { SquareMeter, SquareKilometer }
+        public enum VolumeUnit { CubicMeter }
+        public enum SpeedUnit { MeterPerSec }
+        public enum GradeSlopeUnit { RiseRun, Decimal }
 
         public class UnitSetting
         {

@@ -17,8 +17,8 @@ namespace Autodesk.Civil.IDDA.Data.Utils
     }
 
     /// <summary>
-    /// Conversion factors between the units of one dimension, keyed by the unit enum names of
-    /// CivilUnits: value * from[original].dict[target] is the value in the target unit.
+    /// Conversion factors between the units of one dimension, keyed by the unit names CivilUnits
+    /// entries hold: value * from[original].dict[target] is the value in the target unit.
     /// </summary>
     public class UnitConversionMatrix
     {

@@ -5,7 +5,7 @@ using Microsoft.Win32;
 
 namespace Autodesk.Civil.IDDA.Data.Utils
 {
-    public static partial class Utils
+    public static class Utils
     {
         /// <summary>
         /// The model of the storm water control id: a Pond or an UndergroundStorage by the
