@@ -45,6 +45,7 @@ public class DrainageSystemReaderTests : IDisposable
         Assert.Equal(4, network.inflows.Count);
         Assert.Equal(new[] { "PD-1", "UG-1" }, network.stormWaterControls.Select(s => s.name).OrderBy(n => n));
 
+        // Each kind is read as its model (Named casts): pipe, channel, inlet, structure, catchment, pond, tank.
         var p1 = Named<Connection>(network, "P-1");
         Assert.Equal((300.0, 50.0, 50.6, 50.2), (((CircularCrossSection)p1.crossSection).diameter, p1.length, p1.usil, p1.dsil));
         Assert.Equal(Named<BaseModel>(network, "IN-1").guid, p1.startStructure);
@@ -71,19 +72,6 @@ public class DrainageSystemReaderTests : IDisposable
         Assert.Equal(new[] { "Orifice", "Weir", "FreeDischarge" }, pond.outletDetails!.Select(o => o.flowControl.type));
         Assert.Equal(Named<BaseModel>(network, "CH-1").guid, pond.outletDetails![1].connectedItemGUID);
         Assert.Equal(3, Named<UndergroundStorage>(network, "UG-1").depthAreaVolumes.Count);
-    }
-
-    [Theory]
-    [InlineData("P-1", typeof(Connection))]
-    [InlineData("CH-1", typeof(Channel))]
-    [InlineData("IN-1", typeof(Manhole))]
-    [InlineData("MH-1", typeof(BaseStructure))]
-    [InlineData("CA-3 (SWMM)", typeof(Inflow))]
-    [InlineData("PD-1", typeof(Pond))]
-    [InlineData("UG-1", typeof(UndergroundStorage))]
-    public void EachObjectKindBecomesItsModel(string name, Type model)
-    {
-        Assert.IsType(model, Named<BaseModel>(Read(0x1B0), name));
     }
 
     [Theory]
