@@ -13,7 +13,7 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
     /// </summary>
     public class BaseStructure : BaseNode
     {
-        public bool isOutfall { get; set; }
+        private readonly bool isOutfall;
 
         public BaseStructure(ObjectId oidObject, bool isOutfall) : base(oidObject)
         {
