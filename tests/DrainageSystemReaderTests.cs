@@ -66,6 +66,8 @@ public class DrainageSystemReaderTests : IDisposable
 
         var hec22 = Named<Manhole>(network, "IN-1").hec22!;
         Assert.Equal(50.0, hec22.depression, 9);
+        // The drawing's grade 0.02 goes to the service as 1:50.
+        Assert.Equal(50.0, hec22.longSlope, 9);
         var pond = Named<Pond>(network, "PD-1");
         Assert.Equal((5, 1222.5, "Rectangular"), (pond.depthAreaVolumes.Count, pond.depthAreaVolumes.Last().volume, pond.perimeterType));
         // The weir drawn to the channel, and the outlet every control gets for a channel starting at it.

@@ -57,7 +57,8 @@ public class InputDataExportTests : IDisposable
         // The outfall's levels and sizes are read from the drawing; the inlet's from its manhole payload.
         var structures = wb.Worksheet("Input - Structures");
         Assert.Equal(new object[] { "OF-1", "Inlet/Outlet", "Outfall", 47.5, 120.0, 280.0, 46.4, 0.0, "Cylinder", 900.0, "", "", "" }, RowOf(structures, "OF-1"));
-        Assert.Equal(new object[] { "IN-1", "Combination Inlet", "On Grade", "Default" }, RowOf(wb.Worksheet("Input - Structure Inlets"), "IN-1").Take(4));
+        // The road cross slope, sent as 1:40, shows as the drawing's decimal grade.
+        Assert.Equal(new object[] { "IN-1", "Combination Inlet", "On Grade", "Default", 0.025 }, RowOf(wb.Worksheet("Input - Structure Inlets"), "IN-1").Take(5));
 
         var swcs = wb.Worksheet("Input - Stormwater Controls");
         Assert.Equal(new object[] { "PD-1", "Pond", 48.9, 47.0, 0.3, 1222.5 }, RowOf(swcs, "PD-1").Take(6));

@@ -7,8 +7,8 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
 {
     /// <summary>
     /// The HEC-22 data of an inlet structure: its kind (curb, grate, combination), its opening,
-    /// the gutter and road it takes water from, and where bypassing flow goes. Slopes are ratios,
-    /// the local depression is in millimetres.
+    /// the gutter and road it takes water from, and where bypassing flow goes. Slopes are the n of
+    /// 1:n, the local depression is in millimetres.
     /// </summary>
     public class Hec22 : InletDetail
     {
@@ -56,10 +56,10 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
             grateType = inlet.GrateType;
             clogging = inlet.Clogging;
             manningsn = inlet.ManningsN;
-            gutterCrossSlope = inlet.GutterCrossSlope;
+            gutterCrossSlope = UnitConversion.ConvertSlopeToRiseRun(inlet.GutterCrossSlope);
             gutterWidth = UnitConversion.ConvertValueToMetres(inlet.GutterWidth);
-            longSlope = inlet.LongitudinalSlope;
-            roadCrossSlope = inlet.RoadCrossSlope;
+            longSlope = UnitConversion.ConvertSlopeToRiseRun(inlet.LongitudinalSlope);
+            roadCrossSlope = UnitConversion.ConvertSlopeToRiseRun(inlet.RoadCrossSlope);
             depression = UnitConversion.ConvertValueToMetres(inlet.LocalDepression) * kM_TO_MM;
             inletDestination = inlet.InletDestination.ToString();
             foreach (ObjectId objId in inlet.ConnectedObjectIds)

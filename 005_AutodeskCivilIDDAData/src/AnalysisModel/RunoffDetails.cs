@@ -2,7 +2,8 @@ using Autodesk.Civil.DatabaseServices;
 using Autodesk.Civil.IDDA.Data.Utils;
 
 // Units: percentages 0-100, times in minutes (time of concentration of the time-area method in
-// seconds), depths in millimetres, widths in metres, infiltration rates in metres per hour
+// seconds), depths in millimetres, widths in metres, infiltration rates in metres per hour, slopes
+// as the n of 1:n
 namespace Autodesk.Civil.IDDA.Data.AnalysisModel
 {
     /// <summary>
@@ -122,7 +123,7 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
         {
             pimp = catchment.ImperviousPercentage;
             urbanCreep = catchment.UrbanCreep;
-            averageSlope = catchment.AverageSlope;
+            averageSlope = UnitConversion.ConvertSlopeToRiseRun(catchment.AverageSlope);
             equivalentWidth = UnitConversion.ConvertValueToMetres(catchment.EquivalentWidth);
             routingPercentage = catchment.RoutingPercentage;
             imperviousManningsRoughness = catchment.ImperviousManningsRoughness;

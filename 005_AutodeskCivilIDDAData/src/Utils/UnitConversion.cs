@@ -65,6 +65,15 @@ namespace Autodesk.Civil.IDDA.Data.Utils
         }
 
         /// <summary>
+        /// A grade as the drawing holds it, rise over run (0.02), as the service takes it: the n of
+        /// a 1:n slope (50). A zero grade stays zero.
+        /// </summary>
+        public static double ConvertSlopeToRiseRun(double value)
+        {
+            return value == 0.0 ? 0.0 : 1.0 / value;
+        }
+
+        /// <summary>
         /// A depth in millimetres as the drawing shows it: unchanged in a metric drawing, in inches
         /// in an imperial one.
         /// </summary>
