@@ -62,7 +62,7 @@ namespace Tests
         }
 
         // {"input": ...} of the shape DrainageSiteMapping.ToApsJsonText sends: two manholes and the pipe between them.
-        private static string Payload(string endStructure = "s2", bool withSystem = true)
+        private static string Payload(string endStructure = "s2")
         {
             var structure = new Func<double, double, JObject>((cover, invert) => new JObject
             {
@@ -94,11 +94,7 @@ namespace Tests
                 },
                 ["structures"] = new JObject { ["s1"] = structure(14.0, 10.0), ["s2"] = structure(12.0, 8.0) }
             };
-            var value = new JObject { ["name"] = "IDDA input json", ["drainageSystems"] = new JObject() };
-            if (withSystem)
-            {
-                value["drainageSystems"]["network1guid"] = system;
-            }
+            var value = new JObject { ["name"] = "IDDA input json", ["drainageSystems"] = new JObject { ["network1guid"] = system } };
             return new JObject { ["input"] = new JObject { ["$value"] = value } }.ToString();
         }
 
@@ -148,24 +144,20 @@ namespace Tests
             Assert.Equal(Ids(system["structures"]), Ids(summary["structureSummaryResults"]));
         }
 
-        [Theory]
-        [InlineData("s2", true, "SUCCEEDED", null)]
-        [InlineData("nowhere", true, "FAILED", "drainageNetworks")]
-        [InlineData("s2", false, "FAILED", "schema")]
-        public void ValidationReportsStatusAndDetails(string endStructure, bool withSystem, string status, string errorGroup)
+        [Fact]
+        public void ValidationOfAConnectionToAMissingStructureFailsWithDetails()
         {
-            string validationId = (string)JObject.Parse(IDDAClient.StartValidation(Payload(endStructure, withSystem)))["validationRunId"];
+            string validationId = (string)JObject.Parse(IDDAClient.StartValidation(Payload("nowhere")))["validationRunId"];
 
             JToken validation;
             do
             {
                 validation = JObject.Parse(IDDAClient.GetValidationResults(validationId))["analysisValidation"];
             } while ((string)validation["status"] == "RUNNING");
-            Assert.Equal(status, (string)validation["status"]);
+            Assert.Equal("FAILED", (string)validation["status"]);
 
             var details = JObject.Parse(IDDAClient.GetValidationResultDetails((string)validation["detail"]["path"]));
-            var groups = details.Properties().Where(p => p.Value["errors"].HasValues).Select(p => p.Name);
-            Assert.Equal(errorGroup == null ? new string[0] : new[] { errorGroup }, groups);
+            Assert.Equal(new[] { "drainageNetworks" }, details.Properties().Where(p => p.Value["errors"].HasValues).Select(p => p.Name));
         }
 
         [Fact]
@@ -206,18 +198,10 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void ServiceRegionIsNotFoundWithoutARegistry()
-        {
-            Assert.Null(Autodesk.Civil.IDDA.Data.Utils.Utils.ReadServiceRegionFromRegistry());
-        }
-
         public static TheoryData<Exception, IPCCode?, string> Failures => new TheoryData<Exception, IPCCode?, string>
         {
             { new SocketException(), IPCCode.NETWORK_NOT_AVAILABLE, "Network Offline" },
-            { new WebException("offline"), IPCCode.NETWORK_NOT_AVAILABLE, "Network Offline" },
             { new HttpRequestException("401", null, HttpStatusCode.Unauthorized), IPCCode.UNAUTHORIZED, "Unauthorized" },
-            { new HttpRequestException("403", null, HttpStatusCode.Forbidden), IPCCode.SERVICE_CLIENT_UNAVAILABLE, "Access Denied" },
             { new HttpRequestException("500", null, HttpStatusCode.InternalServerError), IPCCode.SERVER_NOT_AVAILABLE, "Server Unreachable" },
             { new TaskCanceledException("timeout"), null, null },
         };

@@ -6,13 +6,12 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Autodesk.AutoCAD.Internal;
 using Autodesk.AutoCAD.Windows.Data;
-using ResourceStrings = Autodesk.Civil.BelretecDrainageDesignUI.Resources.Resources;
 
 namespace Autodesk.Civil.BelretecDrainageDesignUI
 {
     /// <summary>
-    /// Single binding source for the drainage design ribbon images. It raises "Images" whenever
-    /// the COLORTHEME system variable changes.
+    /// Single binding source for the ribbon images. It raises "Images" whenever the COLORTHEME
+    /// system variable changes.
     /// </summary>
     class ObservableThemedImageSource : INotifyPropertyChanged
     {
@@ -34,8 +33,12 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
 
         private ObservableThemedImageSource()
         {
+            // If COLORTHEME is not a SystemVariable, the theme keeps the enum's default value and
+            // no change is ever reported.
             if (Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.SystemVariables["COLORTHEME"] is SystemVariable colorThemeSV)
             {
+                // Value is unboxed as short before the enum conversion, because unboxing must
+                // match the boxed type exactly.
                 mCurrentTheme = (ColorThemeEnum)(short)colorThemeSV.Value;
                 colorThemeSV.PropertyChanged += NotifyColorThemeChanged;
             }
@@ -52,8 +55,12 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
             {
                 mCurrentTheme = (ColorThemeEnum)(short)sysVar.Value;
             }
-            // Bindings on Images[...] query the indexer again.
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Images"));
+            if (PropertyChanged != null)
+            {
+                // "Images" is raised even though only the theme changed, so that bindings on
+                // Images[...] query the indexer again.
+                PropertyChanged(this, new PropertyChangedEventArgs("Images"));
+            }
         }
 
         public ThemedResourceImageSource Images
@@ -71,10 +78,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
         public event PropertyChangedEventHandler PropertyChanged;
     }
 
-    /// <summary>
-    /// Builds the image of a resource name for the current theme: "NAME_16" reads "NAME_16_DARK"
-    /// under the dark theme.
-    /// </summary>
+    // Generates theme specific resource image.
     class ThemedResourceImageSource
     {
         [DllImport("gdi32.dll", EntryPoint = "DeleteObject")]
@@ -82,6 +86,8 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
 
         internal static ImageSource ToImageSource(System.Drawing.Bitmap bitmap)
         {
+            // GetHbitmap creates a GDI handle owned by the caller. It is deleted once WPF has
+            // built its own bitmap from it.
             IntPtr hBitmap = bitmap.GetHbitmap();
             ImageSource result = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
             DeleteObject(hBitmap);
@@ -90,10 +96,11 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
 
         internal static ImageSource ToImageSource(string resourceName)
         {
-            // Null when the resource is missing or is not a Bitmap.
-            if (ResourceStrings.ResourceManager.GetObject(resourceName, ResourceStrings.Culture) is System.Drawing.Bitmap bitmap)
+            // Returns null when the resource is missing or is not a Bitmap.
+            object image = Resources.Resources.ResourceManager.GetObject(resourceName, Resources.Resources.Culture);
+            if (image is System.Drawing.Bitmap)
             {
-                return ToImageSource(bitmap);
+                return ToImageSource((System.Drawing.Bitmap)image);
             }
             return null;
         }
@@ -103,6 +110,8 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
             get
             {
                 bool darkmode = (ObservableThemedImageSource.Instance.CurrentTheme == ColorThemeEnum.Dark);
+                // For example, "POND_STYLE_16" becomes "POND_STYLE_16_DARK" under the dark theme. A
+                // new ImageSource is built on every get.
                 return ToImageSource(value + (darkmode ? "_DARK" : ""));
             }
         }

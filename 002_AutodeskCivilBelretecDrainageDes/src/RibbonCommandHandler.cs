@@ -19,7 +19,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
 
         public bool CanExecute(object parameter)
         {
-            return true;
+            return true; // We are always enabled
         }
 
 #pragma warning disable 67
@@ -28,13 +28,17 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
 
         public void Execute(object parameter)
         {
-            if (parameter is RibbonCommandItem item)
+            RibbonCommandItem item = parameter as RibbonCommandItem;
+            if (item != null)
             {
                 var doc = Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument;
                 if (doc != null)
                 {
+                    // Get the command name from the command item, and trim it incase theres a trailing whitespace
                     string cmdname = ((string)item.CommandParameter).TrimEnd();
-                    doc.SendStringToExecute((enableClearCMD ? "\x03\x03" : "") + cmdname + "\n", true, false, true);
+
+                    // Send the command to be executed in AutoCAD
+                    doc.SendStringToExecute(string.Format("{0}{1}\n", enableClearCMD ? "\x03\x03" : "", cmdname), true, false, true);
                 }
             }
         }

@@ -51,7 +51,6 @@ namespace Autodesk.Civil.IDDA.Data.Result
         public class ErrorsWarnings
         {
             public IEnumerable<ValidationError> errors { get; set; }
-            public IEnumerable<ValidationError> warnings { get; set; }
         }
 
         public class ValidationError
