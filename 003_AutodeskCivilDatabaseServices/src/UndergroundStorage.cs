@@ -34,22 +34,6 @@ namespace Autodesk.Civil.DatabaseServices
 
         #region Properties
         /// <summary>
-        /// Gets whether the underground storage is conceptual (sized from its stage storage only).
-        /// </summary>
-        public bool IsConceptual
-        {
-            get
-            {
-                unsafe
-                {
-                    bool result = global::Module1.StorageIsConceptual(GetImpObj());
-                    System.GC.KeepAlive(this);
-                    return result;
-                }
-            }
-        }
-
-        /// <summary>
         /// Gets the velocity calculation type.
         /// </summary>
         public StormWaterControlVelocityType VelocityType

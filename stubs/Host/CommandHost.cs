@@ -125,7 +125,6 @@ namespace HostProgram
                 return;
             }
             var document = Application.DocumentManager.MdiActiveDocument;
-            document?.OnCommandWillStart(command.GlobalName);
             try
             {
                 object target = null;
@@ -141,20 +140,15 @@ namespace HostProgram
             {
                 var inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
                 HostSession.Output.WriteLine("\nUnhandled exception in command " + command.GlobalName + ": " + inner.GetType().FullName + ": " + inner.Message);
-                document?.OnCommandCancelled(command.GlobalName);
                 return;
             }
-            document?.OnCommandEnded(command.GlobalName);
+            document?.OnCommandEnded();
         }
 
-        /// <summary>
-        /// The host's own selection commands: SELECT makes the objects whose handles are typed on the
-        /// next line the pickfirst set; ERASE erases them.
-        /// </summary>
+        /// <summary>The host's own SELECT: the objects whose handles are typed on the next line become the pickfirst set.</summary>
         private static bool BuiltIn(string name)
         {
-            bool select = name.Equals("SELECT", StringComparison.OrdinalIgnoreCase);
-            if (!select && !name.Equals("ERASE", StringComparison.OrdinalIgnoreCase)) return false;
+            if (!name.Equals("SELECT", StringComparison.OrdinalIgnoreCase)) return false;
             var document = Application.DocumentManager.MdiActiveDocument;
             if (document == null) return false;
             var handles = HostSession.Prompt("\nSelect objects (handles): ") ?? string.Empty;
@@ -165,20 +159,8 @@ namespace HostProgram
                 .Where(id => !id.IsNull && !id.IsErased)
                 .ToArray();
             HostSession.Output.WriteLine(ids.Length + " found");
-            document.OnCommandWillStart(name.ToUpperInvariant());
-            if (select)
-            {
-                document.Editor.SetImpliedSelection(ids);
-            }
-            else
-            {
-                using (var transaction = document.Database.TransactionManager.StartTransaction())
-                {
-                    foreach (var id in ids) transaction.GetObject(id, Autodesk.AutoCAD.DatabaseServices.OpenMode.ForWrite).Erase();
-                    transaction.Commit();
-                }
-            }
-            document.OnCommandEnded(name.ToUpperInvariant());
+            document.Editor.SetImpliedSelection(ids);
+            document.OnCommandEnded();
             return true;
         }
 

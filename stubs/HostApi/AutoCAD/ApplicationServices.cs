@@ -16,8 +16,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public static object GetSystemVariable(string name) => Core.Application.GetSystemVariable(name);
 
-        public static void SetSystemVariable(string name, object value) => Core.Application.SetSystemVariable(name, value);
-
         /// <summary>The host opens the help page in a browser; here the address is written to the command line.</summary>
         public static void InvokeHelp(string url, string helpFile)
         {
@@ -49,12 +47,9 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public string Name { get; }
         public bool IsNamedDrawing { get; }
         public bool IsActive => Application.DocumentManager.MdiActiveDocument == this;
-        public int LockCount => _locks.Count;
 
         public event EventHandler ImpliedSelectionChanged;
-        public event CommandEventHandler CommandWillStart;
         public event CommandEventHandler CommandEnded;
-        public event CommandEventHandler CommandCancelled;
 
         public DocumentLock LockDocument()
         {
@@ -76,9 +71,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         internal void OnImpliedSelectionChanged() => ImpliedSelectionChanged?.Invoke(this, EventArgs.Empty);
-        internal void OnCommandWillStart(string name) => CommandWillStart?.Invoke(this, new CommandEventArgs(name));
-        internal void OnCommandEnded(string name) => CommandEnded?.Invoke(this, new CommandEventArgs(name));
-        internal void OnCommandCancelled(string name) => CommandCancelled?.Invoke(this, new CommandEventArgs(name));
+        internal void OnCommandEnded() => CommandEnded?.Invoke(this, new CommandEventArgs());
     }
 
     public sealed partial class DocumentLock : IDisposable
@@ -111,7 +104,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public event DocumentCollectionEventHandler DocumentToBeDestroyed;
         public event DocumentCollectionEventHandler DocumentBecameCurrent;
         public event DocumentCollectionEventHandler DocumentToBeDeactivated;
-        public event DocumentCollectionEventHandler DocumentActivated;
 
         internal void Add(Document document)
         {
@@ -128,7 +120,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             if (document != null)
             {
                 DocumentBecameCurrent?.Invoke(this, new DocumentCollectionEventArgs(document));
-                DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(document));
             }
         }
 
@@ -159,8 +150,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public partial class CommandEventArgs : EventArgs
     {
-        public CommandEventArgs(string globalCommandName) { GlobalCommandName = globalCommandName; }
-        public string GlobalCommandName { get; }
     }
 
     public delegate void CommandEventHandler(object sender, CommandEventArgs e);
@@ -188,13 +177,6 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
                 if (s_systemVariables.TryGetValue(name, out var value)) return value;
             }
             throw new ArgumentException("eInvalidInput: " + name);
-        }
-
-        public static void SetSystemVariable(string name, object value)
-        {
-            lock (s_systemVariables) s_systemVariables[name] = value;
-            if (string.Equals(name, "COLORTHEME", StringComparison.OrdinalIgnoreCase))
-                Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.SystemVariables["COLORTHEME"]?.OnChanged();
         }
 
         /// <summary>The host program raises Idle while it waits for input.</summary>

@@ -12,18 +12,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public enum OpenMode
     {
         ForRead = 0,
-        ForWrite = 1,
-        ForNotify = 2
+        ForWrite = 1
     }
 
     public enum DxfCode
     {
-        Text = 1,
-        Real = 40,
-        Int16 = 70,
-        Int32 = 90,
-        BinaryChunk = 310,
-        ExtendedDataAsciiString = 1000
+        BinaryChunk = 310
     }
 
     /// <summary>An object's handle: its number in the drawing, written in hex.</summary>
@@ -120,7 +114,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public string Filename { get; internal set; } = string.Empty;
         internal bool IsClosed { get; set; }
 
-        public event ObjectEventHandler ObjectAppended;
         public event ObjectEventHandler ObjectModified;
         public event ObjectErasedEventHandler ObjectErased;
 
@@ -138,7 +131,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             var record = NewRecord(obj.GetType(), null, handle);
             record.Resident = obj;
             obj.Attach(record);
-            ObjectAppended?.Invoke(this, new ObjectEventArgs(obj));
             return record.Id;
         }
 
@@ -158,7 +150,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         internal void RaiseModified(DBObject obj) => ObjectModified?.Invoke(this, new ObjectEventArgs(obj));
-        internal void RaiseErased(DBObject obj, bool erased) => ObjectErased?.Invoke(this, new ObjectErasedEventArgs(obj, erased));
     }
 
     public sealed partial class TransactionManager
@@ -264,14 +255,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public abstract partial class Drawable : RXObject
-    {
-        protected Drawable() { }
-        protected Drawable(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete) { }
-    }
-
     /// <summary>An object of a drawing. Opened through a transaction; knows its id through the host-side record.</summary>
-    public abstract partial class DBObject : Drawable
+    public abstract partial class DBObject : RXObject
     {
         private DrawingObject _record;
 
@@ -295,18 +280,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public Handle Handle => new Handle(_record?.Handle ?? 0);
         public bool IsModified => _record == null || _record.IsModified;
         public bool IsErased => _record != null && _record.IsErased;
-        public bool IsNewObject => _record == null;
-
-        /// <summary>Erases (or, with false, restores) the object; the database reports it through ObjectErased.</summary>
-        public void Erase(bool erasing)
-        {
-            if (_record == null) throw new InvalidOperationException("eNotInDatabase");
-            if (_record.IsErased == erasing) return;
-            _record.IsErased = erasing;
-            _record.Database.RaiseErased(this, erasing);
-        }
-
-        public void Erase() => Erase(true);
 
         /// <summary>What Abort restores; objects without undo data return null.</summary>
         internal virtual object Snapshot() => null;
@@ -317,8 +290,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         protected Entity() { }
         protected Entity(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete) { }
-
-        public bool IsHighlighted => Record != null && Record.IsHighlighted;
 
         public void Highlight()
         {

@@ -41,8 +41,6 @@ namespace Autodesk.AutoCAD.Windows.Data
         public object Value => Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable(Name);
 
         public event PropertyChangedEventHandler PropertyChanged;
-
-        internal void OnChanged() => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Value)));
     }
 }
 
@@ -53,11 +51,7 @@ namespace Autodesk.AutoCAD.Windows
     {
         public enum OpenFileDialogFlags
         {
-            None = 0,
-            DefaultIsFolder = 1,
-            ForceDefaultFolder = 2,
-            AllowMultiple = 4,
-            NoUrls = 8
+            DefaultIsFolder = 1
         }
 
         private readonly string _title;
@@ -88,11 +82,8 @@ namespace Autodesk.AutoCAD.Windows
         [Flags]
         public enum SaveFileDialogFlags
         {
-            None = 0,
             DefaultIsFolder = 1,
-            ForceDefaultFolder = 2,
-            DoNotWarnIfFileExist = 4,
-            NoUrls = 8
+            DoNotWarnIfFileExist = 4
         }
 
         private readonly string _title;
@@ -122,8 +113,7 @@ namespace Autodesk.AutoCAD.Internal
 {
     public enum ColorThemeEnum
     {
-        Dark = 0,
-        Light = 1
+        Dark = 0
     }
 }
 
