@@ -46,7 +46,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Database Database { get; }
         public string Name { get; }
         public bool IsNamedDrawing { get; }
-        public bool IsActive => Application.DocumentManager.MdiActiveDocument == this;
 
         public event EventHandler ImpliedSelectionChanged;
         public event CommandEventHandler CommandEnded;
@@ -98,7 +97,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public Document MdiActiveDocument => _active;
         public Document CurrentDocument => _active;
-        public int Count => _documents.Count;
 
         public event DocumentCollectionEventHandler DocumentCreated;
         public event DocumentCollectionEventHandler DocumentToBeDestroyed;

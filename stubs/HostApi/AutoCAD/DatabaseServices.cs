@@ -65,7 +65,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override string ToString() => "(" + (_record?.Handle ?? 0).ToString("X") + ")";
     }
 
-    public partial class ObjectIdCollection : IList, IEnumerable<ObjectId>
+    public partial class ObjectIdCollection : IEnumerable<ObjectId>
     {
         private readonly List<ObjectId> _ids = new List<ObjectId>();
 
@@ -73,28 +73,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectIdCollection(ObjectId[] ids) { _ids.AddRange(ids); }
 
         public int Add(ObjectId id) { _ids.Add(id); return _ids.Count - 1; }
-        public bool Contains(ObjectId id) => _ids.Contains(id);
-        public int IndexOf(ObjectId id) => _ids.IndexOf(id);
-        public void Remove(ObjectId id) => _ids.Remove(id);
-        public void RemoveAt(int index) => _ids.RemoveAt(index);
-        public void Clear() => _ids.Clear();
         public int Count => _ids.Count;
         public ObjectId this[int index] { get => _ids[index]; set => _ids[index] = value; }
 
         public IEnumerator<ObjectId> GetEnumerator() => _ids.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => _ids.GetEnumerator();
 
-        int IList.Add(object value) => Add((ObjectId)value);
-        bool IList.Contains(object value) => value is ObjectId id && Contains(id);
-        int IList.IndexOf(object value) => value is ObjectId id ? IndexOf(id) : -1;
-        void IList.Insert(int index, object value) => _ids.Insert(index, (ObjectId)value);
-        void IList.Remove(object value) { if (value is ObjectId id) Remove(id); }
-        object IList.this[int index] { get => _ids[index]; set => _ids[index] = (ObjectId)value; }
-        bool IList.IsFixedSize => false;
-        bool IList.IsReadOnly => false;
-        void ICollection.CopyTo(Array array, int index) => ((ICollection)_ids).CopyTo(array, index);
-        bool ICollection.IsSynchronized => false;
-        object ICollection.SyncRoot => this;
     }
 
     /// <summary>An open drawing: its objects by handle, its named object dictionary, its transactions.</summary>
@@ -171,10 +155,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get { lock (_stack) return _stack.Count == 0 ? null : _stack[_stack.Count - 1]; }
         }
 
-        public int NumberOfActiveTransactions
-        {
-            get { lock (_stack) return _stack.Count; }
-        }
 
         internal void End(Transaction transaction)
         {
@@ -277,7 +257,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public ObjectId ObjectId => _record == null ? ObjectId.Null : _record.Id;
         public Database Database => _record?.Database;
-        public Handle Handle => new Handle(_record?.Handle ?? 0);
         public bool IsModified => _record == null || _record.IsModified;
         public bool IsErased => _record != null && _record.IsErased;
 
@@ -319,7 +298,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public DBDictionary() { }
 
-        public int Count => _entries.Count;
         public bool Contains(string key) => _entries.TryGetValue(key, out var id) && !id.IsErased;
 
         public ObjectId GetAt(string key)
@@ -377,23 +355,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override void Restore(object snapshot) => _data = (TypedValue[])snapshot;
     }
 
-    public readonly partial struct TypedValue : IEquatable<TypedValue>
+    public readonly partial struct TypedValue
     {
         public TypedValue(int typeCode, object value)
         {
-            TypeCode = (short)typeCode;
             Value = value;
         }
 
-        public TypedValue(int typeCode) : this(typeCode, null) { }
 
-        public short TypeCode { get; }
         public object Value { get; }
 
-        public bool Equals(TypedValue other) => TypeCode == other.TypeCode && Equals(Value, other.Value);
-        public override bool Equals(object obj) => obj is TypedValue v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(TypeCode, Value);
-        public override string ToString() => "(" + TypeCode + "," + Value + ")";
     }
 
     public sealed partial class ResultBuffer : IDisposable, IEnumerable<TypedValue>

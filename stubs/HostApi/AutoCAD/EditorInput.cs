@@ -28,7 +28,6 @@ namespace Autodesk.AutoCAD.EditorInput
 
         internal Editor(Document document) { _document = document; }
 
-        public Document Document => _document;
         public ViewTableRecord CurrentView { get; private set; }
 
         public void WriteMessage(string message)
@@ -37,7 +36,6 @@ namespace Autodesk.AutoCAD.EditorInput
             HostSession.Output.Flush();
         }
 
-        public void WriteMessage(string format, params object[] args) => WriteMessage(string.Format(format, args));
 
         /// <summary>The pickfirst set: OK with the objects, or Error with no value when it is empty.</summary>
         public PromptSelectionResult SelectImplied()
@@ -91,7 +89,6 @@ namespace Autodesk.AutoCAD.EditorInput
             return new PromptResult(PromptStatus.OK, line);
         }
 
-        public PromptResult GetString(string message) => GetString(new PromptStringOptions(message));
 
         public void SetCurrentView(ViewTableRecord value) { CurrentView = value; }
     }

@@ -22,13 +22,9 @@ namespace Autodesk.AutoCAD.Geometry
         public double X { get; }
         public double Y { get; }
         public double Z { get; }
-        public static Point3d Origin => new Point3d(0, 0, 0);
-        public double DistanceTo(Point3d p) => Math.Sqrt((X - p.X) * (X - p.X) + (Y - p.Y) * (Y - p.Y) + (Z - p.Z) * (Z - p.Z));
         public bool Equals(Point3d other) => X == other.X && Y == other.Y && Z == other.Z;
         public override bool Equals(object obj) => obj is Point3d p && Equals(p);
         public override int GetHashCode() => HashCode.Combine(X, Y, Z);
-        public static bool operator ==(Point3d a, Point3d b) => a.Equals(b);
-        public static bool operator !=(Point3d a, Point3d b) => !a.Equals(b);
         public override string ToString() => "(" + X + "," + Y + "," + Z + ")";
     }
 

@@ -145,7 +145,6 @@ namespace Autodesk.AutoCAD.Runtime
             return false;
         }
 
-        public override string ToString() => Name;
     }
 
     public static partial class SystemObjects
@@ -177,7 +176,6 @@ namespace Autodesk.AutoCAD.Runtime
         }
 
         public bool Contains(object key) => _items.ContainsKey(key);
-        public int Count => _items.Count;
         public IEnumerator<KeyValuePair<object, object>> GetEnumerator() => _items.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
