@@ -99,7 +99,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal bool IsClosed { get; set; }
 
         public event ObjectEventHandler ObjectModified;
+#pragma warning disable 67
         public event ObjectErasedEventHandler ObjectErased;
+#pragma warning restore 67
 
         /// <summary>The id of the object with that handle, or ObjectId.Null.</summary>
         public ObjectId GetObjectId(bool createIfNotFound, Handle objHandle, int reserved)

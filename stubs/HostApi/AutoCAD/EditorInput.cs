@@ -13,10 +13,7 @@ namespace Autodesk.AutoCAD.EditorInput
     public enum PromptStatus
     {
         None = 5000,
-        Modeless = 5027,
-        Other = 5028,
         OK = 5100,
-        Keyword = -5005,
         Cancel = -5002,
         Error = -5001
     }
@@ -62,7 +59,7 @@ namespace Autodesk.AutoCAD.EditorInput
                 string line = HostSession.Prompt(options.Message + " ");
                 if (line == null) return new PromptEntityResult(PromptStatus.Cancel, ObjectId.Null);
                 line = line.Trim();
-                if (line.Length == 0) return new PromptEntityResult(options.AllowNone ? PromptStatus.None : PromptStatus.Cancel, ObjectId.Null);
+                if (line.Length == 0) return new PromptEntityResult(PromptStatus.Cancel, ObjectId.Null);
                 ObjectId id = ObjectId.Null;
                 if (long.TryParse(line, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out long handle))
                     id = _document.Database.GetObjectId(false, new Handle(handle), 0);
@@ -84,7 +81,6 @@ namespace Autodesk.AutoCAD.EditorInput
         {
             string line = HostSession.Prompt(options.Message + " ");
             if (line == null) return new PromptResult(PromptStatus.Cancel, null);
-            if (!options.AllowSpaces) line = line.Split(' ')[0];
             if (line.Length == 0 && !string.IsNullOrEmpty(options.DefaultValue)) line = options.DefaultValue;
             return new PromptResult(PromptStatus.OK, line);
         }
@@ -105,7 +101,6 @@ namespace Autodesk.AutoCAD.EditorInput
 
         public PromptEntityOptions(string message) : base(message) { }
 
-        public bool AllowNone { get; set; }
         internal string RejectMessage { get; private set; }
 
         public void SetRejectMessage(string message) { RejectMessage = message; }
@@ -117,8 +112,6 @@ namespace Autodesk.AutoCAD.EditorInput
             _allowed.Add((RXObject.GetClass(type), exactMatch));
         }
 
-        public void RemoveAllowedClass(Type type) => _allowed.RemoveAll(a => a.cls == RXObject.GetClass(type));
-
         internal bool Allows(RXClass cls) =>
             _allowed.Count == 0 || _allowed.Any(a => a.exact ? cls == a.cls : cls.IsDerivedFrom(a.cls));
     }
@@ -126,7 +119,6 @@ namespace Autodesk.AutoCAD.EditorInput
     public partial class PromptStringOptions : PromptOptions
     {
         public PromptStringOptions(string message) : base(message) { }
-        public bool AllowSpaces { get; set; }
         public string DefaultValue { get; set; }
     }
 

@@ -16,14 +16,3 @@ namespace Autodesk.AutoCAD.DatabaseServices
         IEnumerable<Point3d> IHasPoints.Points => new[] { StartPoint, EndPoint };
     }
 }
-
-namespace HostStandIn
-{
-    public static partial class DrawingFile
-    {
-        static DrawingFile()
-        {
-            s_resident["Line"] = typeof(Autodesk.AutoCAD.DatabaseServices.Line);
-        }
-    }
-}

@@ -15,37 +15,28 @@ namespace Autodesk.AutoCAD.Runtime
     public enum CommandFlags
     {
         Modal = 0,
-        Transparent = 1,
-        UsePickSet = 2,
         Redraw = 4,
-        NoHistory = 8,
-        Session = 0x200000
+        NoHistory = 8
     }
 
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed partial class CommandMethodAttribute : Attribute
     {
         public CommandMethodAttribute(string globalName) : this(null, globalName, null, CommandFlags.Modal) { }
-        public CommandMethodAttribute(string globalName, CommandFlags flags) : this(null, globalName, null, flags) { }
         public CommandMethodAttribute(string groupName, string globalName, CommandFlags flags) : this(groupName, globalName, null, flags) { }
         public CommandMethodAttribute(string groupName, string globalName, string localizedNameId, CommandFlags flags)
         {
-            GroupName = groupName;
             GlobalName = globalName;
             LocalizedNameId = localizedNameId;
-            Flags = flags;
         }
-        public string GroupName { get; }
         public string GlobalName { get; }
         public string LocalizedNameId { get; }
-        public CommandFlags Flags { get; }
     }
 
     [AttributeUsage(AttributeTargets.Method)]
     public sealed partial class JavaScriptCallbackAttribute : Attribute
     {
-        public JavaScriptCallbackAttribute(string name) { Name = name; }
-        public string Name { get; }
+        public JavaScriptCallbackAttribute(string name) { }
     }
 
     /// <summary>Names the native class a managed wrapper stands for.</summary>
@@ -76,20 +67,14 @@ namespace Autodesk.AutoCAD.Runtime
             _unmanagedObject = unmanagedPointer;
             _autoDelete = autoDelete;
         }
-        public bool AutoDelete => _autoDelete;
-        public bool IsDisposed { get; private set; }
-
-        protected virtual void DeleteUnmanagedObject()
-        {
-            HostStandIn.NativeHeap.Free(_unmanagedObject);
-        }
+        private bool _disposed;
 
         public void Dispose()
         {
-            if (IsDisposed) return;
-            IsDisposed = true;
+            if (_disposed) return;
+            _disposed = true;
             if (_autoDelete && _unmanagedObject != IntPtr.Zero)
-                DeleteUnmanagedObject();
+                HostStandIn.NativeHeap.Free(_unmanagedObject);
             GC.SuppressFinalize(this);
         }
     }

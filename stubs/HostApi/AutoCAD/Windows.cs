@@ -40,7 +40,9 @@ namespace Autodesk.AutoCAD.Windows.Data
         public string Name { get; }
         public object Value => Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable(Name);
 
+#pragma warning disable 67
         public event PropertyChangedEventHandler PropertyChanged;
+#pragma warning restore 67
     }
 }
 

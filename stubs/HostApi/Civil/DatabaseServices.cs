@@ -10,18 +10,18 @@ using Newtonsoft.Json;
 
 namespace Autodesk.Civil.DatabaseServices
 {
-    public enum PartType { Null, Junction, InletOutlet, Inlet, Pipe, Structure }
-    public enum PipeNetworkStructureType { Undefined, GratedInlet, CurbInlet, CombinationInlet, Outfall, Manhole, Junction }
+    public enum PartType { Null, Junction, InletOutlet, Inlet, Pipe }
+    public enum PipeNetworkStructureType { Undefined, GratedInlet, CurbInlet, CombinationInlet, Outfall, Manhole }
     public enum FlowDirectionType { Undefined, Inbound, Outbound, InOut, Negative }
-    public enum SweptShapeType { Undefined, Circular, Rectangular, Elliptical, Egg }
+    public enum SweptShapeType { Undefined, Circular, Rectangular }
     public enum PipeSubEntityType { Straight, Curved }
-    public enum BoundingShapeType { Undefined, Cylinder, Box, Sphere }
-    public enum InletLocationType { ON_GRADE, IN_SAG, ON_LINK }
-    public enum RunoffMethod { Scs, Toc, Sbuh, Swmm, Rational }
-    public enum TimeOfConcentrationCalculationMethod { UserDefined, TR55, Kirpich }
+    public enum BoundingShapeType { Undefined, Cylinder, Box }
+    public enum InletLocationType { ON_GRADE, ON_LINK }
+    public enum RunoffMethod { Scs, Toc, Sbuh, Swmm }
+    public enum TimeOfConcentrationCalculationMethod { UserDefined, TR55 }
     public enum TR55FlowSegmentType { Sheet, ShallowConcentrated, Channel }
     public enum ShallowFlowSurfaceType { Unpaved, Paved, ShortGrass, CultivatedStraight, Woodland, NearlyBare, GrassedWaterway, ForestWithHeavyLitter }
-    public enum InletDetailCapacityType { NoRestriction, Weir, Orifice }
+    public enum InletDetailCapacityType { NoRestriction }
     public enum InletDetailDestinationType { Subsurface, PondingArea }
     public enum OutletDetailFlowControlType { FreeDischarge, Weir, Orifice }
     public enum OutfallDetailOutfallType { BaseOutfall, FixedLevel }

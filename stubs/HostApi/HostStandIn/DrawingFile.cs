@@ -30,6 +30,7 @@ namespace HostStandIn
             ["Pipe"] = typeof(Pipe),
             ["Structure"] = typeof(Structure),
             ["Catchment"] = typeof(Catchment),
+            ["Line"] = typeof(Line),
         };
 
         private static readonly Dictionary<string, (string wrapper, Type data)> s_wrapped = new Dictionary<string, (string, Type)>(StringComparer.OrdinalIgnoreCase)

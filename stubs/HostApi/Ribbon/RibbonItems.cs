@@ -51,14 +51,10 @@ namespace Autodesk.Windows
         }
     }
 
-    public partial class RibbonListButton : RibbonButton
+    public partial class RibbonSplitButton : RibbonButton
     {
         public RibbonItemCollection Items { get; } = new RibbonItemCollection();
         public bool IsSynchronizedWithCurrentItem { get; set; }
-    }
-
-    public partial class RibbonSplitButton : RibbonListButton
-    {
         public bool IsSplit { get; set; }
     }
 
