@@ -74,7 +74,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public int Add(ObjectId id) { _ids.Add(id); return _ids.Count - 1; }
         public int Count => _ids.Count;
-        public ObjectId this[int index] { get => _ids[index]; set => _ids[index] = value; }
+        public ObjectId this[int index] => _ids[index];
 
         public IEnumerator<ObjectId> GetEnumerator() => _ids.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => _ids.GetEnumerator();

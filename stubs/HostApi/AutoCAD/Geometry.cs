@@ -28,7 +28,7 @@ namespace Autodesk.AutoCAD.Geometry
         public override string ToString() => "(" + X + "," + Y + "," + Z + ")";
     }
 
-    public partial class Point3dCollection : IList, IEnumerable<Point3d>
+    public partial class Point3dCollection : IEnumerable<Point3d>
     {
         private readonly List<Point3d> _points = new List<Point3d>();
 
@@ -37,22 +37,9 @@ namespace Autodesk.AutoCAD.Geometry
 
         public int Add(Point3d point) { _points.Add(point); return _points.Count - 1; }
         public int Count => _points.Count;
-        public Point3d this[int index] { get => _points[index]; set => _points[index] = value; }
+        public Point3d this[int index] => _points[index];
         public IEnumerator<Point3d> GetEnumerator() => _points.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => _points.GetEnumerator();
 
-        int IList.Add(object value) => Add((Point3d)value);
-        void IList.Clear() => _points.Clear();
-        bool IList.Contains(object value) => value is Point3d p && _points.Contains(p);
-        int IList.IndexOf(object value) => value is Point3d p ? _points.IndexOf(p) : -1;
-        void IList.Insert(int index, object value) => _points.Insert(index, (Point3d)value);
-        void IList.Remove(object value) { if (value is Point3d p) _points.Remove(p); }
-        void IList.RemoveAt(int index) => _points.RemoveAt(index);
-        object IList.this[int index] { get => _points[index]; set => _points[index] = (Point3d)value; }
-        bool IList.IsFixedSize => false;
-        bool IList.IsReadOnly => false;
-        void ICollection.CopyTo(Array array, int index) => ((ICollection)_points).CopyTo(array, index);
-        bool ICollection.IsSynchronized => false;
-        object ICollection.SyncRoot => this;
     }
 }

@@ -66,16 +66,9 @@ namespace Autodesk.AutoCAD.Windows
 
         public string Filename { get; private set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog() =>
-            ShowModal() == true ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
+        public System.Windows.Forms.DialogResult ShowDialog() => FileNameInput.Result(ShowModal());
 
-        public bool? ShowModal()
-        {
-            var name = HostStandIn.HostSession.Prompt("\n" + _title + ": ");
-            if (string.IsNullOrEmpty(name)) return false;
-            Filename = name;
-            return true;
-        }
+        public bool? ShowModal() => FileNameInput.Read(_title, name => Filename = name);
     }
 
     /// <summary>The host's save-file dialog: the file name is the next input line (empty or end of input cancels).</summary>
@@ -98,16 +91,24 @@ namespace Autodesk.AutoCAD.Windows
 
         public string Filename { get; private set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog() =>
-            ShowModal() == true ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
+        public System.Windows.Forms.DialogResult ShowDialog() => FileNameInput.Result(ShowModal());
 
-        public bool? ShowModal()
+        public bool? ShowModal() => FileNameInput.Read(_title, name => Filename = name);
+    }
+
+    /// <summary>What both file dialogs do here: the file name is the next input line (empty or end of input cancels).</summary>
+    internal static class FileNameInput
+    {
+        internal static bool? Read(string title, Action<string> accept)
         {
-            var name = HostStandIn.HostSession.Prompt("\n" + _title + ": ");
+            var name = HostStandIn.HostSession.Prompt("\n" + title + ": ");
             if (string.IsNullOrEmpty(name)) return false;
-            Filename = name;
+            accept(name);
             return true;
         }
+
+        internal static System.Windows.Forms.DialogResult Result(bool? shown) =>
+            shown == true ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
     }
 }
 

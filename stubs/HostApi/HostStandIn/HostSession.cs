@@ -98,13 +98,7 @@ namespace HostStandIn
             Application.DocumentManager.CloseAll();
             ClearPendingInput();
         }
-    }
-}
 
-namespace HostStandIn
-{
-    public static partial class HostSession
-    {
         /// <summary>Writes the prompt and reads the answer line (null at end of input).</summary>
         public static string Prompt(string message)
         {

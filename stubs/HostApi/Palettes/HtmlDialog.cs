@@ -1,16 +1,12 @@
-// Stand-in for the host's web-page dialog: it keeps the page address and whether it is shown; no browser is shown.
+// Stand-in for the host's web-page dialog: no browser is shown, so showing and ending it change nothing here.
 namespace Autodesk.Civil.IDDA.Mgd
 {
     public partial class HtmlDialog
     {
         public string DialogId { get; set; }
-        public string Uri { get; private set; }
-        public bool Visible { get; private set; }
 
         public void ShowDialog(string uri, int width, int height, bool modal)
         {
-            Uri = uri;
-            Visible = true;
         }
 
         // The host restores the size and position it saved under DialogId; the stand-in saves none.
@@ -20,7 +16,6 @@ namespace Autodesk.Civil.IDDA.Mgd
 
         public void EndDialog(bool result)
         {
-            Visible = false;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host's web-page palette set: it keeps the page address and its visibility; no browser is shown.
+// Stand-in for the host's web-page palette set: it keeps its visibility; no browser is shown.
 using System;
 
 namespace Autodesk.Civil.IDDA.Mgd
@@ -7,10 +7,7 @@ namespace Autodesk.Civil.IDDA.Mgd
     {
         public HtmlPaletteSet(string title, Uri uri, int x, int y, int width, int height)
         {
-            Uri = uri;
         }
-
-        public Uri Uri { get; }
 
         public bool Visible { get; set; }
 
