@@ -28,8 +28,6 @@ namespace HostProgram
         private readonly Dictionary<Type, object> _instances = new Dictionary<Type, object>();
         private readonly List<IExtensionApplication> _applications = new List<IExtensionApplication>();
 
-        public IReadOnlyCollection<string> CommandNames => _commands.Keys;
-
         /// <summary>Loads each plug-in of PluginFiles found in the folder.</summary>
         public void LoadPlugins(string folder)
         {
