@@ -1,6 +1,5 @@
 // Stand-in for the CAD host's application services: the application, its documents, locks and command events.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -88,7 +87,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
     }
 
-    public sealed partial class DocumentCollection : IEnumerable<Document>
+    public sealed partial class DocumentCollection
     {
         private readonly List<Document> _documents = new List<Document>();
         private Document _active;
@@ -133,9 +132,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         {
             foreach (var document in _documents.ToList()) Close(document);
         }
-
-        public IEnumerator<Document> GetEnumerator() => _documents.ToList().GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public partial class DocumentCollectionEventArgs : EventArgs

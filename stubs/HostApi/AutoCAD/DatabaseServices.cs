@@ -294,7 +294,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>The named object dictionary and other dictionaries: key to object id.</summary>
-    public partial class DBDictionary : DBObject, IEnumerable<DBDictionaryEntry>
+    public partial class DBDictionary : DBObject
     {
         private Dictionary<string, ObjectId> _entries = new Dictionary<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
 
@@ -325,19 +325,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return id;
         }
 
-        public IEnumerator<DBDictionaryEntry> GetEnumerator() =>
-            _entries.Where(e => !e.Value.IsErased).Select(e => new DBDictionaryEntry(e.Key, e.Value)).ToList().GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
         internal override object Snapshot() => new Dictionary<string, ObjectId>(_entries, StringComparer.OrdinalIgnoreCase);
         internal override void Restore(object snapshot) => _entries = (Dictionary<string, ObjectId>)snapshot;
-    }
-
-    public readonly partial struct DBDictionaryEntry
-    {
-        public DBDictionaryEntry(string key, ObjectId value) { Key = key; Value = value; }
-        public string Key { get; }
-        public ObjectId Value { get; }
     }
 
     public partial class Xrecord : DBObject

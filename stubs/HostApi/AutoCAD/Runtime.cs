@@ -147,7 +147,7 @@ namespace Autodesk.AutoCAD.Runtime
         }
     }
 
-    public sealed partial class Dictionary : IEnumerable<KeyValuePair<object, object>>
+    public sealed partial class Dictionary
     {
         private readonly Dictionary<object, object> _items = new Dictionary<object, object>();
 
@@ -161,7 +161,5 @@ namespace Autodesk.AutoCAD.Runtime
         }
 
         public bool Contains(object key) => _items.ContainsKey(key);
-        public IEnumerator<KeyValuePair<object, object>> GetEnumerator() => _items.GetEnumerator();
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }
