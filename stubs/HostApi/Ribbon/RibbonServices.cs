@@ -8,7 +8,7 @@ namespace Autodesk.AutoCAD.Ribbon
     public static partial class RibbonServices
     {
         /// <summary>The ribbon palette set; null while the host has no ribbon (the host program has none).</summary>
-        public static RibbonPaletteSet RibbonPaletteSet { get; set; }
+        public static RibbonPaletteSet RibbonPaletteSet { get; }
 
 #pragma warning disable 67
         public static event EventHandler RibbonPaletteSetCreated;
@@ -17,7 +17,7 @@ namespace Autodesk.AutoCAD.Ribbon
 
     public partial class RibbonPaletteSet
     {
-        public RibbonControl RibbonControl { get; set; }
+        public RibbonControl RibbonControl { get; }
 
 #pragma warning disable 67
         public event EventHandler WorkspaceLoaded;
