@@ -23,7 +23,7 @@ namespace Autodesk.Civil.ApplicationServices
             Database = database;
         }
 
-        public Database Database { get; }
+        private Database Database { get; }
 
         public SettingsRoot Settings => HostStandIn.DrawingFile.SettingsOf(Database);
 
