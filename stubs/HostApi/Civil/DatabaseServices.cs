@@ -109,7 +109,7 @@ namespace Autodesk.Civil.DatabaseServices
         public bool HasManningCoefficient => ManningCoefficient.HasValue;
         public double? ManningCoefficient { get; set; }
         public double Length2D => Math.Sqrt(Math.Pow(EndPoint.X - StartPoint.X, 2) + Math.Pow(EndPoint.Y - StartPoint.Y, 2));
-                public double HydraulicGradeLineUp { get; set; }
+        public double HydraulicGradeLineUp { get; set; }
         public double HydraulicGradeLineDown { get; set; }
         public double EnergyGradeLineUp { get; set; }
         public double EnergyGradeLineDown { get; set; }
