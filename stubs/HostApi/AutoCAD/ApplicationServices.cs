@@ -1,6 +1,5 @@
 // Stand-in for the CAD host's application services: the application, its documents, locks and command events.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
@@ -15,8 +14,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public static Autodesk.AutoCAD.Windows.Data.UIBindings UIBindings { get; } = new Autodesk.AutoCAD.Windows.Data.UIBindings();
 
         public static object GetSystemVariable(string name) => Core.Application.GetSystemVariable(name);
-
-        public static void SetSystemVariable(string name, object value) => Core.Application.SetSystemVariable(name, value);
 
         /// <summary>The host opens the help page in a browser; here the address is written to the command line.</summary>
         public static void InvokeHelp(string url, string helpFile)
@@ -48,13 +45,9 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Database Database { get; }
         public string Name { get; }
         public bool IsNamedDrawing { get; }
-        public bool IsActive => Application.DocumentManager.MdiActiveDocument == this;
-        public int LockCount => _locks.Count;
 
         public event EventHandler ImpliedSelectionChanged;
-        public event CommandEventHandler CommandWillStart;
         public event CommandEventHandler CommandEnded;
-        public event CommandEventHandler CommandCancelled;
 
         public DocumentLock LockDocument()
         {
@@ -76,9 +69,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         internal void OnImpliedSelectionChanged() => ImpliedSelectionChanged?.Invoke(this, EventArgs.Empty);
-        internal void OnCommandWillStart(string name) => CommandWillStart?.Invoke(this, new CommandEventArgs(name));
-        internal void OnCommandEnded(string name) => CommandEnded?.Invoke(this, new CommandEventArgs(name));
-        internal void OnCommandCancelled(string name) => CommandCancelled?.Invoke(this, new CommandEventArgs(name));
+        internal void OnCommandEnded() => CommandEnded?.Invoke(this, new CommandEventArgs());
     }
 
     public sealed partial class DocumentLock : IDisposable
@@ -96,7 +87,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
     }
 
-    public sealed partial class DocumentCollection : IEnumerable<Document>
+    public sealed partial class DocumentCollection
     {
         private readonly List<Document> _documents = new List<Document>();
         private Document _active;
@@ -105,13 +96,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         public Document MdiActiveDocument => _active;
         public Document CurrentDocument => _active;
-        public int Count => _documents.Count;
 
         public event DocumentCollectionEventHandler DocumentCreated;
         public event DocumentCollectionEventHandler DocumentToBeDestroyed;
         public event DocumentCollectionEventHandler DocumentBecameCurrent;
         public event DocumentCollectionEventHandler DocumentToBeDeactivated;
-        public event DocumentCollectionEventHandler DocumentActivated;
 
         internal void Add(Document document)
         {
@@ -128,7 +117,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             if (document != null)
             {
                 DocumentBecameCurrent?.Invoke(this, new DocumentCollectionEventArgs(document));
-                DocumentActivated?.Invoke(this, new DocumentCollectionEventArgs(document));
             }
         }
 
@@ -144,9 +132,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
         {
             foreach (var document in _documents.ToList()) Close(document);
         }
-
-        public IEnumerator<Document> GetEnumerator() => _documents.ToList().GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public partial class DocumentCollectionEventArgs : EventArgs
@@ -159,8 +144,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
     public partial class CommandEventArgs : EventArgs
     {
-        public CommandEventArgs(string globalCommandName) { GlobalCommandName = globalCommandName; }
-        public string GlobalCommandName { get; }
     }
 
     public delegate void CommandEventHandler(object sender, CommandEventArgs e);
@@ -188,13 +171,6 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
                 if (s_systemVariables.TryGetValue(name, out var value)) return value;
             }
             throw new ArgumentException("eInvalidInput: " + name);
-        }
-
-        public static void SetSystemVariable(string name, object value)
-        {
-            lock (s_systemVariables) s_systemVariables[name] = value;
-            if (string.Equals(name, "COLORTHEME", StringComparison.OrdinalIgnoreCase))
-                Autodesk.AutoCAD.ApplicationServices.Application.UIBindings.SystemVariables["COLORTHEME"]?.OnChanged();
         }
 
         /// <summary>The host program raises Idle while it waits for input.</summary>

@@ -12,18 +12,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public enum OpenMode
     {
         ForRead = 0,
-        ForWrite = 1,
-        ForNotify = 2
+        ForWrite = 1
     }
 
     public enum DxfCode
     {
-        Text = 1,
-        Real = 40,
-        Int16 = 70,
-        Int32 = 90,
-        BinaryChunk = 310,
-        ExtendedDataAsciiString = 1000
+        BinaryChunk = 310
     }
 
     /// <summary>An object's handle: its number in the drawing, written in hex.</summary>
@@ -71,7 +65,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public override string ToString() => "(" + (_record?.Handle ?? 0).ToString("X") + ")";
     }
 
-    public partial class ObjectIdCollection : IList, IEnumerable<ObjectId>
+    public partial class ObjectIdCollection : IEnumerable<ObjectId>
     {
         private readonly List<ObjectId> _ids = new List<ObjectId>();
 
@@ -79,28 +73,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public ObjectIdCollection(ObjectId[] ids) { _ids.AddRange(ids); }
 
         public int Add(ObjectId id) { _ids.Add(id); return _ids.Count - 1; }
-        public bool Contains(ObjectId id) => _ids.Contains(id);
-        public int IndexOf(ObjectId id) => _ids.IndexOf(id);
-        public void Remove(ObjectId id) => _ids.Remove(id);
-        public void RemoveAt(int index) => _ids.RemoveAt(index);
-        public void Clear() => _ids.Clear();
         public int Count => _ids.Count;
-        public ObjectId this[int index] { get => _ids[index]; set => _ids[index] = value; }
+        public ObjectId this[int index] => _ids[index];
 
         public IEnumerator<ObjectId> GetEnumerator() => _ids.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => _ids.GetEnumerator();
 
-        int IList.Add(object value) => Add((ObjectId)value);
-        bool IList.Contains(object value) => value is ObjectId id && Contains(id);
-        int IList.IndexOf(object value) => value is ObjectId id ? IndexOf(id) : -1;
-        void IList.Insert(int index, object value) => _ids.Insert(index, (ObjectId)value);
-        void IList.Remove(object value) { if (value is ObjectId id) Remove(id); }
-        object IList.this[int index] { get => _ids[index]; set => _ids[index] = (ObjectId)value; }
-        bool IList.IsFixedSize => false;
-        bool IList.IsReadOnly => false;
-        void ICollection.CopyTo(Array array, int index) => ((ICollection)_ids).CopyTo(array, index);
-        bool ICollection.IsSynchronized => false;
-        object ICollection.SyncRoot => this;
     }
 
     /// <summary>An open drawing: its objects by handle, its named object dictionary, its transactions.</summary>
@@ -120,9 +98,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public string Filename { get; internal set; } = string.Empty;
         internal bool IsClosed { get; set; }
 
-        public event ObjectEventHandler ObjectAppended;
         public event ObjectEventHandler ObjectModified;
+#pragma warning disable 67
         public event ObjectErasedEventHandler ObjectErased;
+#pragma warning restore 67
 
         /// <summary>The id of the object with that handle, or ObjectId.Null.</summary>
         public ObjectId GetObjectId(bool createIfNotFound, Handle objHandle, int reserved)
@@ -138,7 +117,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             var record = NewRecord(obj.GetType(), null, handle);
             record.Resident = obj;
             obj.Attach(record);
-            ObjectAppended?.Invoke(this, new ObjectEventArgs(obj));
             return record.Id;
         }
 
@@ -158,7 +136,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
 
         internal void RaiseModified(DBObject obj) => ObjectModified?.Invoke(this, new ObjectEventArgs(obj));
-        internal void RaiseErased(DBObject obj, bool erased) => ObjectErased?.Invoke(this, new ObjectErasedEventArgs(obj, erased));
     }
 
     public sealed partial class TransactionManager
@@ -180,10 +157,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             get { lock (_stack) return _stack.Count == 0 ? null : _stack[_stack.Count - 1]; }
         }
 
-        public int NumberOfActiveTransactions
-        {
-            get { lock (_stack) return _stack.Count; }
-        }
 
         internal void End(Transaction transaction)
         {
@@ -264,14 +237,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    public abstract partial class Drawable : RXObject
-    {
-        protected Drawable() { }
-        protected Drawable(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete) { }
-    }
-
     /// <summary>An object of a drawing. Opened through a transaction; knows its id through the host-side record.</summary>
-    public abstract partial class DBObject : Drawable
+    public abstract partial class DBObject : RXObject
     {
         private DrawingObject _record;
 
@@ -292,21 +259,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
         public ObjectId ObjectId => _record == null ? ObjectId.Null : _record.Id;
         public Database Database => _record?.Database;
-        public Handle Handle => new Handle(_record?.Handle ?? 0);
         public bool IsModified => _record == null || _record.IsModified;
         public bool IsErased => _record != null && _record.IsErased;
-        public bool IsNewObject => _record == null;
-
-        /// <summary>Erases (or, with false, restores) the object; the database reports it through ObjectErased.</summary>
-        public void Erase(bool erasing)
-        {
-            if (_record == null) throw new InvalidOperationException("eNotInDatabase");
-            if (_record.IsErased == erasing) return;
-            _record.IsErased = erasing;
-            _record.Database.RaiseErased(this, erasing);
-        }
-
-        public void Erase() => Erase(true);
 
         /// <summary>What Abort restores; objects without undo data return null.</summary>
         internal virtual object Snapshot() => null;
@@ -317,8 +271,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
         protected Entity() { }
         protected Entity(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete) { }
-
-        public bool IsHighlighted => Record != null && Record.IsHighlighted;
 
         public void Highlight()
         {
@@ -342,13 +294,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
     }
 
     /// <summary>The named object dictionary and other dictionaries: key to object id.</summary>
-    public partial class DBDictionary : DBObject, IEnumerable<DBDictionaryEntry>
+    public partial class DBDictionary : DBObject
     {
         private Dictionary<string, ObjectId> _entries = new Dictionary<string, ObjectId>(StringComparer.OrdinalIgnoreCase);
 
         public DBDictionary() { }
 
-        public int Count => _entries.Count;
         public bool Contains(string key) => _entries.TryGetValue(key, out var id) && !id.IsErased;
 
         public ObjectId GetAt(string key)
@@ -374,19 +325,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return id;
         }
 
-        public IEnumerator<DBDictionaryEntry> GetEnumerator() =>
-            _entries.Where(e => !e.Value.IsErased).Select(e => new DBDictionaryEntry(e.Key, e.Value)).ToList().GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
         internal override object Snapshot() => new Dictionary<string, ObjectId>(_entries, StringComparer.OrdinalIgnoreCase);
         internal override void Restore(object snapshot) => _entries = (Dictionary<string, ObjectId>)snapshot;
-    }
-
-    public readonly partial struct DBDictionaryEntry
-    {
-        public DBDictionaryEntry(string key, ObjectId value) { Key = key; Value = value; }
-        public string Key { get; }
-        public ObjectId Value { get; }
     }
 
     public partial class Xrecord : DBObject
@@ -406,23 +346,16 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal override void Restore(object snapshot) => _data = (TypedValue[])snapshot;
     }
 
-    public readonly partial struct TypedValue : IEquatable<TypedValue>
+    public readonly partial struct TypedValue
     {
         public TypedValue(int typeCode, object value)
         {
-            TypeCode = (short)typeCode;
             Value = value;
         }
 
-        public TypedValue(int typeCode) : this(typeCode, null) { }
 
-        public short TypeCode { get; }
         public object Value { get; }
 
-        public bool Equals(TypedValue other) => TypeCode == other.TypeCode && Equals(Value, other.Value);
-        public override bool Equals(object obj) => obj is TypedValue v && Equals(v);
-        public override int GetHashCode() => HashCode.Combine(TypeCode, Value);
-        public override string ToString() => "(" + TypeCode + "," + Value + ")";
     }
 
     public sealed partial class ResultBuffer : IDisposable, IEnumerable<TypedValue>

@@ -40,9 +40,9 @@ namespace Autodesk.AutoCAD.Windows.Data
         public string Name { get; }
         public object Value => Autodesk.AutoCAD.ApplicationServices.Core.Application.GetSystemVariable(Name);
 
+#pragma warning disable 67
         public event PropertyChangedEventHandler PropertyChanged;
-
-        internal void OnChanged() => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Value)));
+#pragma warning restore 67
     }
 }
 
@@ -53,11 +53,7 @@ namespace Autodesk.AutoCAD.Windows
     {
         public enum OpenFileDialogFlags
         {
-            None = 0,
-            DefaultIsFolder = 1,
-            ForceDefaultFolder = 2,
-            AllowMultiple = 4,
-            NoUrls = 8
+            DefaultIsFolder = 1
         }
 
         private readonly string _title;
@@ -70,16 +66,9 @@ namespace Autodesk.AutoCAD.Windows
 
         public string Filename { get; private set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog() =>
-            ShowModal() == true ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
+        public System.Windows.Forms.DialogResult ShowDialog() => FileNameInput.Result(ShowModal());
 
-        public bool? ShowModal()
-        {
-            var name = HostStandIn.HostSession.Prompt("\n" + _title + ": ");
-            if (string.IsNullOrEmpty(name)) return false;
-            Filename = name;
-            return true;
-        }
+        public bool? ShowModal() => FileNameInput.Read(_title, name => Filename = name);
     }
 
     /// <summary>The host's save-file dialog: the file name is the next input line (empty or end of input cancels).</summary>
@@ -88,11 +77,8 @@ namespace Autodesk.AutoCAD.Windows
         [Flags]
         public enum SaveFileDialogFlags
         {
-            None = 0,
             DefaultIsFolder = 1,
-            ForceDefaultFolder = 2,
-            DoNotWarnIfFileExist = 4,
-            NoUrls = 8
+            DoNotWarnIfFileExist = 4
         }
 
         private readonly string _title;
@@ -105,16 +91,24 @@ namespace Autodesk.AutoCAD.Windows
 
         public string Filename { get; private set; }
 
-        public System.Windows.Forms.DialogResult ShowDialog() =>
-            ShowModal() == true ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
+        public System.Windows.Forms.DialogResult ShowDialog() => FileNameInput.Result(ShowModal());
 
-        public bool? ShowModal()
+        public bool? ShowModal() => FileNameInput.Read(_title, name => Filename = name);
+    }
+
+    /// <summary>What both file dialogs do here: the file name is the next input line (empty or end of input cancels).</summary>
+    internal static class FileNameInput
+    {
+        internal static bool? Read(string title, Action<string> accept)
         {
-            var name = HostStandIn.HostSession.Prompt("\n" + _title + ": ");
+            var name = HostStandIn.HostSession.Prompt("\n" + title + ": ");
             if (string.IsNullOrEmpty(name)) return false;
-            Filename = name;
+            accept(name);
             return true;
         }
+
+        internal static System.Windows.Forms.DialogResult Result(bool? shown) =>
+            shown == true ? System.Windows.Forms.DialogResult.OK : System.Windows.Forms.DialogResult.Cancel;
     }
 }
 
@@ -122,8 +116,7 @@ namespace Autodesk.AutoCAD.Internal
 {
     public enum ColorThemeEnum
     {
-        Dark = 0,
-        Light = 1
+        Dark = 0
     }
 }
 
