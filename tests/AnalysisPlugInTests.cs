@@ -123,6 +123,24 @@ public class AnalysisPlugInTests : IDisposable
     }
 
     [Fact]
+    public void TheAboutEntryJoinsTheHostsHelpMenu()
+    {
+        var host = new CommandHost();
+        host.Load(typeof(Autodesk.Civil.IDDA.Main).Assembly);
+        host.BuildHelpMenu();
+        try
+        {
+            host.Run(new StringReader(""));
+            var about = Autodesk.Windows.ComponentManager.HelpButton.Items.Single(item => item.Id == "BelretecDrainageAnalysisAboutBox");
+            Assert.Equal("_BelretecOpenDrainageAnalysisAboutBox", ((Autodesk.Windows.ApplicationMenuItem)about).CommandParameter);
+        }
+        finally
+        {
+            Autodesk.Windows.ComponentManager.HelpButton.Items.Clear();
+        }
+    }
+
+    [Fact]
     public void DumpModelRefusesANonDrainagePickAndWritesTheWholeNetwork()
     {
         var file = Path.Combine(_folder, "model.json");

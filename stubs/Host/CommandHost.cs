@@ -95,6 +95,12 @@ namespace HostProgram
             return null;
         }
 
+        /// <summary>The host's own About entry in its help menu, beside which plug-ins add theirs.</summary>
+        public void BuildHelpMenu()
+        {
+            Autodesk.Windows.ComponentManager.HelpButton.Items.Add(new Autodesk.Windows.ApplicationMenuItem { Id = "AcHelpAbout", Text = "About" });
+        }
+
         /// <summary>Reads command lines until the input ends; prompts inside a command read the following lines.</summary>
         public void Run(TextReader input)
         {

@@ -29,6 +29,7 @@ namespace HostProgram
 
             var host = new CommandHost();
             host.LoadPlugins(AppContext.BaseDirectory);
+            host.BuildHelpMenu();
             host.Run(Console.In);
             host.Terminate();
             return 0;
