@@ -122,6 +122,36 @@ public class AnalysisPlugInTests : IDisposable
         Assert.Equal(stormwater, _output.ToString().Contains("Drainage Integration version"));
     }
 
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ThePageIsToldTheSignInStateAndGivenATokenOnlyWhenSignedIn(bool signedIn)
+    {
+        HostSession.SignedIn = signedIn;
+        try
+        {
+            var status = JObject.Parse(AnalysisCommand.CheckUserStatus(""));
+            Assert.Equal(signedIn, (bool)status["retValue"]["isAuthenticated"]);
+            Assert.Equal(signedIn, (bool)status["retValue"]["canAnalyze"]);
+            var token = JObject.Parse((string)JObject.Parse(AnalysisCommand.GetAuthToken(""))["retValue"])["accessToken"];
+            Assert.Equal(signedIn, token.Type == JTokenType.String);
+        }
+        finally
+        {
+            HostSession.SignedIn = true;
+        }
+    }
+
+    [Fact]
+    public void TheValidationResultCountsAreSentAsTelemetry()
+    {
+        AnalysisCommand.LogAdpValidationResult("{\"Error\":2,\"Warning\":1}");
+
+        var waypoint = AdpWaypoint.ReachedWaypoints.Last(w => w.Name == "CIV3D.DA.ValidationResults");
+        Assert.Equal(2, waypoint.Attributes["ResultType.Error"]);
+        Assert.Equal(1, waypoint.Attributes["ResultType.Warning"]);
+    }
+
     [Fact]
     public void TheAboutEntryJoinsTheHostsHelpMenu()
     {
