@@ -128,6 +128,134 @@ namespace Autodesk.Civil.DatabaseServices
                 }
             }
         }
+
+        /// <summary>
+        /// Gets the velocity calculation type.
+        /// </summary>
+        public StormWaterControlVelocityType VelocityType
+        {
+            get
+            {
+                unsafe
+                {
+                    StormWaterControlVelocityType result = global::Module1.StorageVelocityType(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the perimeter type.
+        /// </summary>
+        public StormWaterControlPerimeterType PerimeterType
+        {
+            get
+            {
+                unsafe
+                {
+                    StormWaterControlPerimeterType result = global::Module1.StoragePerimeterType(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the length of the storage.
+        /// </summary>
+        public double Length
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.StorageLength(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the freeboard.
+        /// </summary>
+        public double Freeboard
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.StorageFreeboard(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the initial water depth.
+        /// </summary>
+        public double InitialDepth
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.StorageInitialDepth(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the base infiltration rate.
+        /// </summary>
+        public double BaseInfiltrationRate
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.StorageBaseInfiltrationRate(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the roughness used by the velocity calculation.
+        /// </summary>
+        public double Roughness
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.StorageRoughness(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the porosity.
+        /// </summary>
+        public double Porosity
+        {
+            get
+            {
+                unsafe
+                {
+                    double result = global::Module1.StoragePorosity(GetImpObj());
+                    System.GC.KeepAlive(this);
+                    return result;
+                }
+            }
+        }
         #endregion
 
         #region Methods
@@ -191,6 +319,19 @@ namespace Autodesk.Civil.DatabaseServices
             unsafe
             {
                 Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection result = global::Module1.SwcOutflowPipes(GetImpObj());
+                System.GC.KeepAlive(this);
+                return result;
+            }
+        }
+
+        /// <summary>
+        /// Gets the stage-storage table: depth, area and volume rows.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<StageStorageItem> GetStageStorage()
+        {
+            unsafe
+            {
+                System.Collections.Generic.IEnumerable<StageStorageItem> result = global::Module1.StorageStageStorage(GetImpObj());
                 System.GC.KeepAlive(this);
                 return result;
             }
