@@ -54,8 +54,7 @@ namespace Autodesk.Civil.IDDA.Client
             /// </summary>
             public void Reached()
             {
-                // Unlike ValidationResult, this waypoint is not disposed after it is sent.
-                AdpWaypoint wmsAnalysisCommandWaypoint = new AdpWaypoint("CIV3D.DA.AnalysisCommand");
+                using AdpWaypoint wmsAnalysisCommandWaypoint = new AdpWaypoint("CIV3D.DA.AnalysisCommand");
                 wmsAnalysisCommandWaypoint.addAttribute(@"Connections.Count", analysisObjectCounts.connectionCount);
                 wmsAnalysisCommandWaypoint.addAttribute(@"Structures.Count", analysisObjectCounts.structureCount);
                 wmsAnalysisCommandWaypoint.addAttribute(@"Inflows.Count", analysisObjectCounts.inflowCount);
@@ -92,7 +91,7 @@ namespace Autodesk.Civil.IDDA.Client
 
             public void Reached()
             {
-                AdpWaypoint wmsAnalysisExecutedWaypoint = new AdpWaypoint("CIV3D.DA.AnalysisStatus");
+                using AdpWaypoint wmsAnalysisExecutedWaypoint = new AdpWaypoint("CIV3D.DA.AnalysisStatus");
                 wmsAnalysisExecutedWaypoint.addAttribute(@"ValidationTime", ValidationTime);
                 wmsAnalysisExecutedWaypoint.addAttribute(@"AnalysisTime", AnalysisTime);
                 wmsAnalysisExecutedWaypoint.addAttribute(@"TotalAnalysisTime", TotalAnalysisTime);
@@ -108,7 +107,7 @@ namespace Autodesk.Civil.IDDA.Client
         {
             public void Reached()
             {
-                AdpWaypoint wmsAnalysisCommandWaypoint = new AdpWaypoint("CIV3D.DA.AnalysisWindowOpen");
+                using AdpWaypoint wmsAnalysisCommandWaypoint = new AdpWaypoint("CIV3D.DA.AnalysisWindowOpen");
                 wmsAnalysisCommandWaypoint.reached();
             }
         }
