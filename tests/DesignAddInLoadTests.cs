@@ -32,4 +32,23 @@ public class DesignAddInLoadTests
         Assert.Equal(stormwater, output.ToString().Contains("BelretecDrainageDesignUI Loaded."));
         Assert.DoesNotContain("Exception", output.ToString());
     }
+
+    // Loaded while no drawing is open, the add-in initializes and its load message, with no command line to go to, is skipped.
+    [Fact]
+    public void TheAddInLoadsWithNoDrawingOpen()
+    {
+        var output = new StringWriter();
+        HostSession.Output = output;
+        try
+        {
+            HostSession.CloseAll();
+            new CommandHost().Load(Assembly.LoadFrom(Path.Combine(AppContext.BaseDirectory, "BelretecDrainageDesignUI.dll")));
+        }
+        finally
+        {
+            HostSession.Output = Console.Out;
+        }
+
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
 }

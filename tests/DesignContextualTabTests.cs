@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Windows;
 using HostProgram;
 using HostStandIn;
@@ -34,6 +35,51 @@ public class DesignContextualTabTests
 
             host.Run(new StringReader("SELECT\n1B0\n"));
             Assert.False(tab.IsVisible);
+        }
+        finally
+        {
+            ComponentManager.Ribbon = null;
+            HostSession.Output = Console.Out;
+            HostSession.CloseAll();
+        }
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    // A data reference shows the reference buttons (promote among them, usable) and hides the data-shortcut button.
+    [Fact]
+    public void SelectingAReferenceChannelShowsAUsablePromoteButton()
+    {
+        var promote = new RibbonButton { Id = "ID_DD_PromoteReference" };
+        var dataShortcut = new RibbonButton { Id = "ID_DD_DataShortcut" };
+        var row = new RibbonRowPanel();
+        row.Items.Add(promote);
+        row.Items.Add(dataShortcut);
+        var source = new RibbonPanelSource { Tag = "HandleVisibleSomeButtonsForReadOnlyObject" };
+        source.Items.Add(row);
+        var tab = new RibbonTab { Id = "BelretecDbChannelContextualTab", IsContextualTab = true, IsVisible = false };
+        tab.Panels.Add(new RibbonPanel { Source = source });
+        var ribbon = new RibbonControl();
+        ribbon.Tabs.Add(tab);
+        var output = new StringWriter();
+        HostSession.Output = output;
+        ComponentManager.Ribbon = ribbon;
+        try
+        {
+            var database = HostSession.OpenDrawing("sample.dwg.json").Database;
+            using (var tx = database.TransactionManager.StartTransaction())
+            {
+                var channel = (Autodesk.Civil.DatabaseServices.Entity)tx.GetObject(database.GetObjectId(false, new Handle(0x1E0), 0), OpenMode.ForWrite);
+                channel.IsReferenceObject = true;
+                tx.Commit();
+            }
+            var host = new CommandHost();
+            host.Load(Assembly.LoadFrom(Path.Combine(AppContext.BaseDirectory, "BelretecDrainageDesignUI.dll")));
+
+            host.Run(new StringReader("SELECT\n1E0\n"));
+            Assert.True(tab.IsVisible);
+            Assert.True(promote.IsVisible);
+            Assert.True(promote.IsEnabled);
+            Assert.False(dataShortcut.IsVisible);
         }
         finally
         {

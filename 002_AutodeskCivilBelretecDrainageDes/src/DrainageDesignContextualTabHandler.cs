@@ -392,6 +392,8 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                 tab.IsActive = true;
                 ribbon.ActiveTab = tab;
             }
+            // A tab still visible from an object of the same class takes the new object's name.
+            tab.Title = $"{objectDisplayTypeName} : {objectName}";
 
             current_tab = tab;
 
@@ -416,10 +418,9 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                         panel.IsVisible = true;
 
                         SetRibbonButtonsVisible(panel, isReferenceObject);
-                        // Whether the promote button is visible, it is also disabled for
-                        // references; the command is only offered as active on objects that are
-                        // not references.
-                        SetRibbonButtonEnabled(panel, ID_DD_PromoteReference,!isReferenceObject);
+                        // The promote button is enabled for references, the only objects it is
+                        // shown for; promoting turns the reference into an object of this drawing.
+                        SetRibbonButtonEnabled(panel, ID_DD_PromoteReference, isReferenceObject);
 
                         // hide the whole panel if all the buttons are invisible
                         var isAllButtonsInvisible = true;

@@ -18,9 +18,9 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
 		{
 			string currentTime = DateTime.Now.ToLongTimeString();
 			
-            // Writes to the active document's command line, so a message logged while no document
-            // is open has nowhere to go.
-            Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage($"[{level.ToString().ToUpperInvariant()}] {currentTime}: {message}\n");
+            // Writes to the active document's command line; a message logged while no document
+            // is open has nowhere to go and is skipped.
+            Application.DocumentManager.MdiActiveDocument?.Editor.WriteMessage($"[{level.ToString().ToUpperInvariant()}] {currentTime}: {message}\n");
         }
 
 		/// <summary>

@@ -40,12 +40,21 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
         }
 
         /// <summary>
-        /// Only the palette set creation handler is detached here; workspace and tab handlers stay
-        /// attached.
+        /// Detaches the palette set creation handler, the workspace handlers and the tab handlers.
         /// </summary>
         public static void Uninitialize()
         {
             RibbonServices.RibbonPaletteSetCreated -= RibbonPaletteSet_Created;
+            RibbonPaletteSet ribbonPaletteSet = RibbonServices.RibbonPaletteSet;
+            if (ribbonPaletteSet != null)
+            {
+                ribbonPaletteSet.WorkspaceLoaded -= RibbonPaletteSet_Loaded;
+                ribbonPaletteSet.WorkspaceUnloading -= RibbonPaletteSet_Unloading;
+                if (ribbonPaletteSet.RibbonControl != null)
+                {
+                    RibbonPaletteSet_Unloading(ribbonPaletteSet, EventArgs.Empty);
+                }
+            }
         }
 
         /// <summary>

@@ -13,13 +13,15 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
     {
         public static void AddDrefButtonsToPanel(RibbonPanelSource ribPanelsrc)
         {
-            // A row panel with this id is reused when present; otherwise a new one is created.
+            // A row panel with this id was filled, added and followed by its panel break in an
+            // earlier call, so the source is left as it is; otherwise a new one is created.
             RibbonRowPanel rowPnl = ribPanelsrc.Items.FirstOrDefault(i => i.Id == "ID_DRefSubPanel") 
                                                    as RibbonRowPanel;
-            if (rowPnl == null)
+            if (rowPnl != null)
             {
-                rowPnl = new RibbonRowPanel() { Id = "ID_DRefSubPanel" };
+                return;
             }
+            rowPnl = new RibbonRowPanel() { Id = "ID_DRefSubPanel" };
             // Makes the slide-out area visible, which is where items placed after a panel break
             // appear.
             ribPanelsrc.IsSlideOutPanelVisible = true;
@@ -95,8 +97,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
             rowPnl.Items.Add(new RibbonRowBreak());
             rowPnl.Items.Add(dataShortcutButton);
 
-            // The row panel and a panel break are added on every call, whether or not the row
-            // panel was found above.
+            // The new row panel is added, followed by a panel break.
             ribPanelsrc.Items.Add(rowPnl);
             // The panel break goes after the row panel, so items added to this source later fall
             // into the slide-out area.

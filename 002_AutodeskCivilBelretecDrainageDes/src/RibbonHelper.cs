@@ -479,7 +479,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                                                "SendUnderObjectID",
                                                ResourceStrings.DD_PANEL_BTN_SEND_UNDER_OBJECT_DISPLAYTEXT,   //Ribbon Button Name
                                                "Images[SEND_UNDER_OBJECT_16]",                           //SImage
-                                               "Images[SEND_UNDER_OBJECT_16]",                           //LImage
+                                               "Images[SEND_UNDER_OBJECT_32]",                           //LImage
                                                ResourceStrings.DD_PANEL_BTN_SEND_UNDER_OBJECT_DISPLAYTEXT,
                                                ResourceStrings.DD_PANEL_BTN_SEND_UNDER_OBJECT_TOOLTIP,
                                                "_ai_draworder _Under", // btnGlobalCommandParam

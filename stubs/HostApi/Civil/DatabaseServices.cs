@@ -33,6 +33,7 @@ namespace Autodesk.Civil.DatabaseServices
     {
         private string _name;
         private string _description;
+        private bool _isReferenceObject;
 
         protected Entity() { }
         protected Entity(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete) { }
@@ -54,7 +55,11 @@ namespace Autodesk.Civil.DatabaseServices
         /// <summary>The name the object is shown under: its kind and name.</summary>
         public string DisplayName => RXClassName + " - (" + Name + ")";
 
-        public bool IsReferenceObject { get; set; }
+        public bool IsReferenceObject
+        {
+            get => Data != null ? Data.IsReferenceObject : _isReferenceObject;
+            set { if (Data != null) Data.IsReferenceObject = value; else _isReferenceObject = value; }
+        }
 
         private string RXClassName => GetType().Name;
 

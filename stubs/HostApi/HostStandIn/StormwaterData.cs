@@ -18,6 +18,7 @@ namespace HostStandIn
     {
         public string Name { get; set; }
         public string Description { get; set; }
+        public bool IsReferenceObject { get; set; }
     }
 
     /// <summary>A drainage channel: its ends, levels, losses, path and design cross section.</summary>
