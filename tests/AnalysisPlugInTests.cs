@@ -12,6 +12,7 @@ using Autodesk.Civil.IDDA.Data;
 using Autodesk.Civil.IDDA.Data.AnalysisCriteria;
 using Autodesk.Civil.IDDA.Data.Result;
 using Autodesk.Civil.IDDA.Service;
+using Autodesk.Civil.IDDA.UI;
 using Autodesk.Civil.Internal;
 using ClosedXML.Excel;
 using HostProgram;
@@ -213,7 +214,7 @@ public class AnalysisPlugInTests : IDisposable
 
     [Theory]
     [InlineData("fr-FR", "Locale Updated: fr-FR")]
-    [InlineData("@@", "CultureNotFoundException")]
+    [InlineData("@@", "Unknown locale: @@")]
     public void OverrideLanguageSetsTheLocaleOrFailsOnAnUnknownName(string locale, string answer)
     {
         var (culture, uiCulture) = (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
@@ -257,6 +258,14 @@ public class AnalysisPlugInTests : IDisposable
         var structureResult = results["structureSummaryResults"][DrainageSystemReader.getGuidFromObject(structure.ObjectId)]["waterResultSummariesStructure"]["$value"];
         Assert.Equal(((double)structureResult["hydraulicGradeLine"], (double)structureResult["energyGradeLine"]), (structure.HydraulicGradeLine, structure.EnergyGradeLine));
         Assert.NotEqual(0, structure.HydraulicGradeLine);
+    }
+
+    [Fact]
+    public void ApplyAnalysisResultReleasesTheDocumentLockWhenAResultEntryFails()
+    {
+        Assert.ThrowsAny<Exception>(() => AnalysisCommand.ApplyAnalysisResult("{\"connectionSummaryResults\":{\"P-1\":null}}"));
+
+        Assert.Equal(0, _document.LockCount);
     }
 
     [Fact]
@@ -313,7 +322,28 @@ public class AnalysisPlugInTests : IDisposable
         var counts = new[] { "Connections", "Structures", "Inflows", "StormWaterControls", "KnownRainfall", "KnownRainfall.Storms", "KnownRainfall.Storms.TimeDepth",
             "DBR", "DBR.Storms.SCS", "DBR.Storms.Custom", "Inflows.Scs", "Inflows.Toc", "Inflows.Sbuh", "Inflows.Swmm" }
             .Select(name => (int)waypoint.Attributes[name + ".Count"]);
-        Assert.Equal(new[] { 6, 4, 4, 2, 1, 2, 4, 1, 1, 2, 1, 1, 1, 1 }, counts);
+        Assert.Equal(new[] { 6, 4, 4, 2, 1, 2, 4, 1, 1, 1, 1, 1, 1, 1 }, counts);
+    }
+
+    [Fact]
+    public void TheAnalysisWindowClosedByThePageReadsNotVisibleAndClosesAgainQuietly()
+    {
+        AnalysisWindow.Open();
+        Assert.True(AnalysisWindow.Visible);
+
+        AnalysisCommand.CloseWindow("");
+
+        Assert.False(AnalysisWindow.Visible);
+        AnalysisWindow.Destroy();
+    }
+
+    [Fact]
+    public void StopMonitoringEndsTheHealthCheckPolling()
+    {
+        NetworkMonitor.StopMonitoring();
+
+        // Stopped first, the polling ends before it sends any health check.
+        Assert.True(NetworkMonitor.StartMonitoring(System.Threading.CancellationToken.None).Wait(1000));
     }
 
     [Fact]

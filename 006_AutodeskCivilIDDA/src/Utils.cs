@@ -443,7 +443,10 @@ namespace Autodesk.Civil.IDDA
         public static string GetHelpBaseUrl()
         {
             // Get the HelpBaseURL path from the Registry
-            return Registry.LocalMachine.OpenSubKey(Acdb.HostApplicationServices.Current.MachineRegistryProductRootKey)?.GetValue("HelpBaseURL")?.ToString();
+            using (RegistryKey productKey = Registry.LocalMachine.OpenSubKey(Acdb.HostApplicationServices.Current.MachineRegistryProductRootKey))
+            {
+                return productKey?.GetValue("HelpBaseURL")?.ToString();
+            }
         }
 
         public static void OpenHelp(string language, string contextId)

@@ -412,7 +412,7 @@ namespace Autodesk.Civil.IDDA.Command
             finally
             {
                 stopwatch.Stop();
-                AdpTrackValidationAnalysis.ValidationTime = stopwatch.Elapsed.Seconds;
+                AdpTrackValidationAnalysis.ValidationTime = (int)stopwatch.Elapsed.TotalSeconds;
                 // Only unsuccessful validations are reported here. A successful one is reported
                 // later together with the analysis, as part of the total time.
                 if (AdpTrackValidationAnalysis.ValidationResult != AdpTrackValidationAnalysis.VALIDATION_SUCCEEDED)
@@ -474,7 +474,7 @@ namespace Autodesk.Civil.IDDA.Command
             {
                 stopwatch.Stop();
                 TimeSpan analysisOnlyTimeSpan = stopwatch.Elapsed;
-                int analysisOnlyTimeSeconds = analysisOnlyTimeSpan.Seconds;
+                int analysisOnlyTimeSeconds = (int)analysisOnlyTimeSpan.TotalSeconds;
                 // The total adds the last validation time to this run, for example 3 s + 12 s = 15
                 // s.
                 int totalAnalysisTime = AdpTrackValidationAnalysis.ValidationTime + analysisOnlyTimeSeconds;
@@ -549,8 +549,9 @@ namespace Autodesk.Civil.IDDA.Command
                 return Newtonsoft.Json.JsonConvert.SerializeObject(toReturn);
             }
 
-            // Writing to the drawing from a modeless window requires the document lock.
-            DocumentLock documentLock = currentDocument.LockDocument();
+            // Writing to the drawing from a modeless window requires the document lock. The using
+            // declaration releases it when the method ends, also when a result entry throws.
+            using DocumentLock documentLock = currentDocument.LockDocument();
 
             Transaction t;
             using (t = currentDocument.Database.TransactionManager.StartTransaction())
@@ -599,7 +600,6 @@ namespace Autodesk.Civil.IDDA.Command
                 // All pipe and structure updates are committed together in one transaction.
                 t.Commit();
             }
-            documentLock.Dispose();
 
             return Newtonsoft.Json.JsonConvert.SerializeObject(toReturn);
         }
@@ -895,7 +895,7 @@ namespace Autodesk.Civil.IDDA.Command
             Document document = Application.DocumentManager.MdiActiveDocument;
             // The command is queued and runs after this callback returns. The "\r" submits it as
             // Enter.
-            document.SendStringToExecute("RainfallManager", true, false, false);
+            document.SendStringToExecute("_BelretecRainfallManager", true, false, false);
             document.SendStringToExecute("\r", true, false, false);
             return Utils.ReturnIPCResponse(IPCCode.Success);
         }

@@ -154,9 +154,17 @@ namespace Autodesk.Civil.IDDA.Command
             PromptResult res = Application.DocumentManager.MdiActiveDocument.Editor.GetString(new PromptStringOptions("Locale: "));
             if (res.Status == PromptStatus.OK)
             {
-                // An unknown locale name throws CultureNotFoundException here, before any culture
-                // is changed.
-                CultureInfo ci = CultureInfo.GetCultureInfo(res.StringResult);
+                // An unknown locale name is reported, and no culture is changed.
+                CultureInfo ci;
+                try
+                {
+                    ci = CultureInfo.GetCultureInfo(res.StringResult);
+                }
+                catch (CultureNotFoundException)
+                {
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage("Unknown locale: " + res.StringResult);
+                    return;
+                }
                 CultureInfo.CurrentCulture = ci;
                 System.Threading.Thread.CurrentThread.CurrentUICulture = ci;
                 CultureInfo.CurrentUICulture = ci;

@@ -51,12 +51,13 @@ namespace Autodesk.Civil.IDDA.Service
                         // A storm uses an SCS pattern when the temporal pattern it refers to has one of the SCS
                         // profile types, that is any profile type but the custom one.
                         var temporalPatterns = siteInfra.Value.AnalysisCriteria.WaterAnalysisCriteria.TemporalPatterns;
-                        counts.dbrSCSCount += DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null && temporalPatterns != null
+                        int dbrSCSStorms = DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null && temporalPatterns != null
                             && temporalPatterns.TryGetValue(storm.TemporalPatternRef.ObjectId.Id, out var temporalPattern)
                             && temporalPattern.ProfileType != Autodesk_aec_water_distributionBasedRainfallTemporalPattern_1_0_0ProfileType._4);
-                        // Every storm with any temporal pattern is counted here, so SCS storms are
-                        // also included in dbrSCSCount.
-                        counts.dbrCustomCount += DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null);
+                        counts.dbrSCSCount += dbrSCSStorms;
+                        // The other storms with a temporal pattern are custom, so no storm is
+                        // counted in both.
+                        counts.dbrCustomCount += DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null) - dbrSCSStorms;
                         break;
 
                     default:

@@ -123,7 +123,8 @@ namespace Autodesk.Civil.IDDA.Service
                 // rainfall and event labels.
                 for (int i = 0; i < size; i++)
                 {
-                    var wb = new XLWorkbook();
+                    // ExportXlsxFile disposes it after saving; the using disposes it when a step throws.
+                    using var wb = new XLWorkbook();
                     // This reads resultExportData even when results are not exported, so index 0
                     // must exist in that case too.
                     var rainfallInfo = exportData.resultExportData[i].rainfallEventInfo;

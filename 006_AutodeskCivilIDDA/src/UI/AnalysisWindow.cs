@@ -91,6 +91,7 @@ namespace Autodesk.Civil.IDDA.UI
             {
                 Visible = false;
                 gAnalysisPalette.Dispose();
+                gAnalysisPalette = null;
             }
 
             Ac.Core.Application.DocumentManager.DocumentBecameCurrent -= OnDocumentBecameCurrent;

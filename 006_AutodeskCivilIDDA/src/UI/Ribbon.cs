@@ -154,7 +154,9 @@ namespace Autodesk.Civil.IDDA.UI
 
         private static void OnApplicationIdle(object? sender, EventArgs e)
         {
-            if (ReadyToAddAboutBoxMenu)
+            // While no drawing is open the handler stays subscribed, as the entry needs an active
+            // document; it is added on the first Idle once one is open.
+            if (ReadyToAddAboutBoxMenu && Autodesk.AutoCAD.ApplicationServices.Core.Application.DocumentManager.MdiActiveDocument != null)
             {
                 // Unsubscribing first makes this run once for each About item that arrives.
                 Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle -= OnApplicationIdle;

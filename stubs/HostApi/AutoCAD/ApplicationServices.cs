@@ -45,6 +45,8 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Database Database { get; }
         public string Name { get; }
         public bool IsNamedDrawing { get; }
+        /// <summary>The locks taken and not yet released.</summary>
+        public int LockCount => _locks.Count;
 
         public event EventHandler ImpliedSelectionChanged;
         public event CommandEventHandler CommandEnded;
