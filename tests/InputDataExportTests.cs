@@ -3,6 +3,7 @@ using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.ApplicationServices;
 using Autodesk.Civil.IDDA.Data;
+using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using Autodesk.Civil.IDDA.Data.Result.Exporters;
 using Autodesk.Civil.Settings;
 using ClosedXML.Excel;
@@ -22,12 +23,13 @@ public class InputDataExportTests : IDisposable
         HostSession.CloseAll();
     }
 
-    // The report export's input data: the first drainage system of the service payload.
-    private XLWorkbook ExportSampleNetwork()
+    // The report export's input data: the first drainage system of the service payload, changed first by edit.
+    private XLWorkbook ExportSampleNetwork(Action<Autodesk_aec_water_payload_idda_drainageSystem_1_0_0> edit = null)
     {
         _reader.clearReader();
         _reader.readFromDatabase(_database.GetObjectId(false, new Handle(0x1B0), 0));
         var ds = DrainageSiteMapping.ConvertToAPSJsonPayload(_reader.DS).Value.DrainageSystems.First().Value;
+        edit?.Invoke(ds);
         var workbook = new XLWorkbook();
         InputDataExport.Export(workbook, ds);
         return workbook;
@@ -71,6 +73,18 @@ public class InputDataExportTests : IDisposable
         Assert.Equal(5 + 3, storage.RowsUsed().Count() - 1);
     }
 
+    // A connection whose velocity calculation is not Manning's roughness leaves the roughness cell empty.
+    [Fact]
+    public void AConnectionWithoutManningsRoughnessHasNoRoughness()
+    {
+        using var wb = ExportSampleNetwork(ds => ds.Connections.Values.Select(c => c.WaterConnection).OfType<Autodesk_aec_water_component_hydraulicConnection_1_0_0_infoObj>()
+            .Single(c => c.Value.Name == "P-1").Value.VelocityCalculation = new Autodesk_aec_water_velocityCalculation_colebrookWhite_1_0_0_infoObj());
+
+        var connections = wb.Worksheet("Input - Connections");
+        Assert.Equal(new object[] { "", 0.5, 1.0, 0.1 }, RowOf(connections, "P-1").Skip(13));
+        Assert.Equal(6, connections.RowsUsed().Count() - 1);
+    }
+
     // Headers carry the symbol of the unit a value is shown in (the drawing's ambient settings) and values are
     // converted to it; the infiltration rates' unit follows the drawing unit.
     [Fact]
@@ -80,13 +94,16 @@ public class InputDataExportTests : IDisposable
         settings.UnitZoneSettings.DrawingUnits = DrawingUnitType.Feet;
         settings.AmbientSettings.Distance = new UnitSetting("Foot", 3);
         settings.AmbientSettings.Dimension = new UnitSetting("Inch", 2);
-        using var wb = ExportSampleNetwork();
+        // The pond's side rate is sent in metres per hour: 0.0254 m/h is 1 in/h.
+        using var wb = ExportSampleNetwork(ds => ds.StormWaterControls.Values.Select(c => c.WaterStormWaterControl).OfType<Autodesk_aec_water_component_pond_1_0_1_infoObj>()
+            .Single().Value.SideInfiltrationRate = 0.0254);
 
         var connections = wb.Worksheet("Input - Connections");
         Assert.Equal(("Length (ft)", "Inner Diameter (in)"), (connections.Cell(1, 5).GetString(), connections.Cell(1, 7).GetString()));
         // Values come back in the drawing's own unit: 50 ft for the length, 0.3 ft (3.6 in) for the diameter.
         var p1 = RowOf(connections, "P-1");
         Assert.Equal((50.0, 3.6), ((double)p1[4], (double)p1[6]));
-        Assert.Equal("Side Infiltration Rate (in/h)", wb.Worksheet("Input - Stormwater Controls").Cell(1, 7).GetString());
+        var swcs = wb.Worksheet("Input - Stormwater Controls");
+        Assert.Equal(("Side Infiltration Rate (in/h)", 1.0), (swcs.Cell(1, 7).GetString(), (double)RowOf(swcs, "PD-1")[6]));
     }
 }

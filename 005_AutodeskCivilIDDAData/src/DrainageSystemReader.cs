@@ -284,8 +284,9 @@ namespace Autodesk.Civil.IDDA.Data
                     }
                 }
 
-                // Added only after the traversal, so an exception during the walk leaves no new
-                // network and later steps index the previous one.
+                // Added only after the traversal; an exception during the walk or the
+                // classification is passed on to the caller, so no missing or partial network is
+                // read on.
                 DS.drainageNetworks.Add(new DrainageNetwork());
 
                 foreach (var item in visited)
@@ -345,10 +346,12 @@ namespace Autodesk.Civil.IDDA.Data
             catch (InvalidOperationException e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
             catch (System.Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
         }
 

@@ -220,7 +220,7 @@ namespace Autodesk.Civil.IDDA.Data.Result
             // Sheets appear in the fixed order network, inflows, connections, structures, swcs,
             // whatever the tables' names are. The names must be distinct, non-empty and valid as
             // sheet names, because each non-empty table adds a sheet named after it.
-            var workbook = new XLWorkbook();
+            using var workbook = new XLWorkbook();
 
             // Create sheets for each table
             AddWorksheet(workbook, network);
@@ -260,21 +260,20 @@ namespace Autodesk.Civil.IDDA.Data.Result
                 // packed from column 1.
                 if (!table.settings.columnVisibilityModel.TryGetValue(property, out var visible) || visible)
                 {
+                    // Use reflection to get property value
+                    var propInfo = table.result[0]?.GetType().GetProperty(property);
+                    // When the row type has no property of that name, no header is written and
+                    // columnInd is not advanced.
+                    if (propInfo == null)
+                    {
+                        continue;
+                    }
+
                     var i = 1;  // Row 1 holds the column headers
 
                     // Add column headers
                     worksheet.Cell(i, columnInd).Value = table.columnHeaders[property];
                     i++;
-
-                    // Use reflection to get property value
-                    var propInfo = table.result[0]?.GetType().GetProperty(property);
-                    // When the row type has no property of that name, the header cell has already
-                    // been written, but columnInd is not advanced. The next visible field then
-                    // writes over that header.
-                    if (propInfo == null)
-                    {
-                        continue;
-                    }
 
                     foreach (var item in table.result)
                     {

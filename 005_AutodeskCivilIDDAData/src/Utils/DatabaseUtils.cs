@@ -219,8 +219,9 @@ namespace Autodesk.Civil.IDDA.Data.Utils
                 }
                 finally
                 {
-                    // Cleared in every case so a failed call does not leave a dead transaction for
-                    // later callers.
+                    // Disposed and cleared in every case so a failed call does not leave a dead
+                    // transaction for later callers.
+                    transaction?.Dispose();
                     transaction = null;
                 }
             }
@@ -262,6 +263,7 @@ namespace Autodesk.Civil.IDDA.Data.Utils
                 }
                 finally
                 {
+                    transaction?.Dispose();
                     transaction = null;
                 }
             }

@@ -250,21 +250,20 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters
                 if (table.settings.columnVisibilityModel.TryGetValue(field, out bool isVisible) && !isVisible)
                     continue;
 
-                var row = 1;
-
-                worksheet.Cell(row, column).Value = table.columnHeaders[field];
-                worksheet.Cell(row, column).Style.Font.SetBold();
-                row++;
-
                 // The property is resolved from the runtime type of the first row and is then used
                 // for every row in the table.
                 var firstResult = table.result[0];
                 var propertyInfo = firstResult?.GetType().GetProperty(field);
 
-                // If the field names no property, the header has already been written and column
-                // is not advanced. The next visible field then writes over that header.
+                // A field that names no property gets no header and no column.
                 if (propertyInfo == null)
                     continue;
+
+                var row = 1;
+
+                worksheet.Cell(row, column).Value = table.columnHeaders[field];
+                worksheet.Cell(row, column).Style.Font.SetBold();
+                row++;
 
                 foreach (var item in table.result)
                 {

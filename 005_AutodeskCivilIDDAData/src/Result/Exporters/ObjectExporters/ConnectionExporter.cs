@@ -107,9 +107,9 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
         private static List<object> GetConnectionData(Autodesk_aec_water_component_hydraulicConnection_1_0_0 connection, Autodesk_aec_water_payload_idda_drainageSystem_1_0_0 ds, FrozenDictionary<string, UnitMapWithPrecision> dimensionsMap)
         {
             CrossSection_infoObj_base? crossSection = connection.CrossSection;
-            // The cast assumes the velocity calculation is Manning's roughness; for any other
-            // method this is null and the forced Value access below throws.
-            Autodesk_aec_water_velocityCalculation_manningsRoughness_1_0_0? manningsRoughness = ((Autodesk_aec_water_velocityCalculation_manningsRoughness_1_0_0_infoObj?)(object)connection.VelocityCalculation)?.Value;
+            // Null for any velocity calculation other than Manning's roughness, or none; the
+            // roughness cell is then left empty.
+            Autodesk_aec_water_velocityCalculation_manningsRoughness_1_0_0? manningsRoughness = ((object)connection.VelocityCalculation as Autodesk_aec_water_velocityCalculation_manningsRoughness_1_0_0_infoObj)?.Value;
 
             // Fetched without a unit map so the result can be tested for double; when it is not a
             // double it is the empty string, and the cell stays blank.
@@ -136,7 +136,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 ConvertToTargetUnit(connection.UpstreamInvertLevel, dimensionsMap["startInvertElevation"]),
                 // End Invert Level
                 ConvertToTargetUnit(connection.DownstreamInvertLevel, dimensionsMap["endInvertElevation"]),
-                manningsRoughness!.Coefficient,
+                manningsRoughness != null ? manningsRoughness.Coefficient : string.Empty,
                 connection.EntryLoss,
                 connection.ExitLoss,
                 connection.AverageLoss

@@ -32,7 +32,7 @@ public static class SwcExporter
         var wsSwc = workbook.AddWorksheet(Resources.EXPORT_INPUT_SWC_HEADER);
         wsSwc.Row(1).Style.Font.SetBold();
         // Infiltration headers use meters per hour for metric drawings and inches per hour
-        // otherwise, yet the rates below are written unconverted.
+        // otherwise; the rates below, stored in meters per hour, are converted to match.
         string speedUnit = UnitConversion.GetDrawingUnit() == Autodesk.Civil.Settings.DrawingUnitType.Meters ?
             Resources.SPEED_UNIT_METERPERHOUR : Resources.SPEED_UNIT_INCHPERHOUR;
         List<string> swcColumnNames =
@@ -48,9 +48,6 @@ public static class SwcExporter
             Resources.EXPORT_SWC_SAFETY_FACTOR,
         ];
         wsSwc.Cell(1, 1).InsertData(swcColumnNames, true);
-        // Column widths are sized from the header row alone, because the data rows are not yet
-        // written.
-        WorksheetFormatter.AdjustColumContents(wsSwc, MAX_COL_WIDTH_CHECK, MIN_COL_WIDTH, MAX_COL_WIDTH);
         List<string> orderedSwcName = swcs.Keys.ToList();
         List<List<object>> swcContents = [];
         foreach (var swcName in orderedSwcName)
@@ -61,6 +58,9 @@ public static class SwcExporter
         }
         // Exporting Content
         wsSwc.Cell(2, 1).InsertData(swcContents);
+        // Column widths are sized once the data rows are written, from the header and the first
+        // data rows.
+        WorksheetFormatter.AdjustColumContents(wsSwc, MAX_COL_WIDTH_CHECK, MIN_COL_WIDTH, MAX_COL_WIDTH);
     }
     private static List<object> GetSWCData(Water_stormWaterControl_infoObj_base baseSwc, FrozenDictionary<string, UnitMapWithPrecision> dimensionsMap)
     {
@@ -101,9 +101,9 @@ public static class SwcExporter
             swc.DepthAreaVolumes.Last().Volume, dimensionsMap["volume"]);
         index++;
         // A missing infiltration rate leaves the cell empty, not zero.
-        retSpan[index] = swc.SideInfiltrationRate.HasValue ? (double)swc.SideInfiltrationRate.Value : string.Empty;
+        retSpan[index] = swc.SideInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.SideInfiltrationRate.Value) : string.Empty;
         index++;
-        retSpan[index] = swc.BaseInfiltrationRate.HasValue ? (double)swc.BaseInfiltrationRate.Value : string.Empty; ;
+        retSpan[index] = swc.BaseInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.BaseInfiltrationRate.Value) : string.Empty; ;
         index++;
         retSpan[index] = swc.SafetyFactor;
         index++;
@@ -132,9 +132,9 @@ public static class SwcExporter
         retSpan[index] = ConvertToTargetUnit(
              swc.DepthAreaVolumes.Last().Volume, dimensionsMap["volume"]);
         index++;
-        retSpan[index] = swc.SideInfiltrationRate.HasValue ? (double)swc.SideInfiltrationRate.Value : string.Empty; ;
+        retSpan[index] = swc.SideInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.SideInfiltrationRate.Value) : string.Empty; ;
         index++;
-        retSpan[index] = swc.BaseInfiltrationRate.HasValue ? (double)swc.BaseInfiltrationRate.Value : string.Empty; ;
+        retSpan[index] = swc.BaseInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.BaseInfiltrationRate.Value) : string.Empty; ;
         index++;
         retSpan[index] = swc.SafetyFactor;
         index++;
