@@ -407,8 +407,8 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 return;
 
             // The header unit for the infiltration rates is chosen from the drawing unit. The rate
-            // values below are always converted with ConvertValueToInchesPerHour, whatever unit
-            // the header shows.
+            // values below go through ConvertValueToInchesPerHour, which keeps metres per hour in
+            // a metric drawing and gives inches per hour otherwise, as the header shows.
             var unit = UnitConversion.GetDrawingUnit() == DrawingUnitType.Metric
             ? Resources.SPEED_UNIT_METERPERHOUR
             : Resources.SPEED_UNIT_INCHPERHOUR;
