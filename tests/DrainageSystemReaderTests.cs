@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.IDDA.Data;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using HostStandIn;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -170,5 +172,28 @@ public class DrainageSystemReaderTests : IDisposable
         var connection = system["connections"]![bypass]!["waterConnection"]!;
         Assert.Equal("autodesk.aec.water:component.connection-1.0.0", (string)connection["$typeid"]!);
         Assert.Equal("BypassDummyNode", (string)connection["$value"]!["endStructureReference"]!["objectId"]!["id"]!);
+    }
+
+    // The model's converter reads back what it writes: the type id and the value go out under their JSON names, and a
+    // member that is not set (a null, such as the inlet's unset flow controls) is written and read as null.
+    [Fact]
+    public void TheInfoObjConverterReadsBackWhatItWrites()
+    {
+        var network = Read(0x1B0);
+        var converter = new InfoObj_base_Converter();
+        var serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { converter } });
+        string Write(object value)
+        {
+            var text = new StringWriter();
+            converter.WriteJson(new JsonTextWriter(text), value, serializer);
+            return text.ToString();
+        }
+        var system = DrainageSiteMapping.ConvertToAPSJsonPayload(_reader.DS).Value.DrainageSystems[network.guid];
+        var pond = system.StormWaterControls[Named<BaseModel>(network, "PD-1").guid].WaterStormWaterControl;
+
+        var back = JsonConvert.DeserializeObject<Water_stormWaterControl_infoObj_base>(Write(pond), converter);
+
+        Assert.Equal(JsonConvert.SerializeObject(pond), JsonConvert.SerializeObject(back));
+        Assert.Equal(JValue.CreateNull(), JObject.Parse(Write(new Autodesk_aec_water_component_manhole_1_0_0_infoObj { Value = null }))["$value"]);
     }
 }

@@ -1,12 +1,13 @@
 using System;
+using System.Reflection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Autodesk.Civil.IDDA.Data.AnalysisModel
 {
     /// <summary>
-    /// Reads pick the concrete class from a "$typeid" field, but writes emit "Type" with the class
-    /// name, so output of WriteJson cannot be read back by ReadJson.
+    /// Reads pick the concrete class from a "$typeid" field; writes emit each property under its
+    /// JSON name ("$typeid", "$value"), so output of WriteJson is read back by ReadJson.
     /// </summary>
     public class InfoObj_base_Converter : JsonConverter
     {
@@ -20,11 +21,13 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
         {
             Globals.Initialize_globals();
+            // A member that is not set is written as null and read back as null.
+            if (reader.TokenType == JsonToken.Null)
+                return null;
             var o = JObject.Load(reader);
             Type type = null;
-            // A missing "$typeid" field makes the indexer return null, which fails before the
-            // lookup rather than reaching "Unknown type".
-            if (Globals.global_typeid2ClassType_dict.TryGetValue(o["$typeid"].Value<string>(), out type))
+            // A missing "$typeid" field is looked up as an empty id and so reaches "Unknown type".
+            if (Globals.global_typeid2ClassType_dict.TryGetValue(o["$typeid"]?.Value<string>() ?? string.Empty, out type))
             {
                 return o.ToObject(type, serializer);
             }
@@ -38,14 +41,15 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
         {
             var obj = new JObject();
             var type = value.GetType();
-            obj.Add("Type", type.Name);
             foreach (var prop in type.GetProperties())
             {
                 if (prop.CanRead)
                 {
                     var val = prop.GetValue(value);
-                    // A null property value goes through FromObject here too.
-                    obj.Add(prop.Name, JToken.FromObject(val, serializer));
+                    // Each property goes out under its JSON name, so Typeid gives the "$typeid"
+                    // field ReadJson looks up; a null value is written as a JSON null.
+                    obj.Add(prop.GetCustomAttribute<JsonPropertyAttribute>()?.PropertyName ?? prop.Name,
+                        val == null ? JValue.CreateNull() : JToken.FromObject(val, serializer));
                 }
             }
 
