@@ -174,8 +174,8 @@ public class DrainageSystemReaderTests : IDisposable
         Assert.Equal("BypassDummyNode", (string)connection["$value"]!["endStructureReference"]!["objectId"]!["id"]!);
     }
 
-    // The model's converter reads back what it writes: the type id and the value go out under their JSON names, and a
-    // member that is not set (a null, such as the inlet's unset flow controls) is written and read as null.
+    // The model's converter reads back what it writes: the type id and the value go out under their JSON names. A member
+    // that is not set is written as null, and a null is read as null.
     [Fact]
     public void TheInfoObjConverterReadsBackWhatItWrites()
     {
@@ -194,6 +194,7 @@ public class DrainageSystemReaderTests : IDisposable
         var back = JsonConvert.DeserializeObject<Water_stormWaterControl_infoObj_base>(Write(pond), converter);
 
         Assert.Equal(JsonConvert.SerializeObject(pond), JsonConvert.SerializeObject(back));
-        Assert.Equal(JValue.CreateNull(), JObject.Parse(Write(new Autodesk_aec_water_component_manhole_1_0_0_infoObj { Value = null }))["$value"]);
+        Assert.Null(JsonConvert.DeserializeObject<Water_stormWaterControl_infoObj_base>("null", converter));
+        Assert.Equal(JValue.CreateNull(), JObject.Parse(Write(new Autodesk_aec_water_component_pond_1_0_1_infoObj { Value = null }))["$value"]);
     }
 }
