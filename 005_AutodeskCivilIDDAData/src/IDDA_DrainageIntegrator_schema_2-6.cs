@@ -161,13 +161,14 @@ public class InfoObj_base_Converter : JsonConverter
     public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
     {
         Globals.Initialize_globals();
+        // A null member is read as null.
+        if (reader.TokenType == JsonToken.Null) return null;
         // Loads the whole object first so the type id can be read before choosing the target
         // class.
         var item = JObject.Load(reader);
         Type type = null;
-        // Throws if "$typeid" is absent or null, since the indexer or Value<string> fails before
-        // the lookup.
-        if (Globals.global_typeid2ClassType_dict.TryGetValue(item["$typeid"].Value<string>(), out type) == true)
+        // An absent or null "$typeid" is looked up as an empty id, so it reaches "Unknown type".
+        if (Globals.global_typeid2ClassType_dict.TryGetValue(item["$typeid"]?.Value<string>() ?? string.Empty, out type) == true)
         {
             // Deserializes into the concrete class; that class must not itself be in global_types,
             // or this converter would be chosen again for it.
@@ -176,19 +177,19 @@ public class InfoObj_base_Converter : JsonConverter
         throw new Exception("Unknown type");
     }
     /// <summary>
-    /// Output carries a "Type" field with the class name, not "$typeid", so what this writes cannot
-    /// be read back by ReadJson.
+    /// Output carries each property under its JSON name, so the type id goes out as "$typeid" and
+    /// what this writes is read back by ReadJson.
     /// </summary>
     public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer) 
     {
         var item = new JObject();
         var typeInfo = value.GetType();
-        item.Add("Type", typeInfo.Name);
         foreach (var prop in typeInfo.GetProperties())
         {
-            // A property whose value is null makes JToken.FromObject throw; indexers also appear
-            // in GetProperties and would fail here.
-            if (prop.CanRead) item.Add(prop.Name, JToken.FromObject(prop.GetValue(value), serializer));
+            // A property whose value is null is written as a JSON null; indexers also appear in
+            // GetProperties and would fail here.
+            if (prop.CanRead) item.Add(prop.GetCustomAttribute<JsonPropertyAttribute>()?.PropertyName ?? prop.Name,
+                prop.GetValue(value) is object val ? JToken.FromObject(val, serializer) : JValue.CreateNull());
         }
         item.WriteTo(writer);
     }

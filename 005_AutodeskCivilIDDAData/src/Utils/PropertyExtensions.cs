@@ -18,7 +18,7 @@ namespace Autodesk.Civil.IDDA.Data.Utils
             // for example "PipeLength" becomes "pipeLength".
             return typeof(T)
                 .GetProperties(BindingFlags.Public | BindingFlags.Instance)
-                .Where(p => p.PropertyType.IsPrimitive && IsNumericType(p.PropertyType))
+                .Where(p => IsNumericType(p.PropertyType))
                 .Select(p => p.Name.LowerFirstLetter())
                 .ToList();
         }
