@@ -6,10 +6,13 @@ namespace Tests
 {
     public class RainfallCsvImportTests
     {
-        [Fact]
-        public void TimeDepthRowsAfterAHeaderAreRead()
+        // A first line with no second field, such as a year as the title, is a header too.
+        [Theory]
+        [InlineData("time,depth")]
+        [InlineData("2025")]
+        public void TimeDepthRowsAfterAHeaderAreRead(string header)
         {
-            string[] lines = { "time,depth", "0,0", "5,1.5", "10,4" };
+            string[] lines = { header, "0,0", "5,1.5", "10,4" };
 
             var rows = RainfallEventDataImporter.ImportTimeDepths(_ => lines, "rain.csv").ToList();
 
@@ -23,6 +26,7 @@ namespace Tests
         [InlineData(25000, null, null)]
         [InlineData(25001, null, "The file has more than 25000 rows of time and depth data.")]
         [InlineData(1, "5,x", "Row 2 is not a valid time and depth entry: \"5,x\"")]
+        [InlineData(2, "30", "Row 3 is not a valid time and depth entry: \"30\"")]
         public void AFileOutsideTheRowLimitsOrWithABadRowGivesTheParsingMessage(int rows, string? badRow, string? message)
         {
             var lines = new[] { "time,depth" }.Concat(Enumerable.Range(0, rows).Select(i => $"{i},1"));

@@ -51,10 +51,9 @@ namespace Autodesk.Civil.IDDA.Service
             // before the error exception at the end is thrown.
             foreach (var line in readLines(filePath))
             {
-                // A line with no comma has only one field, and values[1] then throws
-                // IndexOutOfRangeException rather than ParsingException.
+                // A line with no comma has only one field and is an invalid row.
                 var values = line.Split(',');
-                if (int.TryParse(values[0], out int time) &&
+                if (int.TryParse(values[0], out int time) && values.Length > 1 &&
                     double.TryParse(values[1], out double depth) &&
                     time > MinSafeNumber && time < MaxSafeNumber &&
                     depth > MinSafeNumber && depth < MaxSafeNumber)
@@ -71,12 +70,13 @@ namespace Autodesk.Civil.IDDA.Service
             if (errors.Count > 0) throw new ParsingException(string.Join("\n", errors));
         }
         /// <summary>
-        /// A first line counts as a header when either field does not parse as a number.
+        /// A first line counts as a header when either field does not parse as a number, or it has
+        /// no second field.
         /// </summary>
         private static bool isHeader(string header)
         {
             var line = header.Split(',');
-            return !int.TryParse(line[0], out int _) || !double.TryParse(line[1], out double _);
+            return !int.TryParse(line[0], out int _) || line.Length < 2 || !double.TryParse(line[1], out double _);
         }
     }
 }
