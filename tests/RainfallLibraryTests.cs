@@ -148,8 +148,11 @@ namespace Tests
             Assert.Throws<RainfallMigrationException>(() => RainfallImportFactory.Create().ImportRainfallSets(file.ToString(), false));
         }
 
-        [Fact]
-        public void ADrawingHoldingOnlyTheLegacyCriteriaIsMigrated()
+        // With more than one increase value, the storm detail still gives one event.
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void ADrawingHoldingOnlyTheLegacyCriteriaIsMigrated(int increases)
         {
             var legacy = new AnalysisCriteria();
             legacy.rainfalls.Add(new KnownRainfall
@@ -157,7 +160,7 @@ namespace Tests
                 guid = "R1",
                 label = "Legacy",
                 stormDetails = { new KnownStormDetails { guid = "S1", label = "Storm", runTime = 60, timeDepths = { new TimeDepth { time = 0, depth = 0 }, new TimeDepth { time = 60, depth = 8 } } } },
-                increaseRainfalls = { new IncreaseRainfall { guid = "I1", increaseRainfallValue = 0 } }
+                increaseRainfalls = Enumerable.Range(0, increases).Select(i => new IncreaseRainfall { guid = "I" + i, increaseRainfallValue = 10 * i }).ToList()
             });
             Assert.True(DatabaseUtils.SaveAnalysisCriteriaToNod(HostApplicationServices.WorkingDatabase, legacy));
 

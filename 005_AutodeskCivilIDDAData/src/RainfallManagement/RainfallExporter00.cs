@@ -70,9 +70,9 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement
                 // rainfalls.
                 RainfallExportMetadata0 metadata = new RainfallExportMetadata0();
                 // Each storm detail is paired with every increase value, e.g. 2 details and 3
-                // increases give 6 pairs keyed by detail guid; with more than one increase per
-                // detail, ToDictionary throws on the repeated key. With no increases the detail
-                // gets no metadata entry.
+                // increases give 6 pairs keyed by detail guid; a detail keeps only its first pair,
+                // labelled with the first increase value. With no increases the detail gets no
+                // metadata entry.
                 metadata.rainfalls = analysisCriteria.rainfalls.Where(rainfall => (rainfall as KnownRainfall)?.stormDetails.Count != 0)
                     .OfType<KnownRainfall>()
                     .Select(rainfall =>
@@ -92,6 +92,7 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement
                                                     useInAnalysis = true
                                                 }
                                             })
+                                        .DistinctBy(x => x.Key)
                                         .ToDictionary(x => x.Key, x => x.Value)
                             }
                         }
