@@ -74,6 +74,9 @@ namespace Tests
             Rainfall("UpdateRainfallEvents", new { RainfallId = "B", RainfallEvents = new[] { KnownEvent("e3", "Event 3b") } });
             var event3 = (RainfallEventOutput)Rainfall("GetRainfallEvent", new { EventId = "e3", RainfallId = "B" }).Data;
             Assert.Equal("Event 3b", event3.eventLabel);
+            // A new label sent with no events is stored; the set keeps its events.
+            Rainfall("UpdateRainfallSets", new[] { KnownSet("B", "Set B2") });
+            Assert.Equal(("Set B2", "e3"), (GetSet("B").rainfallLabel, Assert.Single(GetSet("B").rainfallEvents).id));
 
             Rainfall("RemoveRainfallEvents", new { RainfallId = "A", RainfallEventsIds = new[] { "e1" } });
             Assert.Equal(new[] { "e2" }, GetSet("A").rainfallEvents.Select(e => e.id));

@@ -120,13 +120,15 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Repository
                         existingRainfallOverview.updated = updateTime;
                         existingRainfallOverview.rainfallType = x.rainfallSetInput.rainfallType;
                         updatedRainfallOverviews.Add(existingRainfallOverview);
+                        // The label, type and time are stored whether or not events follow.
+                        _rainfallStorage.UpdateRainfallOverviews([existingRainfallOverview]);
                         // An empty event list leaves the stored events of this set untouched; it
                         // does not clear them.
                         if (x.rainfallSetInput.rainfallEvents.Count != 0)
                         {
                             // The event sync works on a clone, so its changes to eventIds and
                             // maxRuntime stay separate from the overview in
-                            // updatedRainfallOverviews.
+                            // updatedRainfallOverviews; it stores the clone again.
                             UpdateRainfallEvents(x.rainfallSetInput.rainfallEvents, x.rainfallSetInput.id, existingRainfallOverview.Clone());
                         }
                     });
