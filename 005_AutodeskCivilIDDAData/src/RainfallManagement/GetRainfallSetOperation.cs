@@ -24,9 +24,12 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement
         /// </summary>
         public override ApiResponse HandleRequest(string RainfallId)
         {
-            // First() throws if the repository returns no set for this ID, so an unknown ID
-            // surfaces as an exception, not an InvalidParameter response.
-            var rainfallSet = rainfallRepository.GetRainfallSets(new List<string>() { RainfallId }).First();
+            // An unknown or empty ID gives no set, and so an InvalidParameter response.
+            var rainfallSet = rainfallRepository.GetRainfallSets(new List<string>() { RainfallId }).FirstOrDefault();
+            if (rainfallSet == null)
+            {
+                return new ApiResponse(IPCCode.InvalidParameter, "Invalid request payload");
+            }
             return new ApiResponse(IPCCode.Success, rainfallSet);
         }
 

@@ -69,6 +69,8 @@ public class RainfallMigration : IRainfallMigration
         {
             var rainfallData = JsonConvert.SerializeObject(_rainfallExport.ExportRainfallSets());
             var result = MigrateRainfallDataInternal(rainfallData, dataVersion);
+            fromTo = result.fromTo;
+            attempts = result.attempts;
             if (result.requiresUpdate)
             {
                 // The drawing is re-imported with overwrite only when some step has flagged that
