@@ -77,6 +77,9 @@ namespace Tests
             // A new label sent with no events is stored; the set keeps its events.
             Rainfall("UpdateRainfallSets", new[] { KnownSet("B", "Set B2") });
             Assert.Equal(("Set B2", "e3"), (GetSet("B").rainfallLabel, Assert.Single(GetSet("B").rainfallEvents).id));
+            // Sets sent in another order than they are stored in are each matched by id.
+            Rainfall("UpdateRainfallSets", new[] { KnownSet("B", "Set B3"), KnownSet("A", "Set A3") });
+            Assert.Equal(("Set A3", "Set B3"), (GetSet("A").rainfallLabel, GetSet("B").rainfallLabel));
 
             Rainfall("RemoveRainfallEvents", new { RainfallId = "A", RainfallEventsIds = new[] { "e1" } });
             Assert.Equal(new[] { "e2" }, GetSet("A").rainfallEvents.Select(e => e.id));

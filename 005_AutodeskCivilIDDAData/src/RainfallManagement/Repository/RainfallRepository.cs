@@ -111,11 +111,10 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Repository
                     .ToList()
                     .ForEach(x =>
                     {
-                        // This pairs each input with the stored overview at the same position, so
-                        // it relies on ReadRainfallOverviewsFromId returning rows in the order of
-                        // the ids asked for. If fewer rows come back than inputs, ElementAt throws
-                        // and the transaction is abandoned.
-                        var existingRainfallOverview = existingRainfallOverviews.ElementAt(x.index);
+                        // This pairs each input with the stored overview of the same id, whatever
+                        // order ReadRainfallOverviewsFromId returns the rows in. If an id is not
+                        // stored, First throws and the transaction is abandoned.
+                        var existingRainfallOverview = existingRainfallOverviews.First(overview => overview.id == x.rainfallSetInput.id);
                         existingRainfallOverview.rainfallLabel = x.rainfallSetInput.rainfallLabel;
                         existingRainfallOverview.updated = updateTime;
                         existingRainfallOverview.rainfallType = x.rainfallSetInput.rainfallType;
@@ -157,11 +156,11 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Repository
                 .ToList()
                 .ForEach(x =>
                 {
-                    // This pairs each id with the overview at the same index, the same way
+                    // This pairs each id with the overview of the same id, the same way
                     // UpdateRainfallSets does. Each set's events and event overviews are removed
                     // before the set rows themselves.
-                    _rainfallStorage.DeleteRainfallEvents(rainfallOverviews.ElementAt(x.index).eventIds, x.rainfallId);
-                    _rainfallStorage.DeleteRainfallEventOverviews(rainfallOverviews.ElementAt(x.index).eventIds, x.rainfallId);
+                    _rainfallStorage.DeleteRainfallEvents(rainfallOverviews.First(overview => overview.id == x.rainfallId).eventIds, x.rainfallId);
+                    _rainfallStorage.DeleteRainfallEventOverviews(rainfallOverviews.First(overview => overview.id == x.rainfallId).eventIds, x.rainfallId);
                 });
             _rainfallStorage.DeleteRainfallOverviews(rainfallIds);
         }
