@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.Civil.IDDA.Data;
 using Autodesk.Civil.IDDA.Data.AnalysisModel;
 using HostStandIn;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -170,5 +172,29 @@ public class DrainageSystemReaderTests : IDisposable
         var connection = system["connections"]![bypass]!["waterConnection"]!;
         Assert.Equal("autodesk.aec.water:component.connection-1.0.0", (string)connection["$typeid"]!);
         Assert.Equal("BypassDummyNode", (string)connection["$value"]!["endStructureReference"]!["objectId"]!["id"]!);
+    }
+
+    // The model's converter reads back what it writes: the type id and the value go out under their JSON names. A member
+    // that is not set is written as null, and a null is read as null.
+    [Fact]
+    public void TheInfoObjConverterReadsBackWhatItWrites()
+    {
+        var network = Read(0x1B0);
+        var converter = new InfoObj_base_Converter();
+        var serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { converter } });
+        string Write(object value)
+        {
+            var text = new StringWriter();
+            converter.WriteJson(new JsonTextWriter(text), value, serializer);
+            return text.ToString();
+        }
+        var system = DrainageSiteMapping.ConvertToAPSJsonPayload(_reader.DS).Value.DrainageSystems[network.guid];
+        var pond = system.StormWaterControls[Named<BaseModel>(network, "PD-1").guid].WaterStormWaterControl;
+
+        var back = JsonConvert.DeserializeObject<Water_stormWaterControl_infoObj_base>(Write(pond), converter);
+
+        Assert.Equal(JsonConvert.SerializeObject(pond), JsonConvert.SerializeObject(back));
+        Assert.Null(JsonConvert.DeserializeObject<Water_stormWaterControl_infoObj_base>("null", converter));
+        Assert.Equal(JValue.CreateNull(), JObject.Parse(Write(new Autodesk_aec_water_component_pond_1_0_1_infoObj { Value = null }))["$value"]);
     }
 }

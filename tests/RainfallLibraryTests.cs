@@ -74,6 +74,12 @@ namespace Tests
             Rainfall("UpdateRainfallEvents", new { RainfallId = "B", RainfallEvents = new[] { KnownEvent("e3", "Event 3b") } });
             var event3 = (RainfallEventOutput)Rainfall("GetRainfallEvent", new { EventId = "e3", RainfallId = "B" }).Data;
             Assert.Equal("Event 3b", event3.eventLabel);
+            // A new label sent with no events is stored; the set keeps its events.
+            Rainfall("UpdateRainfallSets", new[] { KnownSet("B", "Set B2") });
+            Assert.Equal(("Set B2", "e3"), (GetSet("B").rainfallLabel, Assert.Single(GetSet("B").rainfallEvents).id));
+            // Sets sent in another order than they are stored in are each matched by id.
+            Rainfall("UpdateRainfallSets", new[] { KnownSet("B", "Set B3"), KnownSet("A", "Set A3") });
+            Assert.Equal(("Set A3", "Set B3"), (GetSet("A").rainfallLabel, GetSet("B").rainfallLabel));
 
             Rainfall("RemoveRainfallEvents", new { RainfallId = "A", RainfallEventsIds = new[] { "e1" } });
             Assert.Equal(new[] { "e2" }, GetSet("A").rainfallEvents.Select(e => e.id));
@@ -148,8 +154,11 @@ namespace Tests
             Assert.Throws<RainfallMigrationException>(() => RainfallImportFactory.Create().ImportRainfallSets(file.ToString(), false));
         }
 
-        [Fact]
-        public void ADrawingHoldingOnlyTheLegacyCriteriaIsMigrated()
+        // With more than one increase value, the storm detail still gives one event.
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        public void ADrawingHoldingOnlyTheLegacyCriteriaIsMigrated(int increases)
         {
             var legacy = new AnalysisCriteria();
             legacy.rainfalls.Add(new KnownRainfall
@@ -157,7 +166,7 @@ namespace Tests
                 guid = "R1",
                 label = "Legacy",
                 stormDetails = { new KnownStormDetails { guid = "S1", label = "Storm", runTime = 60, timeDepths = { new TimeDepth { time = 0, depth = 0 }, new TimeDepth { time = 60, depth = 8 } } } },
-                increaseRainfalls = { new IncreaseRainfall { guid = "I1", increaseRainfallValue = 0 } }
+                increaseRainfalls = Enumerable.Range(0, increases).Select(i => new IncreaseRainfall { guid = "I" + i, increaseRainfallValue = 10 * i }).ToList()
             });
             Assert.True(DatabaseUtils.SaveAnalysisCriteriaToNod(HostApplicationServices.WorkingDatabase, legacy));
 

@@ -111,22 +111,23 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Repository
                     .ToList()
                     .ForEach(x =>
                     {
-                        // This pairs each input with the stored overview at the same position, so
-                        // it relies on ReadRainfallOverviewsFromId returning rows in the order of
-                        // the ids asked for. If fewer rows come back than inputs, ElementAt throws
-                        // and the transaction is abandoned.
-                        var existingRainfallOverview = existingRainfallOverviews.ElementAt(x.index);
+                        // This pairs each input with the stored overview of the same id, whatever
+                        // order ReadRainfallOverviewsFromId returns the rows in. If an id is not
+                        // stored, First throws and the transaction is abandoned.
+                        var existingRainfallOverview = existingRainfallOverviews.First(overview => overview.id == x.rainfallSetInput.id);
                         existingRainfallOverview.rainfallLabel = x.rainfallSetInput.rainfallLabel;
                         existingRainfallOverview.updated = updateTime;
                         existingRainfallOverview.rainfallType = x.rainfallSetInput.rainfallType;
                         updatedRainfallOverviews.Add(existingRainfallOverview);
+                        // The label, type and time are stored whether or not events follow.
+                        _rainfallStorage.UpdateRainfallOverviews([existingRainfallOverview]);
                         // An empty event list leaves the stored events of this set untouched; it
                         // does not clear them.
                         if (x.rainfallSetInput.rainfallEvents.Count != 0)
                         {
                             // The event sync works on a clone, so its changes to eventIds and
                             // maxRuntime stay separate from the overview in
-                            // updatedRainfallOverviews.
+                            // updatedRainfallOverviews; it stores the clone again.
                             UpdateRainfallEvents(x.rainfallSetInput.rainfallEvents, x.rainfallSetInput.id, existingRainfallOverview.Clone());
                         }
                     });
@@ -155,11 +156,11 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Repository
                 .ToList()
                 .ForEach(x =>
                 {
-                    // This pairs each id with the overview at the same index, the same way
+                    // This pairs each id with the overview of the same id, the same way
                     // UpdateRainfallSets does. Each set's events and event overviews are removed
                     // before the set rows themselves.
-                    _rainfallStorage.DeleteRainfallEvents(rainfallOverviews.ElementAt(x.index).eventIds, x.rainfallId);
-                    _rainfallStorage.DeleteRainfallEventOverviews(rainfallOverviews.ElementAt(x.index).eventIds, x.rainfallId);
+                    _rainfallStorage.DeleteRainfallEvents(rainfallOverviews.First(overview => overview.id == x.rainfallId).eventIds, x.rainfallId);
+                    _rainfallStorage.DeleteRainfallEventOverviews(rainfallOverviews.First(overview => overview.id == x.rainfallId).eventIds, x.rainfallId);
                 });
             _rainfallStorage.DeleteRainfallOverviews(rainfallIds);
         }
