@@ -100,7 +100,7 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Repository
                 var existingRainfallOverviews = _rainfallStorage.ReadRainfallOverviewsFromId(ids);
 
                 // The lookup fails only when none of the ids match. A partial match goes on to the
-                // index pairing below.
+                // pairing by id below.
                 if (existingRainfallOverviews == null || existingRainfallOverviews.Count() == 0)
                 {
                     throw new Exception("Rainfall Sets not found");
