@@ -175,13 +175,13 @@ namespace Autodesk.Civil.IDDA.Data
                 if (!ChannelConnections.ContainsKey(channelId))
                 {
                     // Ids that do not open as a Civil channel are skipped silently.
-                    if (channelId.GetObject(OpenMode.ForRead) is CivilChannel obj_channel)
+                    if (channelId.GetObject(OpenMode.ForRead) is CivilChannel channel)
                     {
                         ChannelConnection item = new ChannelConnection();
                         item.channelId = channelId;
-                        item.channelName = obj_channel.Name;
-                        item.startConnectionId = obj_channel.StartConnectionId;
-                        item.endConnectionId = obj_channel.EndConnectionId;
+                        item.channelName = channel.Name;
+                        item.startConnectionId = channel.StartConnectionId;
+                        item.endConnectionId = channel.EndConnectionId;
                         ChannelConnections.Add(channelId, item);
                     }
                 }
@@ -372,25 +372,25 @@ namespace Autodesk.Civil.IDDA.Data
             for (int pipeIndex = 0; pipeIndex < numberOfPipes; pipeIndex++)
             {
                 ObjectId pipeId = structure.get_ConnectedPipe(pipeIndex);
-                if (pipeId.GetObject(OpenMode.ForRead) is Pipe obj_pipe)
+                if (pipeId.GetObject(OpenMode.ForRead) is Pipe pipe)
                 {
-                    var isFlowIn = false;
-                    switch (obj_pipe.FlowDirection)
+                    var isFlowingOut = false;
+                    switch (pipe.FlowDirection)
                     {
                         case FlowDirectionType.Inbound:
-                            isFlowIn = structure.IsConnectedPipeFlowingOut(pipeIndex);
+                            isFlowingOut = structure.IsConnectedPipeFlowingOut(pipeIndex);
                             break;
                         case FlowDirectionType.Outbound:
                         case FlowDirectionType.InOut:
-                            isFlowIn = structure.IsConnectedPipeFlowingOut(pipeIndex);
+                            isFlowingOut = structure.IsConnectedPipeFlowingOut(pipeIndex);
                             break;
                         case FlowDirectionType.Undefined:
                             // With no flow direction, a pipe starting at this structure counts as
                             // flowing out of it.
-                            isFlowIn = obj_pipe.StartStructureId == structure.ObjectId;
+                            isFlowingOut = pipe.StartStructureId == structure.ObjectId;
                             break;
                     }
-                    if (isFlowIn)
+                    if (isFlowingOut)
                     {
                         return false;
                     }
