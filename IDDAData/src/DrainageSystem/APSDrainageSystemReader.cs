@@ -16,11 +16,11 @@ namespace Autodesk.Civil.IDDA.Data.DrainageSystem
         /// </summary>
         public static string? GetNodeNameByGuid(Autodesk_aec_water_payload_idda_drainageSystem_1_0_0 ds, string guid)
         {
-            if (ds.Connections != null && ds.Connections.TryGetValue(guid, out var c))
+            if (ds.Connections != null && ds.Connections.TryGetValue(guid, out var connection))
             {
                 // If the id is found but the component type is not one of those listed, the result
                 // is null and the later tables are not searched.
-                return c.WaterConnection switch
+                return connection.WaterConnection switch
                 {
                     Autodesk_aec_water_component_connection_1_0_0_infoObj conn => conn.Value.Name,
                     Autodesk_aec_water_component_hydraulicConnection_1_0_0_infoObj hyd => hyd.Value.Name,
@@ -28,9 +28,9 @@ namespace Autodesk.Civil.IDDA.Data.DrainageSystem
                 };
             }
 
-            if (ds.Structures != null && ds.Structures.TryGetValue(guid, out var e))
+            if (ds.Structures != null && ds.Structures.TryGetValue(guid, out var structure))
             {
-                return e.WaterStructure switch
+                return structure.WaterStructure switch
                 {
                     Autodesk_aec_water_component_structure_1_0_0_infoObj st => st.Value.Name,
                     Autodesk_aec_water_component_manhole_1_0_0_infoObj mh => mh.Value.Name,
@@ -41,15 +41,15 @@ namespace Autodesk.Civil.IDDA.Data.DrainageSystem
 
             // For inflows only catchments carry a name here, and other inflow types fall through
             // to the storm water control lookup.
-            if (ds.Inflows != null && ds.Inflows.TryGetValue(guid, out var g) &&
-                g.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj i)
+            if (ds.Inflows != null && ds.Inflows.TryGetValue(guid, out var inflow) &&
+                inflow.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj catchment)
             {
-                return i.Value.Name;
+                return catchment.Value.Name;
             }
 
-            if (ds.StormWaterControls != null && ds.StormWaterControls.TryGetValue(guid, out var m))
+            if (ds.StormWaterControls != null && ds.StormWaterControls.TryGetValue(guid, out var control))
             {
-                return m.WaterStormWaterControl switch
+                return control.WaterStormWaterControl switch
                 {
                     Autodesk_aec_water_component_pond_1_0_1_infoObj pond => pond.Value.Name,
                     Autodesk_aec_water_component_tank_1_0_0_infoObj tank => tank.Value.Name,
