@@ -24,12 +24,12 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
             // A member that is not set is written as null and read back as null.
             if (reader.TokenType == JsonToken.Null)
                 return null;
-            var o = JObject.Load(reader);
+            var jsonObject = JObject.Load(reader);
             Type type = null;
             // A missing "$typeid" field is looked up as an empty id and so reaches "Unknown type".
-            if (Globals.global_typeid2ClassType_dict.TryGetValue(o["$typeid"]?.Value<string>() ?? string.Empty, out type))
+            if (Globals.global_typeid2ClassType_dict.TryGetValue(jsonObject["$typeid"]?.Value<string>() ?? string.Empty, out type))
             {
-                return o.ToObject(type, serializer);
+                return jsonObject.ToObject(type, serializer);
             }
             else
             {
@@ -39,21 +39,21 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
 
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            var obj = new JObject();
+            var jsonObject = new JObject();
             var type = value.GetType();
             foreach (var prop in type.GetProperties())
             {
                 if (prop.CanRead)
                 {
-                    var val = prop.GetValue(value);
+                    var propertyValue = prop.GetValue(value);
                     // Each property goes out under its JSON name, so Typeid gives the "$typeid"
                     // field ReadJson looks up; a null value is written as a JSON null.
-                    obj.Add(prop.GetCustomAttribute<JsonPropertyAttribute>()?.PropertyName ?? prop.Name,
-                        val == null ? JValue.CreateNull() : JToken.FromObject(val, serializer));
+                    jsonObject.Add(prop.GetCustomAttribute<JsonPropertyAttribute>()?.PropertyName ?? prop.Name,
+                        propertyValue == null ? JValue.CreateNull() : JToken.FromObject(propertyValue, serializer));
                 }
             }
 
-            obj.WriteTo(writer);
+            jsonObject.WriteTo(writer);
         }
     }
 }
