@@ -79,14 +79,14 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
 
             // The same property is read twice, once for the null test and once for the guid. A
             // null id gives an empty string, not an exception.
-            string structureStart = ((ObjectId)(PropertyNames.GetPropValue(pipeObject, (string)
+            string structureStart = ((ObjectId)(PropertyNames.GetPropValue(pipeObject,
                 PropertyNames.connectionPropertyNames["startStructure"].c3dPropertyName)))
-                .IsNull ? string.Empty : DrainageSystemReader.getGuidFromObject(((ObjectId)(PropertyNames.GetPropValue(pipeObject, (string)
+                .IsNull ? string.Empty : DrainageSystemReader.getGuidFromObject(((ObjectId)(PropertyNames.GetPropValue(pipeObject,
                 PropertyNames.connectionPropertyNames["startStructure"].c3dPropertyName))));
 
-            string structureEnd = ((ObjectId)(PropertyNames.GetPropValue(pipeObject, (string)
+            string structureEnd = ((ObjectId)(PropertyNames.GetPropValue(pipeObject,
                 PropertyNames.connectionPropertyNames["endStructure"].c3dPropertyName)))
-                .IsNull ? string.Empty : DrainageSystemReader.getGuidFromObject(((ObjectId)(PropertyNames.GetPropValue(pipeObject, (string)
+                .IsNull ? string.Empty : DrainageSystemReader.getGuidFromObject(((ObjectId)(PropertyNames.GetPropValue(pipeObject,
                 PropertyNames.connectionPropertyNames["endStructure"].c3dPropertyName))));
 
             if (!startConnectionId.IsNull)
@@ -181,7 +181,7 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
                     PropertyNames.SetPropertyFromValue(crossSection,
                     PropertyNames.connectionPropertyNames["innerDiameter"],
                     UnitConversion.ConvertValueToMetres((double)
-                        PropertyNames.GetPropValue(pipeObject, (string)
+                        PropertyNames.GetPropValue(pipeObject,
                         PropertyNames.connectionPropertyNames["innerDiameter"].c3dPropertyName)) * kM_TO_MM);
                     break;
                 case SweptShapeType.Rectangular:
@@ -189,12 +189,12 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
                     PropertyNames.SetPropertyFromValue(crossSection,
                     PropertyNames.connectionPropertyNames["innerWidth"],
                     UnitConversion.ConvertValueToMetres((double)
-                        PropertyNames.GetPropValue(pipeObject, (string)
+                        PropertyNames.GetPropValue(pipeObject,
                         PropertyNames.connectionPropertyNames["innerWidth"].c3dPropertyName)) * kM_TO_MM);
                     PropertyNames.SetPropertyFromValue(crossSection,
                     PropertyNames.connectionPropertyNames["innerHeight"],
                     UnitConversion.ConvertValueToMetres((double)
-                        PropertyNames.GetPropValue(pipeObject, (string)
+                        PropertyNames.GetPropValue(pipeObject,
                         PropertyNames.connectionPropertyNames["innerHeight"].c3dPropertyName))* kM_TO_MM);
                     break;
                 default:
@@ -206,7 +206,7 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
             PropertyNames.SetPropertyFromValue(this,
                     PropertyNames.connectionPropertyNames["length"],
                     UnitConversion.ConvertValueToMetres((double)
-                        PropertyNames.GetPropValue(pipeObject, (string)
+                        PropertyNames.GetPropValue(pipeObject,
                         PropertyNames.connectionPropertyNames["length"].c3dPropertyName)));
 
             // Only curved pipes get a curved point, taken at the same parameter midpoint. For
@@ -243,16 +243,16 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
         public override ObjectIdCollection GetConnectedElements()
         {
             ObjectIdCollection ids = new ObjectIdCollection();
-            Pipe? p = oid.GetObject(OpenMode.ForRead) as Pipe;
-            if(p != null)
+            Pipe? pipe = oid.GetObject(OpenMode.ForRead) as Pipe;
+            if(pipe != null)
             {
-                if(p.StartStructureId.IsValid)
+                if(pipe.StartStructureId.IsValid)
                 {
-                    ids.Add(p.StartStructureId);
+                    ids.Add(pipe.StartStructureId);
                 }
-                if(p.EndStructureId.IsValid)
+                if(pipe.EndStructureId.IsValid)
                 {
-                    ids.Add(p.EndStructureId);
+                    ids.Add(pipe.EndStructureId);
                 }
             }
             // Find any SWCs connected to this connection.
@@ -276,11 +276,11 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
         /// </summary>
         private ObjectId GetPipeConnectedSWC(bool bCheckStart)
         {
-            ObjectId ret = new ObjectId();
-            ObjectId _pipeId = this.oid;
+            ObjectId connectedSwcId = new ObjectId();
+            ObjectId pipeId = this.oid;
 
             IEnumerable<(ObjectId id, Autodesk.Civil.DatabaseServices.StormWaterControl? swc)> swcs = CivilDocumentStormWaterControlExtension
-                .GetStormWaterControlIds(CivilDocument.GetCivilDocument(_pipeId.Database))
+                .GetStormWaterControlIds(CivilDocument.GetCivilDocument(pipeId.Database))
                 .Cast<ObjectId>()
                 .Select(id => (id: id, swc: id.GetObject(OpenMode.ForRead) as Autodesk.Civil.DatabaseServices.StormWaterControl));
             foreach ((ObjectId id, Autodesk.Civil.DatabaseServices.StormWaterControl? swc) in swcs)
@@ -291,14 +291,14 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
                     IEnumerable<ObjectIdCollection> connectionLists = new ObjectIdCollection[]
                         { bCheckStart ? swc.GetOutflowPipes() : swc.GetInflowPipes() };
 
-                    if (connectionLists.Any(collection => collection.Contains(_pipeId)))
+                    if (connectionLists.Any(collection => collection.Contains(pipeId)))
                     {
-                        ret = id;
+                        connectedSwcId = id;
                         break;
                     }
                 }
             }
-            return ret;
+            return connectedSwcId;
         }
     }
 }
