@@ -59,9 +59,9 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
             }
             else if (catchmentItem.RunoffMethod == Autodesk.Civil.DatabaseServices.RunoffMethod.Swmm)
             {
-                SWMMRunoffDetails sWMMRunoffDetails = new SWMMRunoffDetails();
-                sWMMRunoffDetails.readFromDatabase(catchmentItem);
-                runOffDetails = sWMMRunoffDetails;
+                SWMMRunoffDetails swmmRunoffDetails = new SWMMRunoffDetails();
+                swmmRunoffDetails.readFromDatabase(catchmentItem);
+                runOffDetails = swmmRunoffDetails;
             }
         }
         public override ObjectIdCollection GetConnectedElements()

@@ -31,9 +31,9 @@ namespace Autodesk.Civil.IDDA.Data.AnalysisModel
 
             PropertyNames.SetPropertyFromProperty(this, PropertyNames.inletPropertyNames["name"], entityObject);
 
-            Catchment ctchmtItem = entityObject as Catchment;
+            Catchment catchmentItem = entityObject as Catchment;
             Pipe pipeItem = entityObject as Pipe;
-            if (ctchmtItem == null && pipeItem == null)
+            if (catchmentItem == null && pipeItem == null)
             {
                 return;
             }
