@@ -169,7 +169,7 @@ namespace Autodesk.Civil.IDDA.Data
         {
             var returnVal = new Autodesk_aec_water_distributionBasedRainfall_1_0_0_infoObj();
 
-            var knownRainfall = new Autodesk_aec_water_distributionBasedRainfall_1_0_0()
+            var distributionBasedRainfall = new Autodesk_aec_water_distributionBasedRainfall_1_0_0()
             {
                 Guid = rainfallSetOutput.id,
                 VersionGUID = rainfallSetOutput.id,
@@ -177,7 +177,7 @@ namespace Autodesk.Civil.IDDA.Data
             };
             // Same filtering as for known rainfall, but only distribution-based storm details are
             // kept. Details of other types are dropped without error.
-            knownRainfall.StormDetails = rainfallSetOutput.rainfallEvents
+            distributionBasedRainfall.StormDetails = rainfallSetOutput.rainfallEvents
                 .DistinctBy(x => x.stormDetail)
                 .Where(x => x.stormDetail.useInAnalysis && x.stormDetail.stormDetail is Autodesk_aec_water_distributionBasedRainfallStormDetail_1_0_0)
                 .Select(x => x.stormDetail.stormDetail as Autodesk_aec_water_distributionBasedRainfallStormDetail_1_0_0)
@@ -193,9 +193,9 @@ namespace Autodesk.Civil.IDDA.Data
                     IncreaseRainfallValue = 0.0
                 }
             };
-            knownRainfall.IncreaseRainfalls = increaseRainfalls;
+            distributionBasedRainfall.IncreaseRainfalls = increaseRainfalls;
 
-            returnVal.Value = knownRainfall;
+            returnVal.Value = distributionBasedRainfall;
 
             return returnVal;
         }
@@ -234,10 +234,10 @@ namespace Autodesk.Civil.IDDA.Data
                 .Select(s => new
                 {
                     Structure = s,
-                    RueInlet = (s.WaterStructure as Autodesk_aec_water_component_manhole_1_0_0_infoObj)?.Value?.Hec22
+                    Hec22Inlet = (s.WaterStructure as Autodesk_aec_water_component_manhole_1_0_0_infoObj)?.Value?.Hec22
                 })
-                .Where(t => t.RueInlet != null && t.RueInlet.BypassConnectedItemReference != null)
-                .Select(t => (t.Structure.Id, t.RueInlet))
+                .Where(t => t.Hec22Inlet != null && t.Hec22Inlet.BypassConnectedItemReference != null)
+                .Select(t => (t.Structure.Id, t.Hec22Inlet))
                 .ToList();
 
             if (bypassStructures.Count == 0)
@@ -281,9 +281,9 @@ namespace Autodesk.Civil.IDDA.Data
             // network with three bypassing inlets gets one node and three connections.
             drainageSystem_Structure_elements.Add(dummyNode.Id, dummyNode);
 
-            foreach (var (structureId, rueInlet) in bypassStructures)
+            foreach (var (structureId, hec22Inlet) in bypassStructures)
             {
-                if (rueInlet != null)
+                if (hec22Inlet != null)
                 {
                     // One fresh GUID serves as the connection key, the connection Id and Name, the
                     // dummy inlet's connected item and the inlet's new bypass reference. All four
@@ -309,7 +309,7 @@ namespace Autodesk.Civil.IDDA.Data
                     // connection. The payload then points the bypass at the dummy node, not at the
                     // item the model named. The Hec22 object is changed in place inside the
                     // payload.
-                    rueInlet.BypassConnectedItemReference = new Autodesk_data_reference_2_0_0
+                    hec22Inlet.BypassConnectedItemReference = new Autodesk_data_reference_2_0_0
                     {
                         ObjectId = { Id = connectionGuid }
                     };
@@ -327,7 +327,7 @@ namespace Autodesk.Civil.IDDA.Data
         {
             var apsJson_theConnection = new Autodesk_aec_water_payload_elementSpec_connection_1_0_0();
             drainageSystem_Connection_elements.Add(connectionGuid, apsJson_theConnection);
-            var the_HydraulicConnection = new Autodesk_aec_water_component_connection_1_0_0_infoObj
+            var the_Connection = new Autodesk_aec_water_component_connection_1_0_0_infoObj
             {
                 Value = new Autodesk_aec_water_component_connection_1_0_0
                 {
@@ -343,7 +343,7 @@ namespace Autodesk.Civil.IDDA.Data
                     Length = 10
                 }
             };
-            apsJson_theConnection.WaterConnection = the_HydraulicConnection;
+            apsJson_theConnection.WaterConnection = the_Connection;
             apsJson_theConnection.Id = connectionGuid;
         }
 
@@ -390,12 +390,12 @@ namespace Autodesk.Civil.IDDA.Data
 
                 // The cross-section checks are independent. A type matching none of them leaves
                 // CrossSection unset, and it is then omitted from the JSON.
-                if (connection.crossSection is CircularCrossSection circularCrossSection1)
+                if (connection.crossSection is CircularCrossSection circularCrossSection)
                 {
                     var the_theCrossSection = new Autodesk_aec_water_crossSection_circular_1_0_0_infoObj();
                     var the_theCrossSectionValue = the_theCrossSection.Value;
-                    the_theCrossSectionValue.Diameter = circularCrossSection1.diameter;
-                    the_theCrossSectionValue.CenterPoint = convertPoint2D(circularCrossSection1.centrePoint);
+                    the_theCrossSectionValue.Diameter = circularCrossSection.diameter;
+                    the_theCrossSectionValue.CenterPoint = convertPoint2D(circularCrossSection.centrePoint);
 
                     the_subHydraulicConnection.CrossSection = the_theCrossSection;
                 }
@@ -460,7 +460,7 @@ namespace Autodesk.Civil.IDDA.Data
 
                 // If a node is both a Manhole and a BaseStructure, the second block runs
                 // afterwards and its WaterStructure replaces the manhole one.
-                if (structure is Manhole manhole1)
+                if (structure is Manhole manhole)
                 {
                     var the_theManhole = new Autodesk_aec_water_component_manhole_1_0_0();
 
@@ -468,39 +468,39 @@ namespace Autodesk.Civil.IDDA.Data
 
                     // The comparison ignores case. A cover type matching none of the three leaves
                     // CoverType at its default, and a null coverType throws.
-                    if (manhole1.coverType.ToLower() == "Cover".ToLower())
+                    if (manhole.coverType.ToLower() == "Cover".ToLower())
                     {
                         the_theManhole.CoverType = Autodesk_aec_water_component_manhole_1_0_0CoverType.COVER;
                     }
-                    else if (manhole1.coverType.ToLower() == "Grate".ToLower())
+                    else if (manhole.coverType.ToLower() == "Grate".ToLower())
                     {
                         the_theManhole.CoverType = Autodesk_aec_water_component_manhole_1_0_0CoverType.GRATE;
                     }
-                    else if (manhole1.coverType.ToLower() == "Sealed".ToLower())
+                    else if (manhole.coverType.ToLower() == "Sealed".ToLower())
                     {
                         the_theManhole.CoverType = Autodesk_aec_water_component_manhole_1_0_0CoverType.SEALED;
 
                     }
-                    the_theManhole.ChamberDepth = manhole1.chamberDepth;
-                    the_theManhole.CoverLevel = manhole1.coverLevel;
-                    the_theManhole.InvertLevel = manhole1.invertLevel;
-                    the_theManhole.InnerDiameterLength = manhole1.innerDiameterLength;
+                    the_theManhole.ChamberDepth = manhole.chamberDepth;
+                    the_theManhole.CoverLevel = manhole.coverLevel;
+                    the_theManhole.InvertLevel = manhole.invertLevel;
+                    the_theManhole.InnerDiameterLength = manhole.innerDiameterLength;
                     // InnerWidth is written only when the model has one, so an absent width stays
                     // unset instead of becoming 0.
-                    if (manhole1.innerWidth != null)
+                    if (manhole.innerWidth != null)
                     {
-                        the_theManhole.InnerWidth = manhole1.innerWidth ?? default;
+                        the_theManhole.InnerWidth = manhole.innerWidth ?? default;
                     }
                     var the_createdManhole = new Autodesk_aec_water_component_manhole_1_0_0_infoObj();
                     the_createdManhole.Value = the_theManhole;
-                    the_createdManhole.Value.SumpDepth = manhole1.sumpDepth;
+                    the_createdManhole.Value.SumpDepth = manhole.sumpDepth;
                     // A manhole without Hec22 data gets a null Hec22 and is therefore skipped by
                     // createBypassConnections.
-                    the_createdManhole.Value.Hec22 = convertHec22(manhole1.hec22);
+                    the_createdManhole.Value.Hec22 = convertHec22(manhole.hec22);
 
                     apsJson_theStructure.WaterStructure = the_createdManhole;
                 }
-                if (structure is BaseStructure baseStructure1)
+                if (structure is BaseStructure baseStructure)
                 {
                     var the_theBaseStructure = new Autodesk_aec_water_component_structure_1_0_0();
 
