@@ -56,8 +56,7 @@ namespace Autodesk.Civil.IDDA.Data.DrainageSystem
             /// </summary>
             public static FrozenDictionary<string, UnitMapWithPrecision?> GetDimensionMap(ObjectCategory category)
             {
-                var result = GetDimensionMap();
-                return result[category];
+                return GetDimensionMap()[category];
             }
             /// <summary>
             /// The key is the dimension name (e.g. receiving in panel), the value is the target unit (e.g. m for metre)
