@@ -37,13 +37,13 @@ namespace Autodesk.Civil.IDDA.Command
 
             // Write result to Json
             DrainageSite ds = reader.DS;
-            Autodesk.AutoCAD.Windows.SaveFileDialog saveFileDIalog = new Autodesk.AutoCAD.Windows.SaveFileDialog("Save Input Json File...", "", "json", "", 
+            Autodesk.AutoCAD.Windows.SaveFileDialog saveFileDialog = new Autodesk.AutoCAD.Windows.SaveFileDialog("Save Input Json File...", "", "json", "", 
                 Autodesk.AutoCAD.Windows.SaveFileDialog.SaveFileDialogFlags.DefaultIsFolder);
             // ShowModal returns a nullable bool; only an explicit true writes the file.
-            if (saveFileDIalog.ShowModal() == true)
+            if (saveFileDialog.ShowModal() == true)
             {
                 // WriteAllText replaces any existing file at the chosen path.
-                File.WriteAllText(saveFileDIalog.Filename, ds.GetServiceInput());
+                File.WriteAllText(saveFileDialog.Filename, ds.GetServiceInput());
             }
         }
 
@@ -53,15 +53,15 @@ namespace Autodesk.Civil.IDDA.Command
         [CommandMethod("DrainageIntegrationTest", "BelretecDrainageAnalyzeFile", CommandFlags.NoHistory)]
         public void DrainageAnalyzeFile()
         {
-            Autodesk.AutoCAD.Windows.OpenFileDialog fileDIalog = new Autodesk.AutoCAD.Windows.OpenFileDialog("Open Input Json File...", "", "json", "", 
+            Autodesk.AutoCAD.Windows.OpenFileDialog fileDialog = new Autodesk.AutoCAD.Windows.OpenFileDialog("Open Input Json File...", "", "json", "", 
                 Autodesk.AutoCAD.Windows.OpenFileDialog.OpenFileDialogFlags.DefaultIsFolder);
-            if (fileDIalog.ShowModal() == true)
+            if (fileDialog.ShowModal() == true)
             {
-                // The file text goes to the service unchecked; a null id leaves the command line
+                // The file text goes to the service unchecked; a null response leaves the command line
                 // silent.
-                string id = IDDAClient.StartAnalysis(File.ReadAllText(fileDIalog.Filename));
-                if (id != null)
-                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(id);
+                string response = IDDAClient.StartAnalysis(File.ReadAllText(fileDialog.Filename));
+                if (response != null)
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(response);
             }
         }
 
@@ -82,9 +82,9 @@ namespace Autodesk.Civil.IDDA.Command
             Utils.LogDrainageSystemInfo(reader);
 
             // Analyze network
-            string id = IDDAClient.StartAnalysis(reader.DS.GetServiceInput());
-            if (id != null)
-                Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(id);
+            string response = IDDAClient.StartAnalysis(reader.DS.GetServiceInput());
+            if (response != null)
+                Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(response);
         }
 
         /// <summary>
@@ -98,9 +98,9 @@ namespace Autodesk.Civil.IDDA.Command
             // Cancelling the prompt sends no request.
             if (res.Status == PromptStatus.OK)
             {
-                string id = IDDAClient.GetAnalysis(res.StringResult);
-                if (id != null)
-                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(id);
+                string status = IDDAClient.GetAnalysis(res.StringResult);
+                if (status != null)
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(status);
             }
         }
 
@@ -113,9 +113,9 @@ namespace Autodesk.Civil.IDDA.Command
             PromptResult res = Application.DocumentManager.MdiActiveDocument.Editor.GetString(new PromptStringOptions("Analysis Id: "));
             if (res.Status == PromptStatus.OK)
             {
-                string id = IDDAClient.GetAnalysisResult(res.StringResult);
-                if (id != null)
-                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(id);
+                string result = IDDAClient.GetAnalysisResult(res.StringResult);
+                if (result != null)
+                    Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(result);
             }
         }
 
@@ -128,18 +128,16 @@ namespace Autodesk.Civil.IDDA.Command
             PromptResult res = Application.DocumentManager.MdiActiveDocument.Editor.GetString(new PromptStringOptions("Analysis Id: "));
             if (res.Status == PromptStatus.OK)
             {
-                // Despite its name, this string is the result text itself, and all of it is
-                // written to the chosen file.
-                string id = IDDAClient.GetAnalysisResult(res.StringResult);
+                string result = IDDAClient.GetAnalysisResult(res.StringResult);
 
-                if (id != null)
+                if (result != null)
                 {
                     // Write result to Json
-                    Autodesk.AutoCAD.Windows.SaveFileDialog saveFileDIalog = new Autodesk.AutoCAD.Windows.SaveFileDialog("Save Input Json File...", "", "json", "",
+                    Autodesk.AutoCAD.Windows.SaveFileDialog saveFileDialog = new Autodesk.AutoCAD.Windows.SaveFileDialog("Save Input Json File...", "", "json", "",
                         Autodesk.AutoCAD.Windows.SaveFileDialog.SaveFileDialogFlags.DefaultIsFolder);
-                    if (saveFileDIalog.ShowModal() == true)
+                    if (saveFileDialog.ShowModal() == true)
                     {
-                        File.WriteAllText(saveFileDIalog.Filename, id);
+                        File.WriteAllText(saveFileDialog.Filename, result);
                     }
                 }
             }
