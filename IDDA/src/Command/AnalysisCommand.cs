@@ -20,7 +20,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.IO;
 using System.Runtime.InteropServices;
-using System.Diagnostics;
 using System.Threading;
 using System.Net.Http;
 using System.Security.AccessControl;
@@ -49,7 +48,7 @@ namespace Autodesk.Civil.IDDA.Command
     public class AnalysisCommand
     {
         private static IRainfallService rainfallManager = RainfallServiceFactory.Create();
-        private static IAnalysisCriteriaService acManager = AnalysisCriteriaServiceFactory.Create();
+        private static IAnalysisCriteriaService analysisCriteriaManager = AnalysisCriteriaServiceFactory.Create();
 
         static DrainageSystemReader gDrainageSystemReader = new DrainageSystemReader();
 
@@ -89,9 +88,9 @@ namespace Autodesk.Civil.IDDA.Command
                 ValidationService.ResetValidationId();
 
                 //capture mouse click and check if it is a valid pipe networks
-                ObjectId pId = Utils.SelectDrainageObject();
+                ObjectId pickedId = Utils.SelectDrainageObject();
                 // A null Database means the picked id does not belong to an open drawing.
-                if (pId.IsNull || pId.Database == null)
+                if (pickedId.IsNull || pickedId.Database == null)
                 {
                     return;
                 }
@@ -102,7 +101,7 @@ namespace Autodesk.Civil.IDDA.Command
 
                 //read system from database
                 gDrainageSystemReader.clearReader();
-                gDrainageSystemReader.readFromDatabase(pId);
+                gDrainageSystemReader.readFromDatabase(pickedId);
 
                 //reset stored object used to update analysis results. See OnCommandEnded and Database_ObjectModified
                 entityToUpdate = ObjectId.Null;
@@ -781,7 +780,7 @@ namespace Autodesk.Civil.IDDA.Command
         [JavaScriptCallback("OpenObjectProperties")]
         public static string OpenObjectProperties(string payload)
         {
-            dynamic settings = new Newtonsoft.Json.JsonSerializerSettings()
+            var settings = new Newtonsoft.Json.JsonSerializerSettings()
             {
                 NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore
             };
@@ -931,7 +930,7 @@ namespace Autodesk.Civil.IDDA.Command
             DocumentLock documentLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
             // The request runs under the document lock, so it waits for any running command to
             // finish.
-            ApiResponse response = acManager.HandleRequest(payload);
+            ApiResponse response = analysisCriteriaManager.HandleRequest(payload);
             documentLock.Dispose();
             return Utils.ApiResponseToIPC(response);
         }
