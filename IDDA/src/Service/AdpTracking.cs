@@ -40,24 +40,24 @@ namespace Autodesk.Civil.IDDA.Service
                     case "autodesk.aec.water:rainfall.knownRainfall-1.0.0":
                     case "autodesk.aec.water:rainfall.knownRainfall.rainfall-1.0.0":
                         counts.knownRainfallCount++;
-                        var kR = ((Autodesk_aec_water_rainfall_knownRainfall_1_0_0_infoObj)(object)info).Value;
-                        counts.knownRainfallStormsCount += kR.StormDetails.Count;
-                        counts.knownRainfallTimeDepthsCount += kR.StormDetails.Sum(storm => storm.TimeDepths.Count);
+                        var knownRainfall = ((Autodesk_aec_water_rainfall_knownRainfall_1_0_0_infoObj)info).Value;
+                        counts.knownRainfallStormsCount += knownRainfall.StormDetails.Count;
+                        counts.knownRainfallTimeDepthsCount += knownRainfall.StormDetails.Sum(storm => storm.TimeDepths.Count);
                         break;
 
                     case "autodesk.aec.water:distributionBasedRainfall-1.0.0":
                         counts.dbrCount++;
-                        var DBR = ((Autodesk_aec_water_distributionBasedRainfall_1_0_0_infoObj)(object)info).Value;
+                        var distributionRainfall = ((Autodesk_aec_water_distributionBasedRainfall_1_0_0_infoObj)info).Value;
                         // A storm uses an SCS pattern when the temporal pattern it refers to has one of the SCS
                         // profile types, that is any profile type but the custom one.
                         var temporalPatterns = siteInfra.Value.AnalysisCriteria.WaterAnalysisCriteria.TemporalPatterns;
-                        int dbrSCSStorms = DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null && temporalPatterns != null
+                        int dbrSCSStorms = distributionRainfall.StormDetails.Count(storm => storm.TemporalPatternRef != null && temporalPatterns != null
                             && temporalPatterns.TryGetValue(storm.TemporalPatternRef.ObjectId.Id, out var temporalPattern)
                             && temporalPattern.ProfileType != Autodesk_aec_water_distributionBasedRainfallTemporalPattern_1_0_0ProfileType._4);
                         counts.dbrSCSCount += dbrSCSStorms;
                         // The other storms with a temporal pattern are custom, so no storm is
                         // counted in both.
-                        counts.dbrCustomCount += DBR.StormDetails.Count(storm => storm.TemporalPatternRef != null) - dbrSCSStorms;
+                        counts.dbrCustomCount += distributionRainfall.StormDetails.Count(storm => storm.TemporalPatternRef != null) - dbrSCSStorms;
                         break;
 
                     default:
