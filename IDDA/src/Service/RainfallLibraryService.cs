@@ -76,11 +76,9 @@ using Resources = Autodesk.Civil.IDDA.Resources.Resources;
                     // rest of this method may continue on a pool thread.
                     await Task.Run(() =>
                     {
-                        // Despite the name, this holds the file's text content, which is what
-                        // ImportRainfallSets receives.
-                        var filePath = File.ReadAllText(fileDialog.FileName);
+                        var fileContent = File.ReadAllText(fileDialog.FileName);
 
-                        rainfallImport.ImportRainfallSets(filePath, overwriteData);
+                        rainfallImport.ImportRainfallSets(fileContent, overwriteData);
                     }).ConfigureAwait(false);
                 }
                 catch (RainfallMigrationException)
