@@ -14,7 +14,7 @@ namespace Autodesk.Civil.IDDA.Service
         /// </summary>
         public static void ZoomToObject(ObjectId oid)
         {
-            double utilityValue = 50;
+            double margin = 50;
             Extents3d? objectExtents;
 
             using (var trans = Application.DocumentManager.MdiActiveDocument.Database.TransactionManager.StartTransaction())
@@ -34,8 +34,8 @@ namespace Autodesk.Civil.IDDA.Service
                 var centerX = (objectExtents.Value.MinPoint.X + objectExtents.Value.MaxPoint.X) / 2;
                 var centerY = (objectExtents.Value.MinPoint.Y + objectExtents.Value.MaxPoint.Y) / 2;
                 // For example, an object 10 by 4 wide gives a view of 70 by 58.
-                var updWidth = 2 * Math.Abs(objectExtents.Value.MinPoint.X - objectExtents.Value.MaxPoint.X) + utilityValue;
-                var updHeight = 2 * Math.Abs(objectExtents.Value.MinPoint.Y - objectExtents.Value.MaxPoint.Y) + utilityValue;
+                var updWidth = 2 * Math.Abs(objectExtents.Value.MinPoint.X - objectExtents.Value.MaxPoint.X) + margin;
+                var updHeight = 2 * Math.Abs(objectExtents.Value.MinPoint.Y - objectExtents.Value.MaxPoint.Y) + margin;
 
                 ZoomToPoint(centerX, centerY, updWidth, updHeight);
             }
