@@ -43,11 +43,11 @@ namespace Autodesk.Civil.IDDA.UI
             // Check if the Ribbon is already available 
             RibbonServices.RibbonPaletteSetCreated += RibbonPaletteSet_Created;
 
-            RibbonPaletteSet ribbserv = RibbonServices.RibbonPaletteSet;
-            if (ribbserv != null)
+            RibbonPaletteSet paletteSet = RibbonServices.RibbonPaletteSet;
+            if (paletteSet != null)
             {
                 // Covers a ribbon that was created before Initialize ran.
-                RibbonPaletteSet_Created(ribbserv, new EventArgs());
+                RibbonPaletteSet_Created(paletteSet, new EventArgs());
             }
 
             ComponentManager.HelpButton.Items.CollectionChanged += OnHelpItemsChanged;
@@ -66,38 +66,38 @@ namespace Autodesk.Civil.IDDA.UI
 
         private static void RibbonPaletteSet_Created(object? sender, EventArgs e)
         {
-            RibbonPaletteSet? ribbserv = RibbonServices.RibbonPaletteSet;
-            if (ribbserv != null)
+            RibbonPaletteSet? paletteSet = RibbonServices.RibbonPaletteSet;
+            if (paletteSet != null)
             {
                 // Load initial state for already open documents.
-                if (ribbserv.RibbonControl != null)
+                if (paletteSet.RibbonControl != null)
                 {
-                    OnRibbonPaletteSetLoaded(ribbserv);
+                    OnRibbonPaletteSetLoaded(paletteSet);
                 }
 
-                ribbserv.WorkspaceLoaded += RibbonPaletteSet_Loaded;
-                ribbserv.WorkspaceUnloading += RibbonPaletteSet_Unloading;
-                ribbserv.ContextualTabDisplayed += RibbonPaletteSet_ContextualTabDisplayed;
+                paletteSet.WorkspaceLoaded += RibbonPaletteSet_Loaded;
+                paletteSet.WorkspaceUnloading += RibbonPaletteSet_Unloading;
+                paletteSet.ContextualTabDisplayed += RibbonPaletteSet_ContextualTabDisplayed;
             }
         }
 
         private static void RibbonPaletteSet_Loaded(object? sender, EventArgs e)
         {
-            RibbonPaletteSet? ribbserv = sender as RibbonPaletteSet;
-            if (ribbserv != null)
+            RibbonPaletteSet? paletteSet = sender as RibbonPaletteSet;
+            if (paletteSet != null)
             {
-                OnRibbonPaletteSetLoaded(ribbserv);
+                OnRibbonPaletteSetLoaded(paletteSet);
             }
         }
 
         private static void RibbonPaletteSet_Unloading(object? sender, EventArgs e)
         {
-            RibbonPaletteSet? ribbserv = sender as RibbonPaletteSet;
-            if (ribbserv != null)
+            RibbonPaletteSet? paletteSet = sender as RibbonPaletteSet;
+            if (paletteSet != null)
             {
                 // Detaching every tab here keeps a later WorkspaceLoaded, which attaches
                 // Tab_Activated again, from leaving two handlers on one tab.
-                foreach (RibbonTab tab in ribbserv.RibbonControl.Tabs)
+                foreach (RibbonTab tab in paletteSet.RibbonControl.Tabs)
                 {
                     tab.Activated -= Tab_Activated;
                 }
