@@ -14,7 +14,7 @@ using Acsm = Autodesk.AutoCAD.ApplicationServices;
 using Acedi = Autodesk.AutoCAD.EditorInput;
 
 // Civil
-using Azap = Autodesk.Civil.DatabaseServices.Part;
+using Part = Autodesk.Civil.DatabaseServices.Part;
 
 // Acad Ms Shims
 using Acada = Autodesk.AutoCAD.ApplicationServices.Application;
@@ -65,7 +65,7 @@ namespace Autodesk.Civil.IDDA
                 opts.SetRejectMessage("\n" + Resources.Resources.REJECT_OBJECT_NOT_DRAINAGE_OBJECT + "\n");
                 // Passing false to AddAllowedClass also accepts classes derived from these types,
                 // so any Part subtype, pond or channel can be picked.
-                opts.AddAllowedClass(typeof(Azap), false);
+                opts.AddAllowedClass(typeof(Part), false);
                 opts.AddAllowedClass(typeof(Civil.DatabaseServices.Catchment), false);
                 opts.AddAllowedClass(typeof(Civil.DatabaseServices.StormWaterControl), false);
                 opts.AddAllowedClass(typeof(Civil.DatabaseServices.Channel), false);
@@ -89,7 +89,7 @@ namespace Autodesk.Civil.IDDA
             // Only the first selected object is checked; a Channel in the pickfirst set is not
             // accepted here, so the user is prompted instead.
             if (objects.Length < 1
-                || (!objects[0].ObjectClass.IsDerivedFrom(RXObject.GetClass(typeof(Azap)))
+                || (!objects[0].ObjectClass.IsDerivedFrom(RXObject.GetClass(typeof(Part)))
                     && objects[0].ObjectClass != RXObject.GetClass(typeof(Civil.DatabaseServices.Catchment))
                     && !objects[0].ObjectClass.IsDerivedFrom(RXObject.GetClass(typeof(Civil.DatabaseServices.StormWaterControl)))))
             {
@@ -233,37 +233,37 @@ namespace Autodesk.Civil.IDDA
             }
             Logger.LogInfo(Resources.Resources.DRAINAGE_OBJECTS_ANALYSIS);
 
-            DrainageNetwork DN;
+            DrainageNetwork network;
             if (reader.DS.drainageNetworks.Count > 0)
             {
                 // Only the last network is counted; with no networks every count is zero.
-                DN = reader.DS.drainageNetworks[reader.DS.drainageNetworks.Count - 1];
+                network = reader.DS.drainageNetworks[reader.DS.drainageNetworks.Count - 1];
             }
             else
             {
-                DN = new DrainageNetwork();
+                network = new DrainageNetwork();
             }
-            Logger.LogInfo(Resources.Resources.PIPE_COUNT + DN.connections.Count);
+            Logger.LogInfo(Resources.Resources.PIPE_COUNT + network.connections.Count);
 
-            Logger.LogInfo(Resources.Resources.STRUCTURE_COUNT + DN.structures.Count);
+            Logger.LogInfo(Resources.Resources.STRUCTURE_COUNT + network.structures.Count);
 
-            Logger.LogInfo(Resources.Resources.CATCHMENT_COUNT + DN.inflows.Count);
+            Logger.LogInfo(Resources.Resources.CATCHMENT_COUNT + network.inflows.Count);
 
-            string pondInfo = Resources.Resources.POND_COUNT + DN.stormWaterControls.Count;
+            string pondInfo = Resources.Resources.POND_COUNT + network.stormWaterControls.Count;
             string facilityList = string.Empty;
-            if (DN.stormWaterControls.Count == 0)
+            if (network.stormWaterControls.Count == 0)
             {
                 facilityList += Resources.Resources.NONE;
             }
             else
             {
                 StringBuilder pondList = null;
-                if (DN.stormWaterControls.Count > 0)
+                if (network.stormWaterControls.Count > 0)
                 {
                     // Uses the caller's top transaction; when none is open, every entity is null
                     // and names are skipped.
-                    Acdb.Transaction tran = DN.stormWaterControls[0].oid.Database.TransactionManager.TopTransaction;
-                    foreach (var (_, ent) in DN.stormWaterControls.Cast<StormWaterControl>().Select(swc =>
+                    Acdb.Transaction tran = network.stormWaterControls[0].oid.Database.TransactionManager.TopTransaction;
+                    foreach (var (_, ent) in network.stormWaterControls.Cast<StormWaterControl>().Select(swc =>
                         new { swc, ent = tran?.GetObject(swc.oid, Acdb.OpenMode.ForRead) as Civil.DatabaseServices.Entity })
                         .Select(item => (item.swc, item.ent)))
                     {
