@@ -84,7 +84,7 @@ namespace Autodesk.Civil.IDDA.Service
         }
 
         // Export Summary Report
-        public static ExportResult ExportResultSummaryReport(string payload, Data.AnalysisModel.Autodesk_aec_water_payload_idda_input_1_0_1 ds)
+        public static ExportResult ExportResultSummaryReport(string payload, Data.AnalysisModel.Autodesk_aec_water_payload_idda_input_1_0_1 input)
         {
             try
             {
@@ -117,7 +117,7 @@ namespace Autodesk.Civil.IDDA.Service
                 var doneFolderName = Path.GetFileName(folderLocation);
                 
                 // input data standalone
-                var ds_object = ds.DrainageSystems.ToList().First().Value;
+                var drainageSystem = input.DrainageSystems.ToList().First().Value;
                 
                 // One workbook per event; each file is named after the drawing plus the event's
                 // rainfall and event labels.
@@ -131,13 +131,13 @@ namespace Autodesk.Civil.IDDA.Service
                     
                     if (exportData.exportOptionsSelection.analysisCriteria)
                     {
-                        AnalysisCriteriaExport.Export(wb, ds.AnalysisCriteria, rainfallInfo,
+                        AnalysisCriteriaExport.Export(wb, input.AnalysisCriteria, rainfallInfo,
                             InputTargetDimensionMap.GetAvailableDimensionMap(InputTargetDimensionMap.ObjectCategory.AnalysisCriteria));
                     }
 
                     if (exportData.exportOptionsSelection.inputData)
                     {
-                        InputDataExport.Export(wb, ds_object);
+                        InputDataExport.Export(wb, drainageSystem);
                     }
 
                     if (exportData.exportOptionsSelection.analysisResults)
@@ -149,8 +149,7 @@ namespace Autodesk.Civil.IDDA.Service
                     ExportXlsxFile(wb, folderLocation, fileName);
                 }
                 
-                var result = new ExportResult { success = true, folderName = doneFolderName };
-                return result;
+                return new ExportResult { success = true, folderName = doneFolderName };
             }
             catch (Exception e)
             {
