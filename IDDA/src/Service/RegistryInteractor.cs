@@ -38,24 +38,24 @@ public static class RegistryInteractor
     {
         // Opens the key for writing if it exists and creates it otherwise, so the first save needs
         // no setup.
-        using (RegistryKey newKey = Registry.CurrentUser.OpenSubKey(path, true) ??
+        using (RegistryKey subKey = Registry.CurrentUser.OpenSubKey(path, true) ??
                            Registry.CurrentUser.CreateSubKey(path))
         {
-            newKey.SetValue(key, value, RegistryValueKind.Binary);
+            subKey.SetValue(key, value, RegistryValueKind.Binary);
         }
     }
 
     private static object LoadFromRegistry(string path, string key)
     {
-        using (RegistryKey newKey = Registry.CurrentUser.OpenSubKey(path, true))
+        using (RegistryKey subKey = Registry.CurrentUser.OpenSubKey(path, true))
         {
-            if (newKey == null)
+            if (subKey == null)
             {
                 // A missing key returns an empty string rather than null; LoadItem's byte[]
                 // pattern check turns both cases into an empty result.
                 return string.Empty;
             }
-            return newKey.GetValue(key);
+            return subKey.GetValue(key);
         }
     }
 
