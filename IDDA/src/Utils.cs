@@ -17,7 +17,6 @@ using Acedi = Autodesk.AutoCAD.EditorInput;
 using Part = Autodesk.Civil.DatabaseServices.Part;
 
 // Acad Ms Shims
-using Acada = Autodesk.AutoCAD.ApplicationServices.Application;
 
 using Autodesk.AutoCAD.Runtime;
 
@@ -107,7 +106,7 @@ namespace Autodesk.Civil.IDDA
 
         public static string GetTheme()
         {
-            var variable = Acada.UIBindings.SystemVariables["COLORTHEME"];
+            var variable = Acap.UIBindings.SystemVariables["COLORTHEME"];
             // COLORTHEME 1 maps to "light"; any other value, or a missing variable, gives "dark".
             if (variable != null && (short)variable.Value == 1)
             {
