@@ -36,7 +36,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
         /// For reference objects these buttons are shown. VisibleBtnForNonDRefObjectList gets the
         /// opposite visibility.
         /// </summary>
-        private static readonly List<string> NotVisibleBtnForReadOnlyObjectList = new() { ID_DD_SynchronizeReferences, ID_DD_OpenSourceDrawing, ID_DD_PromoteReference };
+        private static readonly List<string> VisibleBtnForDRefObjectList = new() { ID_DD_SynchronizeReferences, ID_DD_OpenSourceDrawing, ID_DD_PromoteReference };
         private static readonly List<string> VisibleBtnForNonDRefObjectList = new() { ID_DD_DataShortcut };
         private static readonly Dictionary<string, (Action< RibbonTab, bool?> addModifyPanel, Action hideContextualTab)> dictDrainageDesignCallbacks = new ();
         /// <summary>
@@ -258,11 +258,11 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                     btn.IsEnabled = isEnabled;
                     continue;
                 }
-                else if (item is RibbonRowPanel floppw)
+                else if (item is RibbonRowPanel rowPanel)
                 {
-                    foreach (var item2 in floppw.Items)
+                    foreach (var rowItem in rowPanel.Items)
                     {
-                        if (item2 is RibbonButton subBtn)
+                        if (rowItem is RibbonButton subBtn)
                         {
                             subBtn.IsEnabled = isEnabled;
                         }
@@ -283,11 +283,11 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                     btn.IsEnabled = isEnabled;
                     return;
                 }
-                else if (item is RibbonRowPanel floppw)
+                else if (item is RibbonRowPanel rowPanel)
                 {
-                    foreach (var item2 in floppw.Items)
+                    foreach (var rowItem in rowPanel.Items)
                     {
-                        if (item2 is RibbonButton subBtn && subBtn.Id == buttonId)
+                        if (rowItem is RibbonButton subBtn && subBtn.Id == buttonId)
                         {
                             subBtn.IsEnabled = isEnabled;
                             return;
@@ -310,7 +310,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
             {
                 if (item is RibbonButton btn)
                 {
-                    if (NotVisibleBtnForReadOnlyObjectList.Contains(btn.Id))
+                    if (VisibleBtnForDRefObjectList.Contains(btn.Id))
                     {
                         btn.IsVisible = isVisible;
                     }
@@ -320,13 +320,13 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                     }
                     continue;
                 }
-                else if (item is RibbonRowPanel floppw)
+                else if (item is RibbonRowPanel rowPanel)
                 {
-                    foreach (var item2 in floppw.Items)
+                    foreach (var rowItem in rowPanel.Items)
                     {
-                        if (item2 is RibbonButton subBtn)
+                        if (rowItem is RibbonButton subBtn)
                         {
-                            if (NotVisibleBtnForReadOnlyObjectList.Contains(subBtn.Id))
+                            if (VisibleBtnForDRefObjectList.Contains(subBtn.Id))
                             {
                                 subBtn.IsVisible = isVisible;
                             }
@@ -435,11 +435,11 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                                 }
                                 continue;
                             }
-                            else if (item is RibbonRowPanel floppw)
+                            else if (item is RibbonRowPanel rowPanel)
                             {
-                                foreach (var item2 in floppw.Items)
+                                foreach (var rowItem in rowPanel.Items)
                                 {
-                                    if (item2 is RibbonButton subBtn)
+                                    if (rowItem is RibbonButton subBtn)
                                     {
                                         if (subBtn.IsVisible)
                                         {
