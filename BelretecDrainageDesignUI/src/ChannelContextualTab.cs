@@ -20,7 +20,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
         /// The bool? argument is the pond conceptual flag; channels ignore it, so they always get
         /// the same panels.
         /// </summary>
-        private static void AddChannelPannels(RibbonTab ribTab, bool? e)
+        private static void AddChannelPannels(RibbonTab ribTab, bool? isConceptual)
         {
             RibbonHelper.AddGeneralToolsPanel(ribTab);
             AddChannelPropertiesPanel(ribTab);

@@ -300,7 +300,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
 
 
             // The from-object title and tooltip are used here for the channel button.
-            RibbonButton rbnBtnCrteCanel = RibbonHelper.CreateRibbonBtn(
+            RibbonButton rbnBtnCreateChannel = RibbonHelper.CreateRibbonBtn(
                                                               "ID_createChannelButton",
                                                               Resources.Resources.DD_CREATE_CHANNEL_FROM_OBJECT_TITLE,
                                                               "Images[CHANNEL_16]",
@@ -312,7 +312,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                                                               "IDH_BELRETEC_SWC_CREATE_CHANNEL");
 
 
-            rbnSpBtnChannels.Items.Add(rbnBtnCrteCanel);
+            rbnSpBtnChannels.Items.Add(rbnBtnCreateChannel);
             return rbnSpBtnChannels;
         }
 

@@ -27,7 +27,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
             ribPanelsrc.IsSlideOutPanelVisible = true;
             // Button ids come from DrainageDesignContextualTabHandler constants, so a change there
             // changes the ids of these buttons.
-            var synchronizeReferencesOpenSquareCapButton = RibbonHelper.CreateRibbonBtn(
+            var synchronizeReferencesButton = RibbonHelper.CreateRibbonBtn(
                                                             DrainageDesignContextualTabHandler.ID_DD_SynchronizeReferences,
                                                             Resources.Resources.DD_PANEL_BTN_SYNCHRONIZEREFERENCES_DISPLAYTEXT,
                                                             "Images[DD_SYNCHRONIZE_REFERENCE_16]",
@@ -42,7 +42,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                                                             false, 
                                                             Resources.Resources.DD_PANEL_BTN_SYNCHRONIZEREFERENCES_TOOLTIP_EXPANDED);
 
-            var openSourceDrawingOpenSquareCapButton = RibbonHelper.CreateRibbonBtn(
+            var openSourceDrawingButton = RibbonHelper.CreateRibbonBtn(
                                                             DrainageDesignContextualTabHandler.ID_DD_OpenSourceDrawing,
                                                             Resources.Resources.DD_PANEL_BTN_OPENSOURCEDRAWING_DISPLAYTEXT,
                                                             "Images[DD_OPEN_SOURCE_DRAWING_16]",
@@ -57,7 +57,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                                                             false, 
                                                             Resources.Resources.DD_PANEL_BTN_OPENSOURCEDRAWING_TOOLTIP_EXPANDED);
 
-            var promoteReferenceOpenSquareCapButton = RibbonHelper.CreateRibbonBtn(
+            var promoteReferenceButton = RibbonHelper.CreateRibbonBtn(
                                                             DrainageDesignContextualTabHandler.ID_DD_PromoteReference,
                                                             Resources.Resources.DD_PANEL_BTN_PROMOTEREFERENCE_DISPLAYTEXT,
                                                             "Images[DD_PROMOTE_REFERENCE_16]",
@@ -89,11 +89,11 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
 
             // Row breaks separate the buttons so they stack vertically. No break follows the
             // last one.
-            rowPnl.Items.Add(synchronizeReferencesOpenSquareCapButton);
+            rowPnl.Items.Add(synchronizeReferencesButton);
             rowPnl.Items.Add(new RibbonRowBreak());
-            rowPnl.Items.Add(openSourceDrawingOpenSquareCapButton);
+            rowPnl.Items.Add(openSourceDrawingButton);
             rowPnl.Items.Add(new RibbonRowBreak());
-            rowPnl.Items.Add(promoteReferenceOpenSquareCapButton);
+            rowPnl.Items.Add(promoteReferenceButton);
             rowPnl.Items.Add(new RibbonRowBreak());
             rowPnl.Items.Add(dataShortcutButton);
 

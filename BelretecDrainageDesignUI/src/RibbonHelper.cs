@@ -514,7 +514,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
             Panel.Id = "ID_DD_RIBBON_PANEL_COMPATIBILITY";
 
             // Upgrade drainage project.
-            RibbonButton _utilityButton1 = CreateRibbonBtn(
+            RibbonButton ribPanelBtnUpgradeDrainage = CreateRibbonBtn(
                                                "ID_UpgradeDDEntities",
                                                ResourceStrings.DD_PANEL_BTN_DRAINAGE_UPGRADE_NAME,	// Ribbon Button Name
                                                "Images[UPGRADE_DRAINAGE_OBJECTS_16]",			// SImage
@@ -527,7 +527,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                                                System.Windows.Controls.Orientation.Vertical,
                                                RibbonItemSize.Large,
                                                false);
-            Panel.Items.Add(_utilityButton1);
+            Panel.Items.Add(ribPanelBtnUpgradeDrainage);
 
 
             //Add a ribbon panel in the ribbon tab and add the custom panel

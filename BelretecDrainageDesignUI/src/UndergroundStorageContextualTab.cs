@@ -24,7 +24,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
         /// <summary>
         /// Adds the panels into the ribbon tab.
         /// </summary>
-        private static void AddUndergroundStoragePannels(RibbonTab ribTab, bool? e)
+        private static void AddUndergroundStoragePannels(RibbonTab ribTab, bool? isConceptual)
         {
             // Call order sets panel order on the tab: general tools, then modify, then analyze.
             RibbonHelper.AddGeneralToolsPanel(ribTab);
