@@ -161,8 +161,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                         bool? isConceptual = default;
                         // Opens the object for reading only, to get its name, its display name,
                         // its reference state and, for ponds, the conceptual flag.
-                        var tx = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction();
-                        using (tx)
+                        using (var tx = HostApplicationServices.WorkingDatabase.TransactionManager.StartTransaction())
                         {
                             if (tx.GetObject(ids[0], OpenMode.ForRead) is Entity e )
                             {

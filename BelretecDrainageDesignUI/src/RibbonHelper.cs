@@ -96,8 +96,11 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
         /// <returns></returns>
         public static RibbonSplitButton CreateRibbonSplitButton(string displayText, string smallImage, string largeImage, string btnDisplayText, string btnToolTip, System.Windows.Controls.Orientation btnOrientation, RibbonItemSize size, bool isSplit, string btnToolTipExpanded, bool isHelpEnabled, string helpTopic)
         {
+            // The split button gets no command handler and no Id, so clicks are left to the items
+            // added to it later. ResizeStyle NoResize keeps it at the given size when the ribbon
+            // shrinks.
             // create split button
-            RibbonSplitButton ribSplitButton = new RibbonSplitButton
+            return new RibbonSplitButton
             {
                 Text = displayText,
                 Orientation = btnOrientation,
@@ -127,10 +130,6 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                     ExpandedContent = btnToolTipExpanded,
                 }
             };
-            // The split button gets no command handler and no Id, so clicks are left to the items
-            // added to it later. ResizeStyle NoResize keeps it at the given size when the ribbon
-            // shrinks.
-            return ribSplitButton;
         }
 
         /// <summary>
