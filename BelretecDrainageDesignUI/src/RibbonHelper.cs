@@ -96,8 +96,11 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
         /// <returns></returns>
         public static RibbonSplitButton CreateRibbonSplitButton(string displayText, string smallImage, string largeImage, string btnDisplayText, string btnToolTip, System.Windows.Controls.Orientation btnOrientation, RibbonItemSize size, bool isSplit, string btnToolTipExpanded, bool isHelpEnabled, string helpTopic)
         {
+            // The split button gets no command handler and no Id, so clicks are left to the items
+            // added to it later. ResizeStyle NoResize keeps it at the given size when the ribbon
+            // shrinks.
             // create split button
-            RibbonSplitButton ribSplitButton = new RibbonSplitButton
+            return new RibbonSplitButton
             {
                 Text = displayText,
                 Orientation = btnOrientation,
@@ -127,10 +130,6 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                     ExpandedContent = btnToolTipExpanded,
                 }
             };
-            // The split button gets no command handler and no Id, so clicks are left to the items
-            // added to it later. ResizeStyle NoResize keeps it at the given size when the ribbon
-            // shrinks.
-            return ribSplitButton;
         }
 
         /// <summary>
@@ -514,7 +513,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
             Panel.Id = "ID_DD_RIBBON_PANEL_COMPATIBILITY";
 
             // Upgrade drainage project.
-            RibbonButton _utilityButton1 = CreateRibbonBtn(
+            RibbonButton ribPanelBtnUpgradeDrainage = CreateRibbonBtn(
                                                "ID_UpgradeDDEntities",
                                                ResourceStrings.DD_PANEL_BTN_DRAINAGE_UPGRADE_NAME,	// Ribbon Button Name
                                                "Images[UPGRADE_DRAINAGE_OBJECTS_16]",			// SImage
@@ -527,7 +526,7 @@ namespace Autodesk.Civil.BelretecDrainageDesignUI
                                                System.Windows.Controls.Orientation.Vertical,
                                                RibbonItemSize.Large,
                                                false);
-            Panel.Items.Add(_utilityButton1);
+            Panel.Items.Add(ribPanelBtnUpgradeDrainage);
 
 
             //Add a ribbon panel in the ribbon tab and add the custom panel
