@@ -25,7 +25,7 @@ using Pipe = Autodesk.Civil.DatabaseServices.Pipe;
 using Structure = Autodesk.Civil.DatabaseServices.Structure;
 
 /// <summary>
-/// The drainage analysis plug-in (006) on the sample drawing: its commands typed into the host program, and the logic
+/// The drainage analysis plug-in (IDDA) on the sample drawing: its commands typed into the host program, and the logic
 /// beneath its page callbacks through its own classes as the page reaches them.
 /// </summary>
 [Collection("Host")]

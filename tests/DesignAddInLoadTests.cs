@@ -5,7 +5,7 @@ using HostProgram;
 using HostStandIn;
 using Xunit;
 
-// The drainage design add-in (002) as the host program loads it: Main.Initialize checks the
+// The drainage design add-in (BelretecDrainageDesignUI) as the host program loads it: Main.Initialize checks the
 // stormwater UI service; with it the load message is printed, without it nothing is printed.
 public class DesignAddInLoadTests
 {

@@ -7,7 +7,7 @@ using HostProgram;
 using HostStandIn;
 using Xunit;
 
-// The contextual tab for the selected drainage object (002's DrainageDesignContextualTabHandler): one
+// The contextual tab for the selected drainage object (the design add-in's DrainageDesignContextualTabHandler): one
 // selected object of a registered class shows its tab, titled "<DisplayName> : <Name>"; any other
 // selection hides it. The tab is one left from an earlier selection, so that its panels (WPF) are not
 // built again here.

@@ -6,7 +6,7 @@ using Autodesk.Civil.DatabaseServices;
 using HostStandIn;
 using Xunit;
 
-/// <summary>The sample drawing's channel and pond, read through the 001/003 wrappers.</summary>
+/// <summary>The sample drawing's channel and pond, read through the DatabaseServices/CivilDatabaseServices wrappers.</summary>
 public class SampleDrawingWrapperTests
 {
     [Fact]

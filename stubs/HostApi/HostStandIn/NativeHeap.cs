@@ -40,7 +40,7 @@ namespace HostStandIn
 
         public static T Get<T>(void* address) where T : class => (T)Get(new IntPtr(address));
 
-        /// <summary>The data of the drawing object at the address (wrappers of 001/003).</summary>
+        /// <summary>The data of the drawing object at the address (wrappers of DatabaseServices/CivilDatabaseServices).</summary>
         public static T Data<T>(void* address) where T : class => (T)((DrawingObject)Get(new IntPtr(address))).Data;
     }
 }
