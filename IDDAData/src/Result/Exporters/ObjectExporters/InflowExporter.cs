@@ -41,9 +41,9 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
         #endregion Private Constants
 
         #region Private Members
-        private XLWorkbook eg;
-        private Autodesk_aec_water_payload_idda_drainageSystem_1_0_0 eh;
-        private FrozenDictionary<string, DrainageSiteUnitMap.UnitMapWithPrecision> ei;
+        private XLWorkbook _workbook;
+        private Autodesk_aec_water_payload_idda_drainageSystem_1_0_0 _drainageSystem;
+        private FrozenDictionary<string, DrainageSiteUnitMap.UnitMapWithPrecision> _dimensionsMap;
         #endregion Private Members
 
         #region Constructor
@@ -53,9 +53,9 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
         /// </summary>
         public InflowExporter(XLWorkbook workbook, Autodesk_aec_water_payload_idda_drainageSystem_1_0_0 ds, FrozenDictionary<string, DrainageSiteUnitMap.UnitMapWithPrecision> dimensionsMap)
         {
-            eg = workbook;
-            eh = ds;
-            ei = dimensionsMap;
+            _workbook = workbook;
+            _drainageSystem = ds;
+            _dimensionsMap = dimensionsMap;
         }
 
         public static void Export(XLWorkbook workbook, Autodesk_aec_water_payload_idda_drainageSystem_1_0_0 ds)
@@ -137,7 +137,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
 
             // Only catchments whose runoff type id is time-area, SCS or SBUH are candidates for
             // the flow segment sheet; SWMM catchments are never listed there.
-            var inflowsWithToc = eh.Inflows.Values
+            var inflowsWithToc = _drainageSystem.Inflows.Values
                 .Where(i => i.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj c &&
                 (c.Value.RunOffDetails.Typeid == ta || c.Value.RunOffDetails.Typeid == scs || c.Value.RunOffDetails.Typeid == sbuh))
                 .ToList();
@@ -153,7 +153,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             if (catchmentsWithTOC.Count == 0)
                 return;
 
-            var worksheet = eg.AddWorksheet(Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS);
+            var worksheet = _workbook.AddWorksheet(Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS);
 
             // Header order must match the value order built in GetTOCFlowSegmentsData, 13 columns
             // each. Both time columns use the travel time unit.
@@ -162,16 +162,16 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_NAME,
                 Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_SEGMENT,
                 Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_FLOW_TYPE,
-                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_LENGTH} ({GetUnitSymbol(ei["Length"])})",
-                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_SLOPE} ({GetUnitSymbol(ei["Slope"])})",
-                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_RAINFALL} ({GetUnitSymbol(ei["Rainfall2yr24hr"])})",
+                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_LENGTH} ({GetUnitSymbol(_dimensionsMap["Length"])})",
+                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_SLOPE} ({GetUnitSymbol(_dimensionsMap["Slope"])})",
+                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_RAINFALL} ({GetUnitSymbol(_dimensionsMap["Rainfall2yr24hr"])})",
                 Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_SURFACE_TYPE,
                 Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_ROUGHNESS,
-                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_CROSS_SECTION_AREA} ({GetUnitSymbol(ei["CrossSectionArea"])})",
-                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_WETTED_PERIMETER} ({GetUnitSymbol(ei["WettedPerimeter"])})",
-                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_VELOCITY} ({GetUnitSymbol(ei["Velocity"])})",
-                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_TIME} ({GetUnitSymbol(ei["TravelTime"])})",
-                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_CUMULATIVE_TIME} ({GetUnitSymbol(ei["TravelTime"])})"
+                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_CROSS_SECTION_AREA} ({GetUnitSymbol(_dimensionsMap["CrossSectionArea"])})",
+                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_WETTED_PERIMETER} ({GetUnitSymbol(_dimensionsMap["WettedPerimeter"])})",
+                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_VELOCITY} ({GetUnitSymbol(_dimensionsMap["Velocity"])})",
+                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_TIME} ({GetUnitSymbol(_dimensionsMap["TravelTime"])})",
+                $"{Resources.EXPORT_INFLOWS_TOC_FLOW_SEGMENTS_CUMULATIVE_TIME} ({GetUnitSymbol(_dimensionsMap["TravelTime"])})"
             };
 
             var dataRows = new List<List<object>>();
@@ -208,16 +208,16 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             catchmentName,
             flowSegment.Index,
             FlowType(flowSegment.FlowType),
-            DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.Length, ei["Length"]),
-            (flowSegment.Slope != 0) ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.Slope, ei["Slope"]) : 0,
-            (flowSegment.FlowType == TR55FlowSegmentType.Sheet) ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.Rainfall2yr24hr, ei["Rainfall2yr24hr"]) : string.Empty,
+            DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.Length, _dimensionsMap["Length"]),
+            (flowSegment.Slope != 0) ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.Slope, _dimensionsMap["Slope"]) : 0,
+            (flowSegment.FlowType == TR55FlowSegmentType.Sheet) ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.Rainfall2yr24hr, _dimensionsMap["Rainfall2yr24hr"]) : string.Empty,
             (flowSegment.FlowType == TR55FlowSegmentType.ShallowConcentrated) ? SurfaceType(flowSegment.SurfaceType) : string.Empty,
             (flowSegment.FlowType != TR55FlowSegmentType.ShallowConcentrated) ? flowSegment.ManningRoughness : string.Empty,
-            (flowSegment.FlowType == TR55FlowSegmentType.Channel) ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.CrossSectionArea, ei["CrossSectionArea"]) : string.Empty,
-            (flowSegment.FlowType == TR55FlowSegmentType.Channel) ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.WettedPerimeter, ei["WettedPerimeter"]) : string.Empty,
-            (flowSegment.FlowType != TR55FlowSegmentType.Sheet && flowSegment.IsTravelTimeCalculated) ? DrainageSiteUnitMap.ConvertToTargetUnit(UnitConversion.ConvertValueToMetres(flowSegment.Velocity), ei["Velocity"]) : string.Empty,
-            flowSegment.IsTravelTimeCalculated ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.TravelTime, ei["TravelTime"]) : string.Empty,
-            flowSegment.IsTravelTimeCalculated ? DrainageSiteUnitMap.ConvertToTargetUnit(cumulativeTime, ei["TravelTime"]) : string.Empty
+            (flowSegment.FlowType == TR55FlowSegmentType.Channel) ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.CrossSectionArea, _dimensionsMap["CrossSectionArea"]) : string.Empty,
+            (flowSegment.FlowType == TR55FlowSegmentType.Channel) ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.WettedPerimeter, _dimensionsMap["WettedPerimeter"]) : string.Empty,
+            (flowSegment.FlowType != TR55FlowSegmentType.Sheet && flowSegment.IsTravelTimeCalculated) ? DrainageSiteUnitMap.ConvertToTargetUnit(UnitConversion.ConvertValueToMetres(flowSegment.Velocity), _dimensionsMap["Velocity"]) : string.Empty,
+            flowSegment.IsTravelTimeCalculated ? DrainageSiteUnitMap.ConvertToTargetUnit(flowSegment.TravelTime, _dimensionsMap["TravelTime"]) : string.Empty,
+            flowSegment.IsTravelTimeCalculated ? DrainageSiteUnitMap.ConvertToTargetUnit(cumulativeTime, _dimensionsMap["TravelTime"]) : string.Empty
             };
             return result;
         }
@@ -254,14 +254,14 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
         #region Time Area Runoff
         public void AddTimeAreaRunoff()
         {
-            var inflows = eh.Inflows.Where(kvp => kvp.Value.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj c && c.Value.RunOffDetails is Autodesk_aec_water_runoffDetails_timeOfConcentration_1_0_0_infoObj)
+            var inflows = _drainageSystem.Inflows.Where(kvp => kvp.Value.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj c && c.Value.RunOffDetails is Autodesk_aec_water_runoffDetails_timeOfConcentration_1_0_0_infoObj)
                 .ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
 
             if (inflows.Count == 0)
                 return;
 
             var worksheetName = Resources.TIME_AREA_RUNOFF;
-            var worksheet = eg.AddWorksheet(worksheetName);
+            var worksheet = _workbook.AddWorksheet(worksheetName);
 
             // Every inflow in the dictionary gets an entry here, which is what makes
             // tocMethodList[i.Id] below safe to index.
@@ -271,10 +271,10 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             {
                 Resources.NAME ?? "",
                 Resources.REFERENCE_STRUCTURE ?? "",
-                $"{Resources.AREA} ({GetUnitSymbol(ei["area"])})",
+                $"{Resources.AREA} ({GetUnitSymbol(_dimensionsMap["area"])})",
                 Resources.RUNOFF_COEFFICIENT ?? "",
                 Resources.TIME_OF_CONCENTRATION_METHOD ?? "",
-                $"{Resources.TIME_OF_CONCENTRATION} ({GetUnitSymbol(ei["timeOfConcentration"])})",
+                $"{Resources.TIME_OF_CONCENTRATION} ({GetUnitSymbol(_dimensionsMap["timeOfConcentration"])})",
             };
 
             var dataRows = inflows.Values.Select<Autodesk_aec_water_payload_elementSpec_inflow_1_0_0, List<object>>(i =>
@@ -286,11 +286,11 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 return
                 [
                     infoObj.Value.Name,
-                    APSDrainageSystemReader.GetNodeNameByGuid(eh, infoObj.Value.DestinationReference.ObjectId.Id) ?? string.Empty,
-                    DrainageSiteUnitMap.ConvertToTargetUnit(infoObj.Value.Area, ei["area"]),
+                    APSDrainageSystemReader.GetNodeNameByGuid(_drainageSystem, infoObj.Value.DestinationReference.ObjectId.Id) ?? string.Empty,
+                    DrainageSiteUnitMap.ConvertToTargetUnit(infoObj.Value.Area, _dimensionsMap["area"]),
                     rd.Value.SummerRunoffCoefficient,
                     tocMethodList[i.Id],
-                    DrainageSiteUnitMap.ConvertToTargetUnit(rd.Value.TimeOfConcentration, ei["timeOfConcentration"])
+                    DrainageSiteUnitMap.ConvertToTargetUnit(rd.Value.TimeOfConcentration, _dimensionsMap["timeOfConcentration"])
                 ];
             }).ToList();
 
@@ -301,13 +301,13 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
         #region SCS Runoff
         public void AddSCSRunoff()
         {
-            var inflows = eh.Inflows.Where(kvp => kvp.Value.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj c && c.Value.RunOffDetails is Autodesk_aec_water_runoffDetails_scs_1_0_0_infoObj)
+            var inflows = _drainageSystem.Inflows.Where(kvp => kvp.Value.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj c && c.Value.RunOffDetails is Autodesk_aec_water_runoffDetails_scs_1_0_0_infoObj)
                 .ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
             if (inflows.Count == 0)
                 return;
 
             var worksheetName = Resources.SCS_RUNOFF;
-            var worksheet = eg.AddWorksheet(worksheetName);
+            var worksheet = _workbook.AddWorksheet(worksheetName);
 
             var tocMethodList = GetTimeOfConcentrationMethods(inflows);
 
@@ -315,14 +315,14 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             {
                 Resources.NAME,
                 Resources.REFERENCE_STRUCTURE,
-                $"{Resources.AREA} ({GetUnitSymbol(ei["area"])})",
+                $"{Resources.AREA} ({GetUnitSymbol(_dimensionsMap["area"])})",
                 Resources.CURVE_NUMBER,
                 Resources.TIME_OF_CONCENTRATION_METHOD,
-                $"{Resources.TIME_OF_CONCENTRATION} ({GetUnitSymbol(ei["timeOfConcentration"])})",
+                $"{Resources.TIME_OF_CONCENTRATION} ({GetUnitSymbol(_dimensionsMap["timeOfConcentration"])})",
                 Resources.SHAPE_TYPE,
                 Resources.SHAPE_FACTOR,
                 Resources.INITIAL_ABSTRACTION_TYPE,
-                $"{Resources.INITIAL_ABSTRACTION_DEPTH} ({GetUnitSymbol(ei["initAbstractionDepth"])})",
+                $"{Resources.INITIAL_ABSTRACTION_DEPTH} ({GetUnitSymbol(_dimensionsMap["initAbstractionDepth"])})",
                 Resources.INITIAL_ABSTRACTION_FRACTION
             };
 
@@ -333,15 +333,15 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 return
                 [
                     infoObj.Value.Name,
-                    APSDrainageSystemReader.GetNodeNameByGuid(eh, infoObj.Value.DestinationReference.ObjectId.Id) ?? string.Empty,
-                    DrainageSiteUnitMap.ConvertToTargetUnit(infoObj.Value.Area, ei["area"]),
+                    APSDrainageSystemReader.GetNodeNameByGuid(_drainageSystem, infoObj.Value.DestinationReference.ObjectId.Id) ?? string.Empty,
+                    DrainageSiteUnitMap.ConvertToTargetUnit(infoObj.Value.Area, _dimensionsMap["area"]),
                     rd.Value.PreviousCurveNumber,
                     tocMethodList[i.Id],
-                    DrainageSiteUnitMap.ConvertToTargetUnit(rd.Value.TimeOfConcentration, ei["timeOfConcentration"]),
+                    DrainageSiteUnitMap.ConvertToTargetUnit(rd.Value.TimeOfConcentration, _dimensionsMap["timeOfConcentration"]),
                     rd.Value.ShapeType == Autodesk_aec_water_runoffDetails_scs_1_0_0ShapeType._0 ? Resources.SHAPE_TYPE_CURVILINEAR : Resources.SHAPE_TYPE_TRIANGULAR,
                     rd.Value.ShapeFactor,
                     rd.Value.InitAbstractionType == Autodesk_aec_water_runoffDetails_scs_1_0_0InitAbstractionType._0 ? Resources.INITIAL_ABSTRACTION_DEPTH_TYPE : Resources.INITIAL_ABSTRACTION_FRACTION_TYPE,
-                    (rd.Value.InitAbstractionDepth == 0)? string.Empty : DrainageSiteUnitMap.ConvertToTargetUnit(rd.Value.InitAbstractionDepth, ei["initAbstractionDepth"]),
+                    (rd.Value.InitAbstractionDepth == 0)? string.Empty : DrainageSiteUnitMap.ConvertToTargetUnit(rd.Value.InitAbstractionDepth, _dimensionsMap["initAbstractionDepth"]),
                     (rd.Value.InitAbstractionFraction == 0)? string.Empty : rd.Value.InitAbstractionFraction
                 ];
             }).ToList();
@@ -356,13 +356,13 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
         /// </summary>
         public void AddSBUHRunoff()
         {
-            var inflows = eh.Inflows.Where(kvp => kvp.Value.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj c && c.Value.RunOffDetails is Autodesk_aec_water_runoffDetails_sbuh_1_0_0_infoObj)
+            var inflows = _drainageSystem.Inflows.Where(kvp => kvp.Value.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj c && c.Value.RunOffDetails is Autodesk_aec_water_runoffDetails_sbuh_1_0_0_infoObj)
                 .ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
             if (inflows.Count == 0)
                 return;
 
             var worksheetName = Resources.SBUH_RUNOFF;
-            var worksheet = eg.AddWorksheet(worksheetName);
+            var worksheet = _workbook.AddWorksheet(worksheetName);
 
             var tocMethodList = GetTimeOfConcentrationMethods(inflows);
 
@@ -370,10 +370,10 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             {
                 Resources.NAME,
                 Resources.REFERENCE_STRUCTURE,
-                $"{Resources.AREA} ({GetUnitSymbol(ei["area"])})",
+                $"{Resources.AREA} ({GetUnitSymbol(_dimensionsMap["area"])})",
                 Resources.CURVE_NUMBER,
                 Resources.TIME_OF_CONCENTRATION_METHOD,
-                $"{Resources.TIME_OF_CONCENTRATION} ({GetUnitSymbol(ei["timeOfConcentration"])})"
+                $"{Resources.TIME_OF_CONCENTRATION} ({GetUnitSymbol(_dimensionsMap["timeOfConcentration"])})"
             };
 
             var dataRows = inflows.Values.Select<Autodesk_aec_water_payload_elementSpec_inflow_1_0_0, List<object>>(i =>
@@ -383,11 +383,11 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 return
                 [
                     infoObj.Value.Name,
-                    APSDrainageSystemReader.GetNodeNameByGuid(eh, infoObj.Value.DestinationReference.ObjectId.Id) ?? string.Empty,
-                    DrainageSiteUnitMap.ConvertToTargetUnit(infoObj.Value.Area, ei["area"]),
+                    APSDrainageSystemReader.GetNodeNameByGuid(_drainageSystem, infoObj.Value.DestinationReference.ObjectId.Id) ?? string.Empty,
+                    DrainageSiteUnitMap.ConvertToTargetUnit(infoObj.Value.Area, _dimensionsMap["area"]),
                     rd.Value.PreviousCurveNumber,
                     tocMethodList[i.Id],
-                    DrainageSiteUnitMap.ConvertToTargetUnit(rd.Value.TimeOfConcentration, ei["timeOfConcentration"])
+                    DrainageSiteUnitMap.ConvertToTargetUnit(rd.Value.TimeOfConcentration, _dimensionsMap["timeOfConcentration"])
                 ];
             }).ToList();
 
@@ -398,7 +398,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
         #region SWMM Runoff
         public void AddSwmmRunoff()
         {
-            List<Autodesk_aec_water_component_catchment_1_0_1> inflows = [.. eh.Inflows.Values
+            List<Autodesk_aec_water_component_catchment_1_0_1> inflows = [.. _drainageSystem.Inflows.Values
                 .Select(i => i.WaterInflow as Autodesk_aec_water_component_catchment_1_0_1_infoObj)
                 .Where(c => c != null && c.Value.RunOffDetails.Typeid == "autodesk.aec.water:runoffDetails.swmm-1.0.0")
                 .Select(c => c?.Value)];
@@ -413,37 +413,37 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             ? Resources.SPEED_UNIT_METERPERHOUR
             : Resources.SPEED_UNIT_INCHPERHOUR;
 
-            var worksheet = eg.AddWorksheet(Resources.EXPORT_INFLOWS_SWMM_HEADER);
+            var worksheet = _workbook.AddWorksheet(Resources.EXPORT_INFLOWS_SWMM_HEADER);
 
             var headers = new List<string>(27)
             {
                 Resources.NAME,
                 Resources.REFERENCE_STRUCTURE,
-                $"{Resources.AREA} ({GetUnitSymbol(ei["area"])})",
+                $"{Resources.AREA} ({GetUnitSymbol(_dimensionsMap["area"])})",
                 $"{Resources.EXPORT_INFLOWS_SWMM_PERCENT_IMPERVIOUS} (%)",
-                $"{Resources.EXPORT_INFLOWS_SWMM_AVERAGE_SLOPE} ({GetUnitSymbol(ei["averageSlope"])})",
-                $"{Resources.EXPORT_INFLOWS_SWMM_EQUIVALENT_WIDTH} ({GetUnitSymbol(ei["equivalentWidth"])})",
+                $"{Resources.EXPORT_INFLOWS_SWMM_AVERAGE_SLOPE} ({GetUnitSymbol(_dimensionsMap["averageSlope"])})",
+                $"{Resources.EXPORT_INFLOWS_SWMM_EQUIVALENT_WIDTH} ({GetUnitSymbol(_dimensionsMap["equivalentWidth"])})",
                 Resources.EXPORT_INFLOWS_SWMM_INTERNAL_ROUTING,
                 $"{Resources.EXPORT_INFLOWS_SWMM_ROUTING_PERCENTAGE} (%)",
-                $"{Resources.EXPORT_INFLOWS_SWMM_IMPERVIOUS_AREA} ({GetUnitSymbol(ei["area"])})",
-                $"{Resources.EXPORT_INFLOWS_SWMM_IMPERVIOUS_DEPRESSION_STORAGE_DEPTH} ({GetUnitSymbol(ei["imperviousDepressionDepth"])})",
+                $"{Resources.EXPORT_INFLOWS_SWMM_IMPERVIOUS_AREA} ({GetUnitSymbol(_dimensionsMap["area"])})",
+                $"{Resources.EXPORT_INFLOWS_SWMM_IMPERVIOUS_DEPRESSION_STORAGE_DEPTH} ({GetUnitSymbol(_dimensionsMap["imperviousDepressionDepth"])})",
                 Resources.EXPORT_INFLOWS_SWMM_IMPERVIOUS_MANNING,
                 $"{Resources.EXPORT_INFLOWS_SWMM_IMPERVIOUS_NO_DEPRESSION} (%)",
-                $"{Resources.EXPORT_INFLOWS_SWMM_PERVIOUS_AREA} ({GetUnitSymbol(ei["area"])})",
-                $"{Resources.EXPORT_INFLOWS_SWMM_PERVIOUS_DEPRESSION_STORAGE_DEPTH} ({GetUnitSymbol(ei["perviousDepressionDepth"])})",
+                $"{Resources.EXPORT_INFLOWS_SWMM_PERVIOUS_AREA} ({GetUnitSymbol(_dimensionsMap["area"])})",
+                $"{Resources.EXPORT_INFLOWS_SWMM_PERVIOUS_DEPRESSION_STORAGE_DEPTH} ({GetUnitSymbol(_dimensionsMap["perviousDepressionDepth"])})",
                 Resources.EXPORT_INFLOWS_SWMM_PERVIOUS_MANNING,
                 Resources.EXPORT_INFLOWS_SWMM_INFILTRATION_METHOD,
                 Resources.EXPORT_INFLOWS_SWMM_SUB_METHOD,
                 $"{Resources.EXPORT_INFLOWS_SWMM_MAX_INFILTRATION_RATE} ({unit})",
                 $"{Resources.EXPORT_INFLOWS_SWMM_MIN_INFILTRATION_RATE} ({unit})",
-                $"{Resources.EXPORT_INFLOWS_SWMM_MAX_INFILTRATION_VOLUME} ({GetUnitSymbol(ei["maxInfiltrationVolume"])})",
+                $"{Resources.EXPORT_INFLOWS_SWMM_MAX_INFILTRATION_VOLUME} ({GetUnitSymbol(_dimensionsMap["maxInfiltrationVolume"])})",
                 Resources.EXPORT_INFLOWS_SWMM_DECAY_CONSTANT,
-                $"{Resources.EXPORT_INFLOWS_SWMM_HORTON_DRYING_TIME} ({GetUnitSymbol(ei["hortonDryingTime"])})",
-                $"{Resources.EXPORT_INFLOWS_SWMM_SUCTION_HEAD} ({GetUnitSymbol(ei["suctionHead"])})",
+                $"{Resources.EXPORT_INFLOWS_SWMM_HORTON_DRYING_TIME} ({GetUnitSymbol(_dimensionsMap["hortonDryingTime"])})",
+                $"{Resources.EXPORT_INFLOWS_SWMM_SUCTION_HEAD} ({GetUnitSymbol(_dimensionsMap["suctionHead"])})",
                 Resources.EXPORT_INFLOWS_SWMM_CONDUCTIVITY,
                 Resources.EXPORT_INFLOWS_SWMM_INITIAL_DEFICIT,
                 Resources.EXPORT_INFLOWS_SWMM_COMPOSITE_CURVE_NUMBER,
-                $"{Resources.EXPORT_INFLOWS_SWMM_SCS_DRYING_TIME} ({GetUnitSymbol(ei["scsDryingTime"])})"
+                $"{Resources.EXPORT_INFLOWS_SWMM_SCS_DRYING_TIME} ({GetUnitSymbol(_dimensionsMap["scsDryingTime"])})"
             };
 
             var dataRows = new List<List<object>>();
@@ -452,7 +452,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                 if (inflow == null)
                     continue;
 
-                var row = GetSwmmInflowData(inflow, eh);
+                var row = GetSwmmInflowData(inflow, _drainageSystem);
                 dataRows.Add(row);
             }
 
@@ -470,8 +470,8 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
 
             // The area is split in display units. For example, 2.0 converted area at 35 percent
             // impervious gives 0.7 impervious and 1.3 pervious.
-            double imperviousArea = DrainageSiteUnitMap.ConvertToTargetUnit(inflow.Area, ei["area"]) * (swmmData.ImperviousPercentage / 100.0);
-            double perviousArea = DrainageSiteUnitMap.ConvertToTargetUnit(inflow.Area, ei["area"]) - imperviousArea;
+            double imperviousArea = DrainageSiteUnitMap.ConvertToTargetUnit(inflow.Area, _dimensionsMap["area"]) * (swmmData.ImperviousPercentage / 100.0);
+            double perviousArea = DrainageSiteUnitMap.ConvertToTargetUnit(inflow.Area, _dimensionsMap["area"]) - imperviousArea;
 
             // Exactly one of the three infiltration records is non-null, or none for an unknown
             // method; the null ones leave their columns blank below.
@@ -488,31 +488,31 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             {
                 inflow.Name,
                 APSDrainageSystemReader.GetNodeNameByGuid(ds, inflow.DestinationReference.ObjectId.Id),
-                DrainageSiteUnitMap.ConvertToTargetUnit(inflow.Area, ei["area"]),
+                DrainageSiteUnitMap.ConvertToTargetUnit(inflow.Area, _dimensionsMap["area"]),
                 swmmData.ImperviousPercentage,
-                DrainageSiteUnitMap.ConvertToTargetUnit(swmmData.AverageSlope, ei["averageSlope"]),
-                DrainageSiteUnitMap.ConvertToTargetUnit(swmmData.EquivalentWidth, ei["equivalentWidth"]),
+                DrainageSiteUnitMap.ConvertToTargetUnit(swmmData.AverageSlope, _dimensionsMap["averageSlope"]),
+                DrainageSiteUnitMap.ConvertToTargetUnit(swmmData.EquivalentWidth, _dimensionsMap["equivalentWidth"]),
                 InternalRouting(swmmData.InternalRouting),
                 swmmData.RoutingPercentage,
                 imperviousArea,
-                DrainageSiteUnitMap.ConvertToTargetUnit(swmmData.ImperviousDepressionDepth, ei["imperviousDepressionDepth"]),
+                DrainageSiteUnitMap.ConvertToTargetUnit(swmmData.ImperviousDepressionDepth, _dimensionsMap["imperviousDepressionDepth"]),
                 swmmData.ImperviousManningsRoughness,
                 swmmData.ImperviousNoDepression,
                 perviousArea,
-                DrainageSiteUnitMap.ConvertToTargetUnit(swmmData.PerviousDepressionDepth, ei["perviousDepressionDepth"]),
+                DrainageSiteUnitMap.ConvertToTargetUnit(swmmData.PerviousDepressionDepth, _dimensionsMap["perviousDepressionDepth"]),
                 swmmData.PerviousManningsRoughness,
                 InfiltrationMethod(swmmData.InfiltrationMethod),
                 IsModified(swmmData.InfiltrationMethod),
                 horton != null ? UnitConversion.ConvertValueToInchesPerHour(horton.MaxInfiltrationRate) : string.Empty,
                 horton != null ? UnitConversion.ConvertValueToInchesPerHour(horton.MinInfiltrationRate) : string.Empty,
-                horton != null ? DrainageSiteUnitMap.ConvertToTargetUnit(horton.MaxInfiltrationVolume, ei["maxInfiltrationVolume"]) : string.Empty,
+                horton != null ? DrainageSiteUnitMap.ConvertToTargetUnit(horton.MaxInfiltrationVolume, _dimensionsMap["maxInfiltrationVolume"]) : string.Empty,
                 horton != null ? horton.DecayConstant : string.Empty,
-                horton != null ? DrainageSiteUnitMap.ConvertToTargetUnit(horton.DryingTime, ei["hortonDryingTime"]) : string.Empty,
-                greenAmpt != null ? DrainageSiteUnitMap.ConvertToTargetUnit(greenAmpt.SuctionHead, ei["suctionHead"]) : string.Empty,
+                horton != null ? DrainageSiteUnitMap.ConvertToTargetUnit(horton.DryingTime, _dimensionsMap["hortonDryingTime"]) : string.Empty,
+                greenAmpt != null ? DrainageSiteUnitMap.ConvertToTargetUnit(greenAmpt.SuctionHead, _dimensionsMap["suctionHead"]) : string.Empty,
                 greenAmpt != null ? greenAmpt.Conductivity : string.Empty,
                 greenAmpt != null ? greenAmpt.InitDeficit : string.Empty,
                 scsCn != null ? scsCn.CurveNumber : string.Empty,
-                scsCn != null ? DrainageSiteUnitMap.ConvertToTargetUnit(scsCn.DryingTime, ei["scsDryingTime"]) : string.Empty
+                scsCn != null ? DrainageSiteUnitMap.ConvertToTargetUnit(scsCn.DryingTime, _dimensionsMap["scsDryingTime"]) : string.Empty
             };
             return result;
         }
