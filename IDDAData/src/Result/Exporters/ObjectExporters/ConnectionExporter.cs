@@ -86,12 +86,12 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
         {
             // The more specific hydraulic connection is tried first so that pipes and channels get
             // full geometry; a plain connection only has name, ends and length.
-            Autodesk_aec_water_component_hydraulicConnection_1_0_0_infoObj? pipeOrChannel = (object)baseConnection as Autodesk_aec_water_component_hydraulicConnection_1_0_0_infoObj;
+            Autodesk_aec_water_component_hydraulicConnection_1_0_0_infoObj? pipeOrChannel = baseConnection as Autodesk_aec_water_component_hydraulicConnection_1_0_0_infoObj;
 
             if (pipeOrChannel != null)
                 return GetConnectionData(pipeOrChannel.Value, ds, dimensionsMap);
 
-            Autodesk_aec_water_component_connection_1_0_0_infoObj? connection = (object)baseConnection as Autodesk_aec_water_component_connection_1_0_0_infoObj;
+            Autodesk_aec_water_component_connection_1_0_0_infoObj? connection = baseConnection as Autodesk_aec_water_component_connection_1_0_0_infoObj;
 
             if (connection != null)
                 return GetConnectionData(connection.Value, ds, dimensionsMap);
@@ -109,7 +109,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             CrossSection_infoObj_base? crossSection = connection.CrossSection;
             // Null for any velocity calculation other than Manning's roughness, or none; the
             // roughness cell is then left empty.
-            Autodesk_aec_water_velocityCalculation_manningsRoughness_1_0_0? manningsRoughness = ((object)connection.VelocityCalculation as Autodesk_aec_water_velocityCalculation_manningsRoughness_1_0_0_infoObj)?.Value;
+            Autodesk_aec_water_velocityCalculation_manningsRoughness_1_0_0? manningsRoughness = (connection.VelocityCalculation as Autodesk_aec_water_velocityCalculation_manningsRoughness_1_0_0_infoObj)?.Value;
 
             // Fetched without a unit map so the result can be tested for double; when it is not a
             // double it is the empty string, and the cell stays blank.
@@ -208,32 +208,32 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                     // Properties are read by name through reflection, so a section lacking the
                     // property (a circle has no Width, for example) yields null rather than an
                     // error, and renaming a schema property silently empties the column.
-                    value = arch.Value.GetType().GetProperty(propertyName)?.GetValue(arch.Value) ?? null;
+                    value = arch.Value.GetType().GetProperty(propertyName)?.GetValue(arch.Value);
                     break;
                 case Autodesk_aec_water_crossSection_custom_1_0_0_infoObj custom:
-                    value = custom.Value.GetType().GetProperty(propertyName)?.GetValue(custom.Value) ?? null;
+                    value = custom.Value.GetType().GetProperty(propertyName)?.GetValue(custom.Value);
                     break;
                 case Autodesk_aec_water_crossSection_dualWidthEgg_1_0_0_infoObj dualWidthEgg:
-                    value = dualWidthEgg.Value.GetType().GetProperty(propertyName)?.GetValue(dualWidthEgg.Value) ?? null;
+                    value = dualWidthEgg.Value.GetType().GetProperty(propertyName)?.GetValue(dualWidthEgg.Value);
                     break;
                 case Autodesk_aec_water_crossSection_egg_1_0_0_infoObj egg:
-                    value = egg.Value.GetType().GetProperty(propertyName)?.GetValue(egg.Value) ?? null;
+                    value = egg.Value.GetType().GetProperty(propertyName)?.GetValue(egg.Value);
                     break;
                 case Autodesk_aec_water_crossSection_elliptical_1_0_0_infoObj elliptical:
-                    value = elliptical.Value.GetType().GetProperty(propertyName)?.GetValue(elliptical.Value) ?? null;
+                    value = elliptical.Value.GetType().GetProperty(propertyName)?.GetValue(elliptical.Value);
                     break;
                 case Autodesk_aec_water_crossSection_rectangular_1_0_0_infoObj rectangular:
-                    value = rectangular.Value.GetType().GetProperty(propertyName)?.GetValue(rectangular.Value) ?? null;
+                    value = rectangular.Value.GetType().GetProperty(propertyName)?.GetValue(rectangular.Value);
                     break;
                 case Autodesk_aec_water_crossSection_triangular_1_0_0_infoObj triangular:
-                    value = triangular.Value.GetType().GetProperty(propertyName)?.GetValue(triangular.Value) ?? null;
+                    value = triangular.Value.GetType().GetProperty(propertyName)?.GetValue(triangular.Value);
                     break;
                 default:
                     // Circular and unknown sections share this branch; a section that is not
                     // circular, or a null section, leaves value null and the cell becomes an empty
                     // string.
-                    Autodesk_aec_water_crossSection_circular_1_0_0_infoObj? circular = (object?)crossSection as Autodesk_aec_water_crossSection_circular_1_0_0_infoObj;
-                    value = circular?.Value.GetType().GetProperty(propertyName)?.GetValue(circular?.Value) ?? null;
+                    Autodesk_aec_water_crossSection_circular_1_0_0_infoObj? circular = crossSection as Autodesk_aec_water_crossSection_circular_1_0_0_infoObj;
+                    value = circular?.Value.GetType().GetProperty(propertyName)?.GetValue(circular?.Value);
                     break;
             }
 
@@ -265,7 +265,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                     // no corner splay; only a splayed rectangle without side slope is treated as a
                     // closed pipe. This choice drives the type column and whether height lands in
                     // Height or Depth.
-                    return rect.Value.SideSlope != null || rect.Value.CornerSplay == null ? true : false;
+                    return rect.Value.SideSlope != null || rect.Value.CornerSplay == null;
                 default:
                     return false;
             }
