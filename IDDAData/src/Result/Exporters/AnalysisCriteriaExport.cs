@@ -34,11 +34,11 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters
 
             // Each tuple becomes one row with a label, a value and a unit symbol; InsertData
             // spreads the three items across columns A to C.
-            List<Tuple<string, object, string>> rainfallDate = GetRainfallData(ac.WaterAnalysisCriteria.Rainfalls, rainfallEventInfo, dimensionsMap);
+            List<Tuple<string, object, string>> rainfallData = GetRainfallData(ac.WaterAnalysisCriteria.Rainfalls, rainfallEventInfo, dimensionsMap);
             // Column 1 holds the labels, so bolding the whole column styles every label row
             // without having to count rows.
             worksheet.Column(1).Style.Font.SetBold();
-            worksheet.Cell(1, 1).InsertData(rainfallDate);
+            worksheet.Cell(1, 1).InsertData(rainfallData);
             // Column widths are fitted only after the data is written, and are held between 10 and
             // 30.
             WorksheetFormatter.AdjustColumContents(worksheet, MAX_COL_WIDTH_CHECK, MIN_COL_WIDTH, MAX_COL_WIDTH);
@@ -126,10 +126,10 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters
                 return 0.0;
 
             double lastTime = timeDepths.Last().Time;
-            double penulimeTime = timeDepths[timeDepths.Count - 2].Time;
+            double penultimateTime = timeDepths[timeDepths.Count - 2].Time;
             // The last interval is repeated once. For example, times 0, 10, 20 give 20 + (20 − 10)
             // = 30.
-            return lastTime + (lastTime - penulimeTime);//we assume that the final step ends where the plateau stars
+            return lastTime + (lastTime - penultimateTime);//we assume that the final step ends where the plateau stars
         }
 
         private static IEnumerable<Tuple<string, object, string>> GetRainfallData(Autodesk_aec_water_distributionBasedRainfall_1_0_0 actualRainfall, RainfallEventInfo rainfallEventInfo, FrozenDictionary<string, UnitMapWithPrecision> dimensionsMap)

@@ -9,9 +9,9 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.Formatters
     {
         /// <summary>
         /// lastRowToCheck bounds the rows measured, starting at row 1; widths are clamped between
-        /// minSixe and maxSize.
+        /// minSize and maxSize.
         /// </summary>
-        public static void AdjustColumContents(this IXLWorksheet worksheet, int lastRowToCheck, int minSixe, int maxSize)
+        public static void AdjustColumContents(this IXLWorksheet worksheet, int lastRowToCheck, int minSize, int maxSize)
         {
             try
             {
@@ -22,7 +22,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.Formatters
                     if (col.IsHidden)
                         continue;
 
-                    col.AdjustToContents(1, lastRowToCheck, minSixe, maxSize);
+                    col.AdjustToContents(1, lastRowToCheck, minSize, maxSize);
                 }
             }
             catch (Exception) { }

@@ -103,7 +103,7 @@ public static class SwcExporter
         // A missing infiltration rate leaves the cell empty, not zero.
         retSpan[index] = swc.SideInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.SideInfiltrationRate.Value) : string.Empty;
         index++;
-        retSpan[index] = swc.BaseInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.BaseInfiltrationRate.Value) : string.Empty; ;
+        retSpan[index] = swc.BaseInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.BaseInfiltrationRate.Value) : string.Empty;
         index++;
         retSpan[index] = swc.SafetyFactor;
         index++;
@@ -132,9 +132,9 @@ public static class SwcExporter
         retSpan[index] = ConvertToTargetUnit(
              swc.DepthAreaVolumes.Last().Volume, dimensionsMap["volume"]);
         index++;
-        retSpan[index] = swc.SideInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.SideInfiltrationRate.Value) : string.Empty; ;
+        retSpan[index] = swc.SideInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.SideInfiltrationRate.Value) : string.Empty;
         index++;
-        retSpan[index] = swc.BaseInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.BaseInfiltrationRate.Value) : string.Empty; ;
+        retSpan[index] = swc.BaseInfiltrationRate.HasValue ? UnitConversion.ConvertValueToInchesPerHour(swc.BaseInfiltrationRate.Value) : string.Empty;
         index++;
         retSpan[index] = swc.SafetyFactor;
         index++;

@@ -74,11 +74,11 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             foreach (var outlet in outletDetails)
             {
                 var outletData = GetFlowControlData(outlet.FlowControl);
-                // Diameter takes priority over width in the shared size column. head is null when
+                // Diameter takes priority over width in the shared size column. diameter is null when
                 // there is no diameter, so the ?? below falls back to width, which is an empty
                 // string when also absent. For example, an orifice shows its converted diameter, a
                 // weir its width, and a pump an empty cell.
-                object? head = !double.IsNaN(outletData.Diameter) ? ConvertToTargetUnit(outletData.Diameter, dimensionsMap["diameter"]) : null;
+                object? diameter = !double.IsNaN(outletData.Diameter) ? ConvertToTargetUnit(outletData.Diameter, dimensionsMap["diameter"]) : null;
                 object width = !double.IsNaN(outletData.Width) ? ConvertToTargetUnit(outletData.Width, dimensionsMap["width"]) : string.Empty;
                 // Cell order must match the seven headers. The discharge coefficient is written as
                 // stored, with no unit conversion. A connected item id not found in connections
@@ -89,7 +89,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
                         outlet.Name ?? string.Empty,
                         connections.TryGetValue(outlet.ConnectedItemReference.ObjectId.Id, out var connection) ? GetConnectionName(connection.WaterConnection) : string.Empty,
                         outletData.Type ?? string.Empty,
-                        head ?? width,
+                        diameter ?? width,
                         !double.IsNaN(outletData.InvertLevel) ? ConvertToTargetUnit(outletData.InvertLevel, dimensionsMap["invertLevel"]) : string.Empty,
                         !double.IsNaN(outletData.CoefficientOfDischarge) ? outletData.CoefficientOfDischarge : string.Empty
                     ]

@@ -51,14 +51,14 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             // Sizing runs before the data is inserted, so only header cells exist to measure.
             worksheet.AdjustColumContents(MAX_COL_WIDTH_CHECK, MIN_COL_WIDTH, MAX_COL_WIDTH);
 
-            var orderedByName = new List<Tuple<string, double, double, double>>();
+            var depthAreaVolumeRows = new List<Tuple<string, double, double, double>>();
 
             // One row per depth-area-volume entry, each repeating the structure name; rows keep
             // dictionary enumeration order and are not sorted.
             foreach (var swc in swcs.Values.ToList())
-                orderedByName.AddRange( GetDAV(swc.WaterStormWaterControl, dimensionsMap) );
+                depthAreaVolumeRows.AddRange( GetDAV(swc.WaterStormWaterControl, dimensionsMap) );
             
-            worksheet.Cell(2, 1).InsertData(orderedByName);
+            worksheet.Cell(2, 1).InsertData(depthAreaVolumeRows);
         }
 
         private static List<Tuple<string, double, double, double>> GetDAV(Autodesk_aec_water_component_pond_1_0_1 pond, System.Collections.Frozen.FrozenDictionary<string, UnitMapWithPrecision> dimensionsMap)
