@@ -40,9 +40,9 @@ namespace Autodesk.Civil.IDDA.Service
 
             // The header line does not count toward the limits; with a header, 2 to 25001 lines
             // are accepted.
-            var i = (rowCount > 0 && isHeader(readLines(filePath).First())) ? 1 : 0;
-            if (rowCount > MaxRowsCount + i) throw new ParsingException(string.Format(Resources.TOO_MANY_ROWS, MaxRowsCount));
-            if (rowCount < MinRowsCount + i) throw new ParsingException(string.Format(Resources.NO_ROWS, MinRowsCount));
+            var headerLineCount = (rowCount > 0 && isHeader(readLines(filePath).First())) ? 1 : 0;
+            if (rowCount > MaxRowsCount + headerLineCount) throw new ParsingException(string.Format(Resources.TOO_MANY_ROWS, MaxRowsCount));
+            if (rowCount < MinRowsCount + headerLineCount) throw new ParsingException(string.Format(Resources.NO_ROWS, MinRowsCount));
 
             int index = 0;
             List<string> errors = new List<string>();
@@ -75,8 +75,8 @@ namespace Autodesk.Civil.IDDA.Service
         /// </summary>
         private static bool isHeader(string header)
         {
-            var line = header.Split(',');
-            return !int.TryParse(line[0], out int _) || line.Length < 2 || !double.TryParse(line[1], out double _);
+            var fields = header.Split(',');
+            return !int.TryParse(fields[0], out int _) || fields.Length < 2 || !double.TryParse(fields[1], out double _);
         }
     }
 }
