@@ -42,7 +42,7 @@ internal class GetRainfallSelectionOperation : ApiOperationHandler
     public override ApiResponse HandleRequest()
     {
         // A hash set keeps the membership test cheap, since it runs once for every rainfall set.
-        HashSet<string> hashSet = analysisCriteriaRepository.GetRainfallSelection().ToHashSet();
+        HashSet<string> selectedRainfallIds = analysisCriteriaRepository.GetRainfallSelection().ToHashSet();
         // Sets with no events at all are left out of the result entirely.
         IEnumerable<AnalysisRainfallsSelection> analysisRainfalls = from rainfallSet in rainfallRepository.GetRainfallSetsOverviews()
                                                                     select new
@@ -57,7 +57,7 @@ internal class GetRainfallSelectionOperation : ApiOperationHandler
                                                                         rainfallLabel = result.Overview.rainfallLabel,
                                                                         rainfallId = result.Overview.rainfallId,
                                                                         rainfallType = result.Overview.rainfallType,
-                                                                        isSelected = result.EventsInUse.Length != 0 && hashSet.Contains(result.Overview.rainfallId),
+                                                                        isSelected = result.EventsInUse.Length != 0 && selectedRainfallIds.Contains(result.Overview.rainfallId),
                                                                         maxRuntime = ((result.EventsInUse.Length != 0) ? result.EventsInUse.Max((RainfallEventOverviewOutput x) => x.runtime) : 0.0),
                                                                         selectedEventsCount = result.EventsInUse.Length,
                                                                         totalEventsCount = result.TotalEventsCount

@@ -227,10 +227,10 @@ public class RainfallImport : IRainfallImport
 
             // "customDistributions" is optional; when it is absent, the default from
             // RainfallExportFormat2025_06_13 is kept.
-            var customDistibutions = (JObject)rainfallJObject["customDistributions"];
-            if (customDistibutions != null)
+            var customDistributions = (JObject)rainfallJObject["customDistributions"];
+            if (customDistributions != null)
             {
-                result.customDistributions = customDistibutions.Properties().ToDictionary(
+                result.customDistributions = customDistributions.Properties().ToDictionary(
                     prop => prop.Name,
                     prop => JsonConvert.DeserializeObject<Autodesk_aec_water_distributionBasedRainfallTemporalPattern_1_0_0>(prop.Value.ToString()) ?? throw new RainfallImportException());
             }

@@ -356,15 +356,15 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Repository
                         // First() throws when the set is missing, which rolls back the whole
                         // removal.
                         var rainfallOverviews = _rainfallStorage.ReadRainfallOverviewsFromId([setEvent.rainfallId]) ?? Array.Empty<RainfallOverview>();
-                        var rainfallEventInputList = GetRainfallSetOutput(rainfallOverviews)
+                        var rainfallEvents = GetRainfallSetOutput(rainfallOverviews)
                             .ToList()
                             .First()
                             .rainfallEvents;
                         // The events to remove are matched on the Guid of their storm detail and
                         // then mapped to event ids. The other events in the set are kept.
-                        string[] eventIds = rainfallEventInputList
-                            .Where(eventInput => setEvent.eventIds.Contains(eventInput.stormDetail.stormDetail.Guid))
-                            .Select(eventInput => eventInput.id)
+                        string[] eventIds = rainfallEvents
+                            .Where(rainfallEvent => setEvent.eventIds.Contains(rainfallEvent.stormDetail.stormDetail.Guid))
+                            .Select(rainfallEvent => rainfallEvent.id)
                             .ToArray();
                         DeleteRainfallEventsFromRainfallId(eventIds, setEvent.rainfallId);
                     }
@@ -443,14 +443,14 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Repository
                         rainfallEventOverviewsList.Add(distributionRainfallEventOverviewOutput);
                         continue;
                     default:
-                        var RainfallEventOverviewOutput = new RainfallEventOverviewOutput()
+                        var rainfallEventOverviewOutput = new RainfallEventOverviewOutput()
                         {
                             eventLabel = eventOverview.eventLabel,
                             eventId = eventOverview.eventId,
                             runtime = eventOverview.runtime,
                             useInAnalysis = eventOverview.useInAnalysis
                         };
-                        rainfallEventOverviewsList.Add(RainfallEventOverviewOutput);
+                        rainfallEventOverviewsList.Add(rainfallEventOverviewOutput);
                         continue;
                 }
             }
@@ -581,11 +581,11 @@ namespace Autodesk.Civil.IDDA.Data.RainfallManagement.Repository
 
             // The ids to delete are worked out from existingEventsIdsMap, which was captured
             // before creation. Events created just above are therefore never deleted here.
-            var rainfallIdsToDelete = existingEventsIdsMap.Except(rainfallEventInputIds);
-            if (rainfallIdsToDelete.Any())
+            var removedEventIds = existingEventsIdsMap.Except(rainfallEventInputIds);
+            if (removedEventIds.Any())
             {
                 var eventIdsToDelete = new List<string>();
-                eventIdsToDelete.AddRange(rainfallIdsToDelete);
+                eventIdsToDelete.AddRange(removedEventIds);
                 DeleteRainfallEventsFromRainfallId(eventIdsToDelete, rainfallId, rainfallOverview);
             }
         }

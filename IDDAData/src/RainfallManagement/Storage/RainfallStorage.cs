@@ -271,12 +271,12 @@ public class RainfallStorage : IRainfallStorage
         {
             var eventIdsList = eventIds.ToList();
             var count = 0;
-            foreach (var newRainfallEvent in newRainfallEventOverviews)
+            foreach (var newRainfallEventOverview in newRainfallEventOverviews)
             {
                 var index = rainfallEventOverviews.FindIndex(rainfallEventOverview => rainfallEventOverview.eventId == eventIdsList[count]);
                 if (index != -1)
                 {
-                    rainfallEventOverviews[index] = newRainfallEvent;
+                    rainfallEventOverviews[index] = newRainfallEventOverview;
                 }
                 count += 1;
             }
