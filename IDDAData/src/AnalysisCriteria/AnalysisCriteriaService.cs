@@ -49,7 +49,7 @@ internal class GetRainfallSelectionOperation : ApiOperationHandler
                                                                     {
                                                                         Overview = rainfallSet,
                                                                         TotalEventsCount = rainfallSet.eventsOverviews.Count(),
-                                                                        EventsInUse = rainfallSet.eventsOverviews.Where((RainfallEventOverviewOutput e) => e.useInAnalysis).ToArray()
+                                                                        EventsInUse = rainfallSet.eventsOverviews.Where(e => e.useInAnalysis).ToArray()
                                                                     } into result
                                                                     where result.TotalEventsCount > 0
                                                                     select new AnalysisRainfallsSelection
@@ -58,7 +58,7 @@ internal class GetRainfallSelectionOperation : ApiOperationHandler
                                                                         rainfallId = result.Overview.rainfallId,
                                                                         rainfallType = result.Overview.rainfallType,
                                                                         isSelected = result.EventsInUse.Length != 0 && selectedRainfallIds.Contains(result.Overview.rainfallId),
-                                                                        maxRuntime = ((result.EventsInUse.Length != 0) ? result.EventsInUse.Max((RainfallEventOverviewOutput x) => x.runtime) : 0.0),
+                                                                        maxRuntime = ((result.EventsInUse.Length != 0) ? result.EventsInUse.Max(x => x.runtime) : 0.0),
                                                                         selectedEventsCount = result.EventsInUse.Length,
                                                                         totalEventsCount = result.TotalEventsCount
                                                                     };

@@ -34,7 +34,7 @@ public class AnalysisCriteriaStorage : IAnalysisCriteriaStorage
         // example, stored [a, b, a] minus [a, c] saves [b].
         List<string> list = ReadRainfallSelection().ToList();
         HashSet<string> removalSet = new HashSet<string>(rainfallSelectionToRemove);
-        list.RemoveAll((string x) => removalSet.Contains(x));
+        list.RemoveAll(x => removalSet.Contains(x));
         DatabaseUtils.SaveDataToNod(list, storageKeys.GetRainfallSelectionKey());
     }
 }

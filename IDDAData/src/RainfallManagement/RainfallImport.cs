@@ -65,7 +65,7 @@ public class RainfallImport : IRainfallImport
         {
             return Tuple.Create(
                 (IReadOnlyList<RainfallSetInput>)rainfallExportFormat.rainfalls.Select(rainfall => BuildRainfall(rainfall, metadata)).ToList(),
-                (IReadOnlyList<TemporalPattern>)rainfallExportFormat.customDistributions.Select<KeyValuePair<string, Autodesk_aec_water_distributionBasedRainfallTemporalPattern_1_0_0>, TemporalPattern>(cd => BuildCustomDistribution(cd, metadata)).ToList()
+                (IReadOnlyList<TemporalPattern>)rainfallExportFormat.customDistributions.Select(cd => BuildCustomDistribution(cd, metadata)).ToList()
             );
         }
         catch (Exception)
