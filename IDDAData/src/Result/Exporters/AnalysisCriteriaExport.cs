@@ -25,8 +25,8 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters
         /// Exports analysis criteria data to an Excel worksheet.
         /// </summary>
         /// <param name="workbook">The Excel workbook to which the data will be exported.</param>
-        /// <param name="ac">The analysis criteria model containing the data to export.</param>
-        public static void Export(XLWorkbook workbook, Autodesk_aec_water_payload_elementSpec_analysisCriteria_1_0_1 ac, RainfallEventInfo rainfallEventInfo, FrozenDictionary<string, UnitMapWithPrecision> dimensionsMap)
+        /// <param name="analysisCriteria">The analysis criteria model containing the data to export.</param>
+        public static void Export(XLWorkbook workbook, Autodesk_aec_water_payload_elementSpec_analysisCriteria_1_0_1 analysisCriteria, RainfallEventInfo rainfallEventInfo, FrozenDictionary<string, UnitMapWithPrecision> dimensionsMap)
         {
             // Inserting at position 0 puts the criteria sheet first in the workbook, ahead of any
             // sheets that were already added.
@@ -34,7 +34,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters
 
             // Each tuple becomes one row with a label, a value and a unit symbol; InsertData
             // spreads the three items across columns A to C.
-            List<Tuple<string, object, string>> rainfallData = GetRainfallData(ac.WaterAnalysisCriteria.Rainfalls, rainfallEventInfo, dimensionsMap);
+            List<Tuple<string, object, string>> rainfallData = GetRainfallData(analysisCriteria.WaterAnalysisCriteria.Rainfalls, rainfallEventInfo, dimensionsMap);
             // Column 1 holds the labels, so bolding the whole column styles every label row
             // without having to count rows.
             worksheet.Column(1).Style.Font.SetBold();
@@ -57,10 +57,10 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters
             // missing Value, counts as no match.
             Autodesk_aec_water_baseRainfall_1_0_0_infoObj rainfallInfo = rainfalls.Find(r =>
             {
-                if (r is Autodesk_aec_water_rainfall_knownRainfall_1_0_0_infoObj krf)
-                    return krf.Value != null && String.Equals(krf.Value.Guid, rainfallEventInfo.RainfallId);
-                if (r is Autodesk_aec_water_distributionBasedRainfall_1_0_0_infoObj drf)
-                    return drf.Value != null && String.Equals(drf.Value.Guid, rainfallEventInfo.RainfallId);
+                if (r is Autodesk_aec_water_rainfall_knownRainfall_1_0_0_infoObj knownRainfall)
+                    return knownRainfall.Value != null && String.Equals(knownRainfall.Value.Guid, rainfallEventInfo.RainfallId);
+                if (r is Autodesk_aec_water_distributionBasedRainfall_1_0_0_infoObj distributionRainfall)
+                    return distributionRainfall.Value != null && String.Equals(distributionRainfall.Value.Guid, rainfallEventInfo.RainfallId);
                 return false;
             }) ?? throw new RainfallImportException();
 

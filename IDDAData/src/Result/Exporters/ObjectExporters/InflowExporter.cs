@@ -131,7 +131,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
         #region Time Of Concentration Flow Segments
         public void AddTocFlowSegments()
         {
-            var ta = "autodesk.aec.water:runoffDetails.timeOfConcentration-1.0.0";
+            var timeArea = "autodesk.aec.water:runoffDetails.timeOfConcentration-1.0.0";
             var scs = "autodesk.aec.water:runoffDetails.scs-1.0.0";
             var sbuh = "autodesk.aec.water:runoffDetails.sbuh-1.0.0";
 
@@ -139,7 +139,7 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             // the flow segment sheet; SWMM catchments are never listed there.
             var inflowsWithToc = _drainageSystem.Inflows.Values
                 .Where(i => i.WaterInflow is Autodesk_aec_water_component_catchment_1_0_1_infoObj c &&
-                (c.Value.RunOffDetails.Typeid == ta || c.Value.RunOffDetails.Typeid == scs || c.Value.RunOffDetails.Typeid == sbuh))
+                (c.Value.RunOffDetails.Typeid == timeArea || c.Value.RunOffDetails.Typeid == scs || c.Value.RunOffDetails.Typeid == sbuh))
                 .ToList();
             if (inflowsWithToc.Count == 0)
                 return;
@@ -175,22 +175,22 @@ namespace Autodesk.Civil.IDDA.Data.Result.Exporters.ObjectExporters
             };
 
             var dataRows = new List<List<object>>();
-            foreach (var cm in catchmentsWithTOC)
+            foreach (var catchment in catchmentsWithTOC)
             {
-                if (cm == null)
+                if (catchment == null)
                     continue;
 
-                int segsCount = cm.FlowPath.FlowSegmentCount;
+                int segsCount = catchment.FlowPath.FlowSegmentCount;
                 double cumulativeTime = 0.0;
                 for (int i = 0; i < segsCount; i++)
                 {
-                    FlowSegment fs = cm.FlowPath.GetFlowSegmentAt(i);
+                    FlowSegment flowSegment = catchment.FlowPath.GetFlowSegmentAt(i);
                     // Segments without a computed travel time add zero, so the running total still
                     // grows only from segments that have one. For example, times 5, uncalculated,
                     // 3 give cumulative values 5, 5 and 8, but the middle row leaves its cells
                     // blank.
-                    cumulativeTime += fs.IsTravelTimeCalculated ? fs.TravelTime : 0.0;
-                    List<object> row = GetTOCFlowSegmentsData(fs, cm.Name, cumulativeTime);
+                    cumulativeTime += flowSegment.IsTravelTimeCalculated ? flowSegment.TravelTime : 0.0;
+                    List<object> row = GetTOCFlowSegmentsData(flowSegment, catchment.Name, cumulativeTime);
                     dataRows.Add(row);
                 }
             }
