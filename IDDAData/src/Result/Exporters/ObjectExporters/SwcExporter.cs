@@ -48,11 +48,11 @@ public static class SwcExporter
             Resources.EXPORT_SWC_SAFETY_FACTOR,
         ];
         wsSwc.Cell(1, 1).InsertData(swcColumnNames, true);
-        List<string> orderedSwcName = swcs.Keys.ToList();
+        List<string> swcIds = swcs.Keys.ToList();
         List<List<object>> swcContents = [];
-        foreach (var swcName in orderedSwcName)
+        foreach (var swcId in swcIds)
         {
-            var swc = swcs[swcName];
+            var swc = swcs[swcId];
             List<object> row = GetSWCData(swc.WaterStormWaterControl, dimensionsMap);
             swcContents.Add(row);
         }
