@@ -42,14 +42,14 @@ internal class GetRainfallSelectionOperation : ApiOperationHandler
     public override ApiResponse HandleRequest()
     {
         // A hash set keeps the membership test cheap, since it runs once for every rainfall set.
-        HashSet<string> hashSet = analysisCriteriaRepository.GetRainfallSelection().ToHashSet();
+        HashSet<string> selectedRainfallIds = analysisCriteriaRepository.GetRainfallSelection().ToHashSet();
         // Sets with no events at all are left out of the result entirely.
         IEnumerable<AnalysisRainfallsSelection> analysisRainfalls = from rainfallSet in rainfallRepository.GetRainfallSetsOverviews()
                                                                     select new
                                                                     {
                                                                         Overview = rainfallSet,
                                                                         TotalEventsCount = rainfallSet.eventsOverviews.Count(),
-                                                                        EventsInUse = rainfallSet.eventsOverviews.Where((RainfallEventOverviewOutput e) => e.useInAnalysis).ToArray()
+                                                                        EventsInUse = rainfallSet.eventsOverviews.Where(e => e.useInAnalysis).ToArray()
                                                                     } into result
                                                                     where result.TotalEventsCount > 0
                                                                     select new AnalysisRainfallsSelection
@@ -57,8 +57,8 @@ internal class GetRainfallSelectionOperation : ApiOperationHandler
                                                                         rainfallLabel = result.Overview.rainfallLabel,
                                                                         rainfallId = result.Overview.rainfallId,
                                                                         rainfallType = result.Overview.rainfallType,
-                                                                        isSelected = result.EventsInUse.Length != 0 && hashSet.Contains(result.Overview.rainfallId),
-                                                                        maxRuntime = ((result.EventsInUse.Length != 0) ? result.EventsInUse.Max((RainfallEventOverviewOutput x) => x.runtime) : 0.0),
+                                                                        isSelected = result.EventsInUse.Length != 0 && selectedRainfallIds.Contains(result.Overview.rainfallId),
+                                                                        maxRuntime = ((result.EventsInUse.Length != 0) ? result.EventsInUse.Max(x => x.runtime) : 0.0),
                                                                         selectedEventsCount = result.EventsInUse.Length,
                                                                         totalEventsCount = result.TotalEventsCount
                                                                     };
