@@ -8,17 +8,17 @@ internal static unsafe partial class Module1
     private static CrossSectionData Section(void* p) => NativeHeap.Get<CrossSectionData>(p);
 
     /// <summary>Type code of a cross section: 0 Trapezoidal, 1 Circular, 2 Triangular, 3 Rectangular, 4 Customed, 65535 Undefined.</summary>
-    internal static int mr(BelretecChannelDesignCrossSectionData* p) => Section(p).TypeCode;
+    internal static int CrossSectionTypeCode(BelretecChannelDesignCrossSectionData* p) => Section(p).TypeCode;
 
-    internal static double mq(BelretecChannelDesignCrossSectionDataTrapezoidal* p) => Section(p).BottomWidth;
-    internal static double mp(BelretecChannelDesignCrossSectionDataTrapezoidal* p) => Section(p).SideSlope;
-    internal static double mo(BelretecChannelDesignCrossSectionDataTrapezoidal* p) => Section(p).Depth;
-    internal static double mn(BelretecChannelDesignCrossSectionDataRectangular* p) => Section(p).Width;
-    internal static double mm(BelretecChannelDesignCrossSectionDataRectangular* p) => Section(p).Height;
-    internal static double ml(BelretecChannelDesignCrossSectionDataCircular* p) => Section(p).Diameter;
-    internal static double mj(BelretecChannelDesignCrossSectionDataTriangular* p) => Section(p).Height;
-    internal static double mi(BelretecChannelDesignCrossSectionDataTriangular* p) => Section(p).SideSlope;
-    internal static int mh(BelretecChannelDesignCrossSectionDataTriangular* p) => Section(p).SideCode;
+    internal static double TrapezoidalBottomWidth(BelretecChannelDesignCrossSectionDataTrapezoidal* p) => Section(p).BottomWidth;
+    internal static double TrapezoidalSideSlope(BelretecChannelDesignCrossSectionDataTrapezoidal* p) => Section(p).SideSlope;
+    internal static double TrapezoidalDepth(BelretecChannelDesignCrossSectionDataTrapezoidal* p) => Section(p).Depth;
+    internal static double RectangularWidth(BelretecChannelDesignCrossSectionDataRectangular* p) => Section(p).Width;
+    internal static double RectangularHeight(BelretecChannelDesignCrossSectionDataRectangular* p) => Section(p).Height;
+    internal static double CircularDiameter(BelretecChannelDesignCrossSectionDataCircular* p) => Section(p).Diameter;
+    internal static double TriangularHeight(BelretecChannelDesignCrossSectionDataTriangular* p) => Section(p).Height;
+    internal static double TriangularSideSlope(BelretecChannelDesignCrossSectionDataTriangular* p) => Section(p).SideSlope;
+    internal static int TriangularSideCode(BelretecChannelDesignCrossSectionDataTriangular* p) => Section(p).SideCode;
 
     internal static Point3dCollection SectionPoints(BelretecChannelDesignCrossSectionDataCustomed* p) =>
         new Point3dCollection(System.Linq.Enumerable.ToArray(Section(p).Points));

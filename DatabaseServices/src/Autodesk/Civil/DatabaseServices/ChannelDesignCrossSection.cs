@@ -11,7 +11,7 @@ public abstract partial class ChannelDesignCrossSection : DisposableWrapper
 	{
 		get
 		{
-			CrossSectionType result = (CrossSectionType)global::Module1.mr(GetImpObj());
+			CrossSectionType result = (CrossSectionType)global::Module1.CrossSectionTypeCode(GetImpObj());
 			// Keeps this wrapper reachable until the native call returns, so finalization cannot
 			// free the native object while its pointer is still in use.
 			GC.KeepAlive(this);
@@ -44,7 +44,7 @@ public sealed class ChannelDesignCrossSectionTrapezoidal : ChannelDesignCrossSec
 		{
 			// The cast assumes the native object really is trapezoidal, which holds only for
 			// instances built by the factory.
-			double result = global::Module1.mq((BelretecChannelDesignCrossSectionDataTrapezoidal*)GetImpObj());
+			double result = global::Module1.TrapezoidalBottomWidth((BelretecChannelDesignCrossSectionDataTrapezoidal*)GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -54,7 +54,7 @@ public sealed class ChannelDesignCrossSectionTrapezoidal : ChannelDesignCrossSec
 	{
 		get
 		{
-			double result = global::Module1.mp((BelretecChannelDesignCrossSectionDataTrapezoidal*)GetImpObj());
+			double result = global::Module1.TrapezoidalSideSlope((BelretecChannelDesignCrossSectionDataTrapezoidal*)GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -64,7 +64,7 @@ public sealed class ChannelDesignCrossSectionTrapezoidal : ChannelDesignCrossSec
 	{
 		get
 		{
-			double result = global::Module1.mo((BelretecChannelDesignCrossSectionDataTrapezoidal*)GetImpObj());
+			double result = global::Module1.TrapezoidalDepth((BelretecChannelDesignCrossSectionDataTrapezoidal*)GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -81,7 +81,7 @@ public sealed class ChannelDesignCrossSectionRectangular : ChannelDesignCrossSec
 	{
 		get
 		{
-			double result = global::Module1.mn((BelretecChannelDesignCrossSectionDataRectangular*)GetImpObj());
+			double result = global::Module1.RectangularWidth((BelretecChannelDesignCrossSectionDataRectangular*)GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -91,7 +91,7 @@ public sealed class ChannelDesignCrossSectionRectangular : ChannelDesignCrossSec
 	{
 		get
 		{
-			double result = global::Module1.mm((BelretecChannelDesignCrossSectionDataRectangular*)GetImpObj());
+			double result = global::Module1.RectangularHeight((BelretecChannelDesignCrossSectionDataRectangular*)GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -111,7 +111,7 @@ public sealed class ChannelDesignCrossSectionCircular : ChannelDesignCrossSectio
 	{
 		get
 		{
-			double result = global::Module1.ml((BelretecChannelDesignCrossSectionDataCircular*)GetImpObj());
+			double result = global::Module1.CircularDiameter((BelretecChannelDesignCrossSectionDataCircular*)GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -131,7 +131,7 @@ public sealed class ChannelDesignCrossSectionTriangular : ChannelDesignCrossSect
 	{
 		get
 		{
-			double result = global::Module1.mj((BelretecChannelDesignCrossSectionDataTriangular*)GetImpObj());
+			double result = global::Module1.TriangularHeight((BelretecChannelDesignCrossSectionDataTriangular*)GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -141,7 +141,7 @@ public sealed class ChannelDesignCrossSectionTriangular : ChannelDesignCrossSect
 	{
 		get
 		{
-			double result = global::Module1.mi((BelretecChannelDesignCrossSectionDataTriangular*)GetImpObj());
+			double result = global::Module1.TriangularSideSlope((BelretecChannelDesignCrossSectionDataTriangular*)GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -151,7 +151,7 @@ public sealed class ChannelDesignCrossSectionTriangular : ChannelDesignCrossSect
 	{
 		get
 		{
-			CrossSectionTriangularSide result = (CrossSectionTriangularSide)global::Module1.mh((BelretecChannelDesignCrossSectionDataTriangular*)GetImpObj());
+			CrossSectionTriangularSide result = (CrossSectionTriangularSide)global::Module1.TriangularSideCode((BelretecChannelDesignCrossSectionDataTriangular*)GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -196,7 +196,7 @@ public sealed class ChannelDesignCrossSectionFactory
 		}
 		// The type code is read before wrapping, because it decides which struct the pointer is
 		// reinterpreted as.
-		CrossSectionType crossSectionType = (CrossSectionType)global::Module1.mr(unmanagedPointer);
+		CrossSectionType crossSectionType = (CrossSectionType)global::Module1.CrossSectionTypeCode(unmanagedPointer);
 		CrossSectionType crossSectionType2 = crossSectionType;
 		CrossSectionType crossSectionType3 = crossSectionType2;
 		if (crossSectionType3 != CrossSectionType.Trapezoidal)
