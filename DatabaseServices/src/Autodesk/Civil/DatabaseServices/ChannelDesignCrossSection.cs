@@ -197,17 +197,15 @@ public sealed class ChannelDesignCrossSectionFactory
 		// The type code is read before wrapping, because it decides which struct the pointer is
 		// reinterpreted as.
 		CrossSectionType crossSectionType = (CrossSectionType)global::Module1.CrossSectionTypeCode(unmanagedPointer);
-		CrossSectionType crossSectionType2 = crossSectionType;
-		CrossSectionType crossSectionType3 = crossSectionType2;
-		if (crossSectionType3 != CrossSectionType.Trapezoidal)
+		if (crossSectionType != CrossSectionType.Trapezoidal)
 		{
-			if (crossSectionType3 != CrossSectionType.Circular)
+			if (crossSectionType != CrossSectionType.Circular)
 			{
-				if (crossSectionType3 != CrossSectionType.Triangular)
+				if (crossSectionType != CrossSectionType.Triangular)
 				{
-					if (crossSectionType3 != CrossSectionType.Rectangular)
+					if (crossSectionType != CrossSectionType.Rectangular)
 					{
-						if (crossSectionType3 != CrossSectionType.Customed)
+						if (crossSectionType != CrossSectionType.Customed)
 						{
 							// Undefined and any other code land here, and the pointer stays
 							// unwrapped and unowned.
