@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 [NativeCppClass]
 public struct BelretecChannelDesignCrossSectionData
 {
-	private long ni;
+	private long _opaque;
 }
 /// <summary>
 /// Each shape struct shares the 24-byte size, so casting between them changes only which native
@@ -15,29 +15,29 @@ public struct BelretecChannelDesignCrossSectionData
 [NativeCppClass]
 internal struct BelretecChannelDesignCrossSectionDataCircular
 {
-	private long og;
+	private long _opaque;
 }
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 [NativeCppClass]
 internal struct BelretecChannelDesignCrossSectionDataCustomed
 {
-	private long oi;
+	private long _opaque;
 }
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 internal struct BelretecChannelDesignCrossSectionDataRectangular
 {
-	private long of;
+	private long _opaque;
 }
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 [NativeCppClass]
 internal struct BelretecChannelDesignCrossSectionDataTrapezoidal
 {
-	private long oe;
+	private long _opaque;
 }
 [NativeCppClass]
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 internal struct BelretecChannelDesignCrossSectionDataTriangular
 {
-	private long oh;
+	private long _opaque;
 }
