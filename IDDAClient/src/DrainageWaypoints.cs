@@ -107,8 +107,8 @@ namespace Autodesk.Civil.IDDA.Client
         {
             public void Reached()
             {
-                using AdpWaypoint wmsAnalysisCommandWaypoint = new AdpWaypoint("CIV3D.DA.AnalysisWindowOpen");
-                wmsAnalysisCommandWaypoint.reached();
+                using AdpWaypoint wmsAnalysisWindowWaypoint = new AdpWaypoint("CIV3D.DA.AnalysisWindowOpen");
+                wmsAnalysisWindowWaypoint.reached();
             }
         }
 
