@@ -77,8 +77,7 @@ namespace Autodesk.Civil.IDDA.Client
                 // Non-success status codes raise HttpRequestException with StatusCode set, which
                 // HandleCommunicationException maps to an error code.
                 responseMessage.EnsureSuccessStatusCode();
-                var content = responseMessage.Content.ReadAsStringAsync().Result;
-                return content;
+                return responseMessage.Content.ReadAsStringAsync().Result;
             }
             catch (AggregateException ex)
             {
