@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's native channel functions (Module1 of the channel wrappers), compiled into 001: reads the in-memory drawing's channel data.
+// Stand-in for the CAD host's native channel functions (Module1 of the channel wrappers), compiled into DatabaseServices: reads the in-memory drawing's channel data.
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using HostStandIn;

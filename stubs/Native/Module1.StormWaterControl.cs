@@ -1,4 +1,4 @@
-// Stand-in for the CAD host's native stormwater-control functions (ponds, underground storages), compiled into 003: reads the in-memory drawing's data.
+// Stand-in for the CAD host's native stormwater-control functions (ponds, underground storages), compiled into CivilDatabaseServices: reads the in-memory drawing's data.
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.AutoCAD.DatabaseServices;
